@@ -1,0 +1,43 @@
+using Android.App;
+using Android.Content.PM;
+using Android.OS;
+using Android.Runtime;
+using TelmeNix;
+using SvgLib;
+using Android.Widget;
+using Newtonsoft.Json;
+using TraceBook.Entity;
+using Android.Content;
+
+namespace TelmeNix
+{
+    [Activity(Theme = "@style/Theme.Splash", MainLauncher = false, ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
+    public class SplashScreen : Activity
+    {
+        protected override void OnCreate(Bundle bundle)
+        {
+            base.OnCreate(bundle);
+            SetContentView(Resource.Layout.SparkView);
+
+            new Handler().PostDelayed(() =>
+            {
+                var intent = new Intent(this, typeof(MainActivity));
+                // Copies the launching intent's extras so the editor receives whatever the caller
+                // passed in.
+                intent.PutExtras(this.Intent);
+
+                // Request code 1000 is ignored on return; whatever result comes back is relayed to
+                // the caller.
+                StartActivityForResult(intent,1000);
+            }, 800);
+        }
+
+        protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
+        {
+            // Always reports Ok with the editor's data, even when the editor returned Canceled.
+            this.SetResult(Result.Ok, data);
+            base.OnActivityResult(requestCode, resultCode, data);
+            this.Finish();
+        }
+    }
+}

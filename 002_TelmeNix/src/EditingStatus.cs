@@ -1,7 +1,4 @@
 using Android.Graphics; 
-using TEditor.RoadLib;
-using TraceBook.Entity.Interfaces;
-using VectorGraphics.Elements;
 
 namespace TelmeNix
 {

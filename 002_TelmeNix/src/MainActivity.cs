@@ -882,27 +882,27 @@ namespace TelmeNix
 
                 case Resource.Id.leftbtnline:
                     btn = 5;
-                    MainView.LastShapeState = OperationState.LINE_DRAWING;
+                    MainView.LastShapeState = OperationState.STATE_LINE;
                     break;
                 case Resource.Id.leftbtnrectangle:
                     btn = 5;
-                    MainView.LastShapeState = OperationState.RECTANGLE_DRAWING;
+                    MainView.LastShapeState = OperationState.STATE_RECT;
                     break;
                 case Resource.Id.leftbtnellipse:
                     btn = 5;
-                    MainView.LastShapeState = OperationState.CIRCLE_DRAWING;
+                    MainView.LastShapeState = OperationState.STATE_ELLIPSE;
                     break;
                 case Resource.Id.leftbtntriangle:
                     btn = 5;
-                    MainView.LastShapeState = OperationState.TRIANGLE_DRAWING;
+                    MainView.LastShapeState = OperationState.STATE_TRIANGLE;
                     break;
                 case Resource.Id.leftbtntriangle90:
                     btn = 5;
-                    MainView.LastShapeState = OperationState.TRIANGLE90_DRAWING;
+                    MainView.LastShapeState = OperationState.STATE_RIGHT_ANGLED_TRIANGLE;
                     break;
                 case Resource.Id.leftbtntrapezoidal:
                     btn = 5;
-                    MainView.LastShapeState = OperationState.TRAPEZOIDAL_DRAWING;
+                    MainView.LastShapeState = OperationState.STATE_TRAPEZIA;
                     break;
                 #endregion
                 #region 打开新电子教案功能

@@ -22,7 +22,7 @@ using Android.Views.InputMethods;
 using SvgLib;
 using SvgLib.Framework;
 using SvgLib.Framework.Enum;
-using SvgLib.Framework.SvgAttribute;
+using static SvgLib.Framework.SvgAttribute;
 using SvgLib.Elements;
 
 using TraceBook.Entity;
@@ -30,17 +30,15 @@ using TraceBook.Entity;
 using TelmeNix.MyActivity;
 using TelmeNix.Utils;
 using TelmeNix.Popup;
-using TelmeNix.Receiver;
 using TelmeNix.UI;
-using TelmeNix.UI.DragGridView;
+using static TelmeNix.UI.DragGridView;
 using TelmeNix.UI.Entity;
-using TelmeNix.Receive;
-using TelmeNix.Components;
 using TelmeNix.MyActivity.FileBrowser;
 using TelmeNix.MyActivity.Camera;
 using Newtonsoft.Json;
 
 using Bitmap = Android.Graphics.Bitmap;
+using OperationState = SvgLib.Framework.Enum.OperationState;
 using Color = Android.Graphics.Color;
 using Point = System.Drawing.Point;
 using PointF = System.Drawing.PointF;
@@ -79,8 +77,8 @@ namespace TelmeNix
 		public const int REQUEST_CODE_RECORD = 4;
 		public const int REQUEST_CODE_SCANNER = 200;
 
-		IRunnable mLongPressRunnable; 
-		IRunnable mPolylineGroupRunnable;
+		Java.Lang.IRunnable mLongPressRunnable; 
+		Java.Lang.IRunnable mPolylineGroupRunnable;
 		
 		const int WHAT_RedrawSurface_VIEW = 1;
 		const int WHAT_OnTouchDown = 2;
@@ -116,8 +114,8 @@ namespace TelmeNix
 		private float prevScale = 1f;
 		private bool flag;
 
-		private SvgElement.PointPosition ppCurrent = SvgElement.PointPosition.None;
-		public OperationState LastShapeState = OperationState.Line;
+		private SvgElement.PointPosition ppCurrent = SvgElement.PointPosition.ppUndefined;
+		public OperationState LastShapeState = OperationState.STATE_LINE;
 		private Paint painter = new Paint() { AntiAlias = true, Dither = true, Flags = PaintFlags.AntiAlias };
 		private bool isNeedRedrawCatcheMap = true;
 		private ArrayList m_ptEraser = new ArrayList();
@@ -518,8 +516,7 @@ namespace TelmeNix
 		dialog.SetTitle(Resource.String.tile_save);
 		dialog.SetMessage(this.Context.GetString(Resource.String.tip_is_save));
 		dialog.SetPositiveButton(this.Context.GetString(Resource.String.tip_btn_save), (o, e) => {
-			SvgManager.Instance.OnSaveComplete = () => {_Open();};
-			OnSave ();
+			OnSave (false, _Open);
 		});
 		dialog.SetNegativeButton(this.Context.GetString(Resource.String.tip_btn_discard), (o, e) => {
 			_Open();
@@ -704,12 +701,12 @@ namespace TelmeNix
 		/// free ExerciseN.tbk. Every branch that saves directly recycles cacheBitmap. Redraw
 		/// recreates it on the next draw.
 		/// </summary>
-		public void OnSave(bool bSubmit = false)
+		public void OnSave(bool bSubmit = false, Action onSaved = null)
 		{
 			HideMiniControlLayout ();
 			// The completion callback is set before any save starts, so the type-specific result
-			// and exit run after the file is written.
-			SvgManager.Instance.OnSaveComplete = OnSaveComplete;
+			// and exit (or the caller's onSaved) run after the file is written.
+			SvgManager.Instance.OnSaveComplete = onSaved ?? OnSaveComplete;
 			if (SvgManager.ScreenWidth == 0)
 				SvgManager.ScreenWidth = MainActivity.getScreenWidth(MainActivity.Instance.ApplicationContext);
 			if (SvgManager.ScreenHeight == 0)
@@ -799,7 +796,7 @@ namespace TelmeNix
 		/// </summary>
 		public void OnMouse()
 		{
-				SvgManager.Instance.CurrentOperationState = OperationState.MouseSelect;
+				SvgManager.Instance.CurrentOperationState = OperationState.STATE_MOUSE;
 			
 				m_ptPrev = m_ptPPrev = m_ptMouseDown;
 
@@ -807,15 +804,15 @@ namespace TelmeNix
 		
 		public void OnPen(bool bFromSyncEdit = false)
 		{
-				SvgManager.Instance.CurrentOperationState = OperationState.Pen;
-				SvgManager.Instance.CurrentPenType = PenType.NormalPen;
+				SvgManager.Instance.CurrentOperationState = OperationState.STATE_BRUSH_LINE;
+				SvgManager.Instance.CurrentPenType = PenType.PenType_Regular;
 		}
 		
 		public void OnBrushPen()
 		{
 			
-			SvgManager.Instance.CurrentOperationState = OperationState.Pen2;
-			SvgManager.Instance.CurrentPenType = PenType.BrushPen;
+			SvgManager.Instance.CurrentOperationState = OperationState.STATE_MODEPOLYLINE;
+			SvgManager.Instance.CurrentPenType = PenType.PenType_Brush;
 			
 				painter.Color = Color.Red;
 				painter.StrokeCap = Paint.Cap.Round;
@@ -826,54 +823,54 @@ namespace TelmeNix
 		
 		public void OnLinePen()
 		{
-				SvgManager.Instance.CurrentOperationState = OperationState.Pen2;
-				SvgManager.Instance.CurrentPenType = PenType.LinePen;
+				SvgManager.Instance.CurrentOperationState = OperationState.STATE_MODEPOLYLINE;
+				SvgManager.Instance.CurrentPenType = PenType.PenType_Line;
 		}
 		
 		public void OnEraser(bool bFromSyncEdit = false)
 		{
-				SvgManager.Instance.CurrentOperationState = OperationState.Eraser;
+				SvgManager.Instance.CurrentOperationState = OperationState.STATE_ERASER;
 		}
 		
 	
 		
 		public void OnLine()
 		{
-				SvgManager.Instance.CurrentOperationState = OperationState.Line;
+				SvgManager.Instance.CurrentOperationState = OperationState.STATE_LINE;
 			LastShapeState = SvgManager.Instance.CurrentOperationState;
 		}
 		
 		public void OnTriangle()
 		{
-				SvgManager.Instance.CurrentOperationState = OperationState.Triangle;
+				SvgManager.Instance.CurrentOperationState = OperationState.STATE_TRIANGLE;
 			LastShapeState = SvgManager.Instance.CurrentOperationState;
 
 		}
 				
 		public void OnTrapezia()
 		{
-				SvgManager.Instance.CurrentOperationState = OperationState.Trapezia;
+				SvgManager.Instance.CurrentOperationState = OperationState.STATE_TRAPEZIA;
 			LastShapeState = SvgManager.Instance.CurrentOperationState;
 
 		}
 				
 		public void OnRightAngledTriangle()
 		{
-				SvgManager.Instance.CurrentOperationState = OperationState.RightAngledTriangle;
+				SvgManager.Instance.CurrentOperationState = OperationState.STATE_RIGHT_ANGLED_TRIANGLE;
 			LastShapeState = SvgManager.Instance.CurrentOperationState;
 
 		}
 				
 		public void OnEllipse()
 		{
-				SvgManager.Instance.CurrentOperationState = OperationState.Ellipse;
+				SvgManager.Instance.CurrentOperationState = OperationState.STATE_ELLIPSE;
 			LastShapeState = SvgManager.Instance.CurrentOperationState;
 
 		}
 				
 		public void OnRect()
 		{
-				SvgManager.Instance.CurrentOperationState = OperationState.Rect;
+				SvgManager.Instance.CurrentOperationState = OperationState.STATE_RECT;
 			LastShapeState = SvgManager.Instance.CurrentOperationState;
 
 		}
@@ -885,7 +882,7 @@ namespace TelmeNix
 			intent.PutExtra("_fileType", 1);
 			MainActivity.Instance.StartActivityForResult(intent,REQUEST_CODE_LOCAL_IMAGE);
 			
-			SvgManager.Instance.CurrentOperationState = OperationState.MouseSelect;
+			SvgManager.Instance.CurrentOperationState = OperationState.STATE_MOUSE;
 		}
 		
 		public void OnCamera()
@@ -894,7 +891,7 @@ namespace TelmeNix
 			intent.PutExtra("type", CameraPreview.TYPE_TAKE_PHOTO);
 			MainActivity.Instance.StartActivityForResult(intent,REQUEST_CODE_CAMERA);
 			LogUtil.Log2File("StartCamera");
-			SvgManager.Instance.CurrentOperationState = OperationState.MouseSelect;
+			SvgManager.Instance.CurrentOperationState = OperationState.STATE_MOUSE;
 		}
 		
 		public void OnVideo()
@@ -947,7 +944,7 @@ namespace TelmeNix
 		/// </summary>
 		private void ShowTextEdit(SvgText svgText = null)
 		{
-			SvgManager.Instance.CurrentOperationState = OperationState.Text;
+			SvgManager.Instance.CurrentOperationState = OperationState.STATE_TEXT;
 			if (m_EditText == null)
 			{
 				LayoutInflater inflater = LayoutInflater.From(this.Context);
@@ -1024,7 +1021,7 @@ namespace TelmeNix
 				for (SvgElement child = svgText.Child; child != null; child = child.Next)
 				{
 					float yPre = 0;
-					if (child.ElementType == SvgElement.SvgElementType.TSpan)
+					if (child.ElementType == SvgElement.SvgElementType.typeTSpan)
 					{
 						SvgTSpan tSpan= (SvgTSpan)child;
 						String sStr = tSpan.ElementValue;
@@ -1144,7 +1141,7 @@ namespace TelmeNix
 		
 		public void OnText()
 		{
-			SvgManager.Instance.CurrentOperationState = OperationState.Text;
+			SvgManager.Instance.CurrentOperationState = OperationState.STATE_TEXT;
 		}
 		
 		private void UpdatePage()
@@ -1545,7 +1542,7 @@ namespace TelmeNix
 			ClipboardManager.AddPrimaryClipChangedListener(new ClipboardListner(() =>{
 				if (ClipboardManager.HasPrimaryClip && ClipboardManager.PrimaryClip.Description.Label !=null)
 				{
-					if (ClipboardManager.PrimaryClip.Description.Label.Equals( MainActivity.ClipboardLabel_Share_WebUrl))
+					if (ClipboardManager.PrimaryClip.Description.Label.Equals( MainActivity.ClipboardLabel_Share_Url))
 					{
 						string Share_Url = ClipboardManager.PrimaryClip.GetItemAt(0).Text;
 						ClipboardManager.PrimaryClip = ClipData.NewPlainText("","");
@@ -1617,7 +1614,7 @@ namespace TelmeNix
 						// Any exception from saving is swallowed, so a failed save-and-exit
 						// command leaves the app running.
 						try{
-						if(MainActivity.Instance.IntentType !=(int)MainActivity.IntentOperation.None)
+						if(MainActivity.Instance.IntentType !=MainActivity.IntentType_Default)
 						{
 							OnSave (true);
 							
@@ -1676,7 +1673,7 @@ namespace TelmeNix
 			};
 			SvgManager.Instance.ShowMessage = (strTitle, strMessage) =>
 			{
-				Toast.MakeText(ctx, strMessage, ToastLength.Long);
+				Toast.MakeText(ctx, strMessage, ToastLength.Long).Show();
 			};
 
 			SvgManager.Instance.CloseTextEdit = () =>
@@ -1694,7 +1691,7 @@ namespace TelmeNix
 			// This fires 1600 ms after a select-mode press unless the finger moves more than 20 px
 			// or lifts first. On a text element it opens the editor.
 			mLongPressRunnable = new Java.Lang.Runnable (() => { 
-				if (SvgManager.Instance.CurrentSvgElement!=null && SvgManager.Instance.CurrentSvgElement.ElementType == SvgElement.SvgElementType.Text)
+				if (SvgManager.Instance.CurrentSvgElement!=null && SvgManager.Instance.CurrentSvgElement.ElementType == SvgElement.SvgElementType.typeText)
 				{
 					SvgText svgText = SvgManager.Instance.CurrentSvgElement as SvgText;
 					ShowTextEdit(svgText);
@@ -1774,7 +1771,7 @@ namespace TelmeNix
 			SvgManager.Instance.FillColor = System.Drawing.Color.Transparent;
 			SvgManager.Instance.FillOpacity = 255;
 			SvgManager.Instance.New();
-			SvgManager.Instance.CurrentOperationState = OperationState.MouseSelect;
+			SvgManager.Instance.CurrentOperationState = OperationState.STATE_MOUSE;
 		
 			Globals.View = this;
 		}
@@ -1828,6 +1825,13 @@ namespace TelmeNix
 				}
 				
 			}
+		}
+
+		public void InsertImage(int x, int y, Bitmap bmp, bool bFromSyncEdit)
+		{
+			SvgManager.Instance.AddImage(x, y, bmp);
+			SyncSurface();
+			CanShot=true;
 		}
 		
 		public void OnActivityResult(int requestCode, Result resultCode, Intent data)
@@ -2189,7 +2193,7 @@ namespace TelmeNix
 			painter.StrokeCap = Paint.Cap.Round;
 			painter.StrokeJoin = Paint.Join.Round;
 			painter.SetStyle(Paint.Style.Stroke);
-			if (SvgManager.Instance.CurrentOperationState == OperationState.MouseSelect)
+			if (SvgManager.Instance.CurrentOperationState == OperationState.STATE_MOUSE)
 			{
 				if (SvgManager.Instance.CurrentSvgElement == null)
 				{
@@ -2199,7 +2203,7 @@ namespace TelmeNix
 					                m_ptPrev.X, m_ptPrev.Y , painter);
 				}
 			}
-			else if (SvgManager.Instance.CurrentOperationState == OperationState.Eraser)
+			else if (SvgManager.Instance.CurrentOperationState == OperationState.STATE_ERASER)
 			{
 				painter.StrokeWidth = 2;
 				canvas.DrawOval(new RectF( EraserRect.Left,EraserRect.Top,EraserRect.Left + SvgManager.Instance.EraserWidth, EraserRect.Top + SvgManager.Instance.EraserWidth), painter);
@@ -2372,7 +2376,7 @@ namespace TelmeNix
 			}
 			m_ptMouseDown = ptDown;
 			
-			if (SvgManager.Instance.CurrentOperationState == OperationState.MouseSelect)
+			if (SvgManager.Instance.CurrentOperationState == OperationState.STATE_MOUSE)
 			{
 				// In select mode, a tap while a video is playing only closes the video.
 				if (mPlayingVideo)
@@ -2386,7 +2390,7 @@ namespace TelmeNix
 				ppCurrent = SvgManager.Instance.SelectObjectOnMouseDown(ptDown);
 				m_ptPPrev = m_ptPrev = ptDown;
 			}
-			else if(SvgManager.Instance.CurrentOperationState == OperationState.Pen || SvgManager.Instance.CurrentOperationState == OperationState.Pen2)
+			else if(SvgManager.Instance.CurrentOperationState == OperationState.STATE_BRUSH_LINE || SvgManager.Instance.CurrentOperationState == OperationState.STATE_MODEPOLYLINE)
 			{
 				RemoveCallbacks(mPolylineGroupRunnable);
 				
@@ -2399,7 +2403,7 @@ namespace TelmeNix
 
 				m_ptPPrev = m_ptPrev = ptDown;
 			}
-			else if (SvgManager.Instance.CurrentOperationState == OperationState.Eraser)
+			else if (SvgManager.Instance.CurrentOperationState == OperationState.STATE_ERASER)
 			{
 				// The eraser is a square EraserWidth wide, centred on the touch. For example, a
 				// width of 40 at (100,100) gives the rectangle 80,80,40,40.
@@ -2411,9 +2415,9 @@ namespace TelmeNix
 
 				m_ptPPrev = m_ptPrev = ptDown;
 			}
-			else if (SvgManager.Instance.CurrentOperationState == OperationState.Text)
+			else if (SvgManager.Instance.CurrentOperationState == OperationState.STATE_TEXT)
 			{
-						SvgManager.Instance.CurrentPenType =PenType.NormalPen;
+						SvgManager.Instance.CurrentPenType =PenType.PenType_Regular;
 						if (m_EditText == null)
 						{
 							ShowTextEdit();
@@ -2428,7 +2432,7 @@ namespace TelmeNix
 						}
 						UpdateTextEdit((int)ptDown.X, (int)ptDown.Y);
 			}
-			else if(SvgManager.Instance.AddElementToOperate(ptDown.X,ptDown.Y,OperationState.None)!=null)
+			else if(SvgManager.Instance.AddElementToOperate(ptDown.X,ptDown.Y,OperationState.STATE_IDLE)!=null)
 			{
 					SvgManager.Instance.IsDirty = true;
 			}
@@ -2592,7 +2596,7 @@ namespace TelmeNix
 				}
 			}
 			
-			if (SvgManager.Instance.CurrentOperationState == OperationState.MouseSelect)
+			if (SvgManager.Instance.CurrentOperationState == OperationState.STATE_MOUSE)
 			{
 				Selecting = true;
 				// Moving more than 20 px from the down point cancels the pending long press.
@@ -2610,7 +2614,7 @@ namespace TelmeNix
 				}
 				else if (SvgManager.Instance.CurrentSvgElement != null)
 				{
-					if (ppCurrent == SvgElement.PointPosition.Focus)
+					if (ppCurrent == SvgElement.PointPosition.ppSelect)
 					{					
 
 						// In share mode, dragging a selected element's body starts a share drag
@@ -2623,7 +2627,7 @@ namespace TelmeNix
 							SvgManager.Instance.ProcessPan(m_ptPrev, point);
 						}
 					}
-					else if (ppCurrent == SvgElement.PointPosition.Stretch)
+					else if (ppCurrent == SvgElement.PointPosition.ppRotate)
 					{
 						if(!SvgManager.Instance.CurrentSvgElement.IsRotate)
 						{
@@ -2632,14 +2636,14 @@ namespace TelmeNix
 						}
 						
 					}
-					else if (ppCurrent == SvgElement.PointPosition.Zoom)
+					else if (ppCurrent == SvgElement.PointPosition.ppScale)
 					{
 						if(!SvgManager.Instance.CurrentSvgElement.IsZoom)
 						{
 							SvgManager.Instance.CurrentSvgElement.SvgStretch(point);
 						}
 					}
-					else if (ppCurrent == SvgElement.PointPosition.HotPoint)
+					else if (ppCurrent == SvgElement.PointPosition.ppHotPoints)
 					{
 						SvgManager.Instance.CurrentSvgElement.SvgMoveHotPoint(point);
 					}
@@ -2654,7 +2658,7 @@ namespace TelmeNix
 				m_ptPrev = point;
 				SyncSurface();
 			}
-			else if (SvgManager.Instance.CurrentOperationState == OperationState.Pen || SvgManager.Instance.CurrentOperationState == OperationState.Pen2)
+			else if (SvgManager.Instance.CurrentOperationState == OperationState.STATE_BRUSH_LINE || SvgManager.Instance.CurrentOperationState == OperationState.STATE_MODEPOLYLINE)
 			{
 				
 				Selecting = false;
@@ -2665,7 +2669,7 @@ namespace TelmeNix
 				m_ptPrev = point;
 			
 			}
-			else if (SvgManager.Instance.CurrentOperationState == OperationState.Eraser)
+			else if (SvgManager.Instance.CurrentOperationState == OperationState.STATE_ERASER)
 			{
 				
 				Selecting = false;
@@ -2710,7 +2714,7 @@ namespace TelmeNix
 					nTouchEvent--;
 				}
 			}
-			if (SvgManager.Instance.CurrentOperationState == OperationState.MouseSelect)
+			if (SvgManager.Instance.CurrentOperationState == OperationState.STATE_MOUSE)
 			{
 				RemoveCallbacks(mLongPressRunnable);
 				// Lifting during a share drag removes the preview and reports the drop in screen
@@ -2726,7 +2730,7 @@ namespace TelmeNix
 				
 				if (SvgManager.Instance.CurrentSvgElement != null)
 				{
-					if (ppCurrent == SvgElement.PointPosition.Link)
+					if (ppCurrent == SvgElement.PointPosition.ppTargetLink)
 					{
 						// The link check is case-sensitive for ".mp4", while ".wmv" is matched
 						// after lower-casing.
@@ -2736,7 +2740,7 @@ namespace TelmeNix
 							SvgManager.Instance.ResetSvgSelectFlag();
 						}
 					}
-					else if (ppCurrent == SvgElement.PointPosition.Play)
+					else if (ppCurrent == SvgElement.PointPosition.ppVoice)
 					{
 						// A tap on a playing voice element stops it. Otherwise the player is reset
 						// and started on the element's Voice source. Reset must come before
@@ -2776,7 +2780,7 @@ namespace TelmeNix
 					HideMiniControlLayout();
 				}
 				
-			}else if (SvgManager.Instance.CurrentOperationState ==  OperationState.Pen || SvgManager.Instance.CurrentOperationState ==  OperationState.Pen2)
+			}else if (SvgManager.Instance.CurrentOperationState ==  OperationState.STATE_BRUSH_LINE || SvgManager.Instance.CurrentOperationState ==  OperationState.STATE_MODEPOLYLINE)
 			{
 				SvgManager.Instance.OnPenUp(point);
 				SyncSurface();
@@ -2784,7 +2788,7 @@ namespace TelmeNix
 				// it and continue the same group.
 				PostDelayed(mPolylineGroupRunnable, SvgPolyline.INTERVAL);
 			}
-			else if (SvgManager.Instance.CurrentOperationState == OperationState.Eraser)
+			else if (SvgManager.Instance.CurrentOperationState == OperationState.STATE_ERASER)
 			{
 				if (m_bErasing)
 				{

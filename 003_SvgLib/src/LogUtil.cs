@@ -26,3 +26,6 @@ namespace SvgLib
         }
     }
 }
+namespace SvgLib.Utils
+{
+}

@@ -53,7 +53,10 @@ namespace SvgLib
             OperationType_Erase,
             OperationType_Delete,
             OperationType_HotpointMove,
-            OperationType_Flip
+            OperationType_Flip,
+            OperationType_None = -1,
+            OperationType_Undefined = -1,
+            OperationType_Data = -1
         };
 
         /// <summary>
@@ -484,4 +487,7 @@ namespace SvgLib
         }
     }
 
+}
+namespace SvgLib.Operations
+{
 }

@@ -6,6 +6,8 @@ using SvgLib.Utils;
 using System.ComponentModel;
 using System.Drawing;
 using Rectangle = System.Drawing.Rectangle;
+using Color = System.Drawing.Color;
+using PointF = System.Drawing.PointF;
 
 namespace SvgLib.Elements
 {

@@ -292,6 +292,19 @@ namespace SvgLib.Elements
 					g.Restore();
                 }
                 /// <summary>
+                /// Draws a two-point polyline as a line: its end follows the pointer from the
+                /// anchor set with SetInitOperationPostion.
+                /// </summary>
+                public override bool SvgStretchInit(PointF point)
+                {
+                        m_ptInitStretchCurrent = point;
+                        Points = InitXPos.ToString("f2", localFormatProvider) + "," + InitYPos.ToString("f2", localFormatProvider) + " " + point.X.ToString("f2", localFormatProvider) + "," + point.Y.ToString("f2", localFormatProvider);
+                        CX = CY = RX = RY = "";
+                        XCenter = YCenter = XRotateCenter = YRotateCenter = 0;
+                        FinishEleAttr();
+                        return true;
+                }
+                /// <summary>
                 /// Resizes the stroke by dragging. All scaling is taken from the committed baseline
                 /// (pointArray0, WidthValue0, HeightValue0), not from the current points, so
                 /// repeated drag events do not add up. SvgEnd is what moves the baseline forward.
@@ -665,8 +678,8 @@ namespace SvgLib.Elements
                                         string sPolyline = "";
                                         for (int i = 0; i < pointArray.Length; i++)
                                         {
-                                                x = pointArray[i].X + XCenter;
-                                                y = pointArray[i].Y + YCenter;
+                                                x = pointArray[i].X;
+                                                y = pointArray[i].Y;
                                                 sPolyline += x.ToString("f2", localFormatProvider) + "," + y.ToString("f2", localFormatProvider) + " ";
                                         }
                                         sPolyline = sPolyline.Trim();

@@ -129,6 +129,7 @@ namespace SvgLib.Framework
 
         public override void FinishEleAttr()
         {
+            base.FinishEleAttr();
             if (CX.Length > 0)
             {
                 nCx = SvgDoc.ParseFloat(CX, SvgElement.localFormatProvider);

@@ -88,7 +88,8 @@ namespace SvgLib.Framework
             ppHotRegions,      
             ppHotOtherRegions,      
             ppTextBeam,
-            ppVoice
+            ppVoice,
+            ppInside = ppSelect
         };
 
         #region Event definition
@@ -617,7 +618,7 @@ namespace SvgLib.Framework
         /// </summary>
         /// <param name="type"></param>
         /// <param name="objValue"></param>
-        protected void AddAttr(SvgAttribute.SvgAttributeType type, object objValue)
+        protected void AddAttr(SvgAttribute.SvgAttributeType type, object objValue = null)
         {
             SvgAttribute obj = new SvgAttribute(type);
             obj.Value = objValue;
@@ -3105,7 +3106,7 @@ namespace SvgLib.Framework
 
 
         #region mouse Handling
-        public virtual bool SvgMoveHotPoint(PointF pt, bool bNeedTranslate)
+        public virtual bool SvgMoveHotPoint(PointF pt, bool bNeedTranslate = false)
         {
             return true;
         }

@@ -5,7 +5,6 @@ using Android.Hardware;
 using Android.Views;
 using Android.Graphics;
 using Android.App;
-using AUtil;
 using Java.Lang;
 
 namespace TelmeNix.MyActivity.Camera

@@ -11,8 +11,6 @@ using Android.Views.Animations;
 using Android.Widget;
 using System;
 using System.Text;
-using TelmeNix.Util;
-using TraceBook.Entity.Implements;
 using TelmeNix;
 
 namespace TelmeNix.MyActivity.Camera

@@ -1,5 +1,4 @@
 using System;
-using AUtil;
 using Java.Lang;
 using Math = System.Math;
 

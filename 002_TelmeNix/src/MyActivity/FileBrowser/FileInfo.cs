@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Android.Graphics;
-using AUtil;
 using Java.Lang;
 using Exception = System.Exception;
 using Math = System.Math;

@@ -1,5 +1,4 @@
 using Android.OS;
-using AUtil;
 using Java.Lang;
 
 namespace TelmeNix.MyActivity.FileBrowser

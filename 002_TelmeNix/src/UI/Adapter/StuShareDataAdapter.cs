@@ -4,7 +4,6 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using TelmeNix.UI.Entity;
-using TelmeNix.N;
 
 namespace TelmeNix.UI.Adapter
 {

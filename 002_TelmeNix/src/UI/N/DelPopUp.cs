@@ -40,7 +40,7 @@ namespace TelmeNix.UI.N
 
             ibtMiBack = (ImageButton)view.FindViewById(Resource.Id.ibtMiBack);
             ibtTiBack = (ImageButton)view.FindViewById(Resource.Id.ibtTiBack);
-            iParentBt = (ImageButton)MainActivity.Instance.FindViewById(Resource.Id.ibtDel);
+            iParentBt = (ImageButton)MainActivity.Instance.FindViewById(Resource.Id.ibdelete);
 
             ibtMiBack.SetOnClickListener(this);
             ibtTiBack.SetOnClickListener(this);

@@ -4,7 +4,7 @@ using Android.Views;
 using Android.Widget;
 using TelmeNix.Utils;
 using Android.Content;
-using SvgLib.Framework.SvgAttribute;
+using static SvgLib.Framework.SvgAttribute;
 
 namespace TelmeNix.UI.N
 {
@@ -42,7 +42,7 @@ namespace TelmeNix.UI.N
             ibtUnDo = (ImageButton)view.FindViewById(Resource.Id.ibtUndo);
             ibtReDo = (ImageButton)view.FindViewById(Resource.Id.ibtRedo);
             // The toolbar button's icon changes to match the last chosen action.
-            iParentBt = (ImageButton)MainActivity.Instance.FindViewById(Resource.Id.ibtDo);
+            iParentBt = (ImageButton)MainActivity.Instance.FindViewById(Resource.Id.ibdoedit);
 
             ibtUnDo.SetOnClickListener(this);
             ibtReDo.SetOnClickListener(this);

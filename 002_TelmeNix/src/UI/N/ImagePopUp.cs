@@ -44,7 +44,7 @@ namespace TelmeNix.UI.N
 
             ibtPicture = (ImageButton)contentView.FindViewById(Resource.Id.btPicture);
             ibtCamera = (ImageButton)contentView.FindViewById(Resource.Id.btCamera);
-            iParentBt = (ImageButton)MainActivity.Instance.FindViewById(Resource.Id.btInsertImage);
+            iParentBt = (ImageButton)MainActivity.Instance.FindViewById(Resource.Id.ibimage);
 
             ibtPicture.SetOnClickListener(this);
             ibtCamera.SetOnClickListener(this);
@@ -83,7 +83,7 @@ namespace TelmeNix.UI.N
 
             ibtPicture = (ImageButton)contentView.FindViewById(Resource.Id.btPicture);
             ibtCamera = (ImageButton)contentView.FindViewById(Resource.Id.btCamera);
-            iParentBt = (ImageButton)MainActivity.Instance.FindViewById(Resource.Id.btInsertImage);
+            iParentBt = (ImageButton)MainActivity.Instance.FindViewById(Resource.Id.ibimage);
 
             ibtPicture.SetOnClickListener(this);
             ibtCamera.SetOnClickListener(this);

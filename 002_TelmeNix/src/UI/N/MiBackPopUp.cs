@@ -4,7 +4,7 @@ using Android.Views;
 using Android.Widget;
 using Android.Graphics.Drawables;
 using SvgLib;
-using SvgLib.Framework.SvgAttribute;
+using static SvgLib.Framework.SvgAttribute;
 
 namespace TelmeNix.UI.N
 {
@@ -54,7 +54,7 @@ namespace TelmeNix.UI.N
             ibtMiBack = (ImageButton)contentView.FindViewById(Resource.Id.btMiBack);
             ibtTiBack = (ImageButton)contentView.FindViewById(Resource.Id.btTiBack);
             ibtBlank = (ImageButton)contentView.FindViewById(Resource.Id.btBlank);
-            iParentBt = (ImageButton)MainActivity.Instance.FindViewById(Resource.Id.btMiTiBack);
+            iParentBt = (ImageButton)MainActivity.Instance.FindViewById(Resource.Id.ibmiback);
 
             ibtMiBack.SetOnClickListener(this);
             ibtTiBack.SetOnClickListener(this);
@@ -101,19 +101,19 @@ namespace TelmeNix.UI.N
                     pop.Dismiss();
                     iParentBt.SetImageResource(Resource.Drawable.MiBack);
 
-                    SvgManager.Instance.CurrentSvgDocument.BackgroundImage = SvgBackgroundImage.Background;
+                    SvgManager.Instance.CurrentSvgDocument.BackgroundImage = SvgBackgroundImage.MiZi;
                     break;
                 case Resource.Id.btTiBack:
                     pop.Dismiss();
                     iParentBt.SetImageResource(Resource.Drawable.TiBack);
 
-                    SvgManager.Instance.CurrentSvgDocument.BackgroundImage = SvgBackgroundImage.BlackBoard;
+                    SvgManager.Instance.CurrentSvgDocument.BackgroundImage = SvgBackgroundImage.TianGe;
                     break;
                 case Resource.Id.btBlank:
                     pop.Dismiss();
                     iParentBt.SetImageResource(Resource.Drawable.btnMiBlank);
 
-                    SvgManager.Instance.CurrentSvgDocument.BackgroundImage = SvgBackgroundImage.White;
+                    SvgManager.Instance.CurrentSvgDocument.BackgroundImage = SvgBackgroundImage.None;
                     break;
                 default:
                     break;

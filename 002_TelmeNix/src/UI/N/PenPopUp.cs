@@ -63,7 +63,7 @@ namespace TelmeNix.UI.N
             ibtBlue = (ImageButton)view.FindViewById(Resource.Id.ibtBlue);
             ibtPurple = (ImageButton)view.FindViewById(Resource.Id.ibtPurple);
             ibtBlack = (ImageButton)view.FindViewById(Resource.Id.ibtBlack);
-            iParentBt = (ImageButton)MainActivity.Instance.FindViewById(Resource.Id.ibtPen);
+            iParentBt = (ImageButton)MainActivity.Instance.FindViewById(Resource.Id.ibpen);
 
             ibtBig.SetOnClickListener(this);
             ibtMiddle.SetOnClickListener(this);

@@ -62,7 +62,7 @@ namespace TelmeNix.UI.N
             ibtPOLYGON = (ImageButton)view.FindViewById(Resource.Id.ibtPOLYGON);
             ibtELLIPSE = (ImageButton)view.FindViewById(Resource.Id.ibtELLIPSE);
             ibtLine = (ImageButton)view.FindViewById(Resource.Id.ibtLine);
-            iParentBt = (ImageButton)MainActivity.Instance.FindViewById(Resource.Id.ibtShape);
+            iParentBt = (ImageButton)MainActivity.Instance.FindViewById(Resource.Id.ibshape);
             ibtRect1.SetOnClickListener(this);
             ibtOval.SetOnClickListener(this);
             ibtTriangle.SetOnClickListener(this);
@@ -139,7 +139,7 @@ namespace TelmeNix.UI.N
                         // handler does not re-click.
                         pop.Dismiss();
                         iParentBt.SetImageResource(Resource.Drawable.icon_square);
-                        MainActivity.Instance.MainView.LastShapeState = OperationState.DrawRect;
+                        MainActivity.Instance.MainView.LastShapeState = OperationState.STATE_RECT;
 
 
                         break;
@@ -148,7 +148,7 @@ namespace TelmeNix.UI.N
                     {
                         pop.Dismiss();
                         iParentBt.SetImageResource(Resource.Drawable.icon_contour);
-                        MainActivity.Instance.MainView.LastShapeState = OperationState.DrawRectRound;
+                        MainActivity.Instance.MainView.LastShapeState = OperationState.STATE_RECT;
 
 
                         break;
@@ -157,7 +157,7 @@ namespace TelmeNix.UI.N
                     {
                         pop.Dismiss();
                         iParentBt.SetImageResource(Resource.Drawable.icon_trianglee);
-                        MainActivity.Instance.MainView.LastShapeState = OperationState.DrawTriangleL;
+                        MainActivity.Instance.MainView.LastShapeState = OperationState.STATE_TRIANGLE;
 
                         break;
                     }
@@ -165,7 +165,7 @@ namespace TelmeNix.UI.N
                     {
                         pop.Dismiss();
                         iParentBt.SetImageResource(Resource.Drawable.icon_right_sangle);
-                        MainActivity.Instance.MainView.LastShapeState = OperationState.DrawTriangleR;
+                        MainActivity.Instance.MainView.LastShapeState = OperationState.STATE_RIGHT_ANGLED_TRIANGLE;
 
 
                         break;
@@ -174,7 +174,7 @@ namespace TelmeNix.UI.N
                     {
                         pop.Dismiss();
                         iParentBt.SetImageResource(Resource.Drawable.icon_scalene);
-                        MainActivity.Instance.MainView.LastShapeState = OperationState.DrawTrapezoid;
+                        MainActivity.Instance.MainView.LastShapeState = OperationState.STATE_TRAPEZIA;
 
                         break;
                     }
@@ -182,7 +182,7 @@ namespace TelmeNix.UI.N
                     {
                         pop.Dismiss();
                         iParentBt.SetImageResource(Resource.Drawable.icon_ellipse);
-                        MainActivity.Instance.MainView.LastShapeState = OperationState.DrawOval;
+                        MainActivity.Instance.MainView.LastShapeState = OperationState.STATE_ELLIPSE;
 
                         break;
                     }
@@ -190,7 +190,7 @@ namespace TelmeNix.UI.N
                     {
                         pop.Dismiss();
                         iParentBt.SetImageResource(Resource.Drawable.icon_undline);
-                        MainActivity.Instance.MainView.LastShapeState = OperationState.DrawLine;
+                        MainActivity.Instance.MainView.LastShapeState = OperationState.STATE_LINE;
 
                         break;
                     }
@@ -198,7 +198,7 @@ namespace TelmeNix.UI.N
                     {
                         pop.Dismiss();
                         iParentBt.SetImageResource(Resource.Drawable.icon_parallelogram);
-                        MainActivity.Instance.MainView.LastShapeState = OperationState.DrawParallelogram;
+                        MainActivity.Instance.MainView.LastShapeState = OperationState.STATE_PARALLELOGRAM;
 
                         break;
                     }
@@ -206,7 +206,7 @@ namespace TelmeNix.UI.N
                     {
                         pop.Dismiss();
                         iParentBt.SetImageResource(Resource.Drawable.icon_pentagon);
-                        MainActivity.Instance.MainView.LastShapeState = OperationState.DrawPolygon;
+                        MainActivity.Instance.MainView.LastShapeState = OperationState.STATE_POLYGON;
 
                         break;
                     }

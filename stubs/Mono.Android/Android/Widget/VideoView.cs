@@ -1,0 +1,35 @@
+// Stand-in for the Android platform API (Mono.Android): VideoView, a player view that holds its video and whether it plays.
+using Android.Content;
+using Android.Util;
+using Android.Views;
+
+namespace Android.Widget
+{
+    public class VideoView : SurfaceView
+    {
+        MediaController mController;
+        Android.Net.Uri mUri;
+
+        public VideoView(Context context) : base(context) { }
+
+        public VideoView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public virtual bool IsPlaying { get; private set; }
+
+        public virtual void SetMediaController(MediaController controller) => mController = controller;
+
+        public virtual void SetVideoURI(Android.Net.Uri uri)
+        {
+            mUri = uri;
+            RequestLayout();
+        }
+
+        public virtual void Start() => IsPlaying = mUri != null;
+
+        public virtual void StopPlayback()
+        {
+            IsPlaying = false;
+            mUri = null;
+        }
+    }
+}

@@ -1,0 +1,156 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using Android.Graphics;
+using SkiaSharp;
+using SvgLib.Elements;
+using SvgLib.Framework;
+using Xunit;
+
+using Bitmap = Android.Graphics.Bitmap;
+using Color = System.Drawing.Color;
+using PointF = System.Drawing.PointF;
+
+namespace TelmeNix.Tests
+{
+    public class SvgLibTests
+    {
+        static string F(float v)
+        {
+            return v.ToString("f2", SvgElement.localFormatProvider);
+        }
+
+        static T Add<T>(SvgDoc doc, T e) where T : SvgElement
+        {
+            doc.AddElement(doc.GetSvgTopGroup(), e);
+            e.FinishEleAttr();
+            e.SvgEnd();
+            return e;
+        }
+
+        static T Styled<T>(T shape, Color fill) where T : SvgBasicShape
+        {
+            shape.Fill = fill;
+            shape.Stroke = Color.Black;
+            shape.StrokeWidth = 2;
+            return shape;
+        }
+
+        // Where NewPage puts its elements; the text's box is wide enough for its glyphs.
+        static readonly RectangleF[] Boxes =
+        {
+            new RectangleF(20, 20, 80, 60), new RectangleF(130, 25, 80, 50), new RectangleF(250, 20, 60, 60), new RectangleF(340, 20, 80, 60),
+            new RectangleF(20, 120, 80, 60), new RectangleF(130, 120, 80, 60), new RectangleF(240, 100, 150, 90), new RectangleF(400, 130, 40, 30)
+        };
+
+        // One element of each kind, side by side on a 480x200 area of the page.
+        static SvgDoc NewPage()
+        {
+            SvgDoc doc = new SvgDoc();
+            Add(doc, Styled(new SvgRect(doc) { X = F(20), Y = F(20), Width = F(80), Height = F(60) }, Color.Red));
+            Add(doc, Styled(new SvgEllipse(doc) { CX = F(170), CY = F(50), Width = F(80), Height = F(50) }, Color.Blue));
+            Add(doc, Styled(new SvgCircle(doc, F(280), F(50), F(30)), Color.Green));
+            Add(doc, Styled(new SvgPolygon(doc, "360$00,20$00 420$00,80$00 340$00,80$00"), Color.Orange));
+            Add(doc, Styled(new SvgPolyline(doc, "20$00,120$00 60$00,180$00 100$00,130$00"), Color.Transparent));
+            Add(doc, Styled(new SvgTrapezia(doc) { X = F(130), Y = F(120), Width = F(80), Height = F(60), Type = SvgAttribute.SvgTrapeziaType.general }, Color.Purple));
+            SvgText text = Add(doc, new SvgText(doc) { X = F(240), Y = F(120), FontSize = F(20), Fill = Color.Black });
+            string[] lines = { "a < b", "c & d" };
+            for (int i = 0; i < lines.Length; i++)
+            {
+                SvgTSpan span = doc.AddTSpan(text);
+                span.X = F(0);
+                span.Y = F(20 + 30 * i);
+                span.FontSize = text.FontSize;
+                span.Fill = text.Fill;
+                span.ElementValue = lines[i];
+                span.FinishEleAttr();
+            }
+            text.UpdateBoundingFromChildren();
+            SvgImage image = doc.AddImage(doc.GetSvgTopGroup());
+            Bitmap bitmap = Bitmap.CreateBitmap(40, 30, Bitmap.Config.Argb8888);
+            new Canvas(bitmap).DrawColor(Android.Graphics.Color.Blue);
+            image.EncodeWithImage(bitmap);
+            image.X = F(400);
+            image.Y = F(130);
+            image.FinishEleAttr();
+            image.SvgEnd();
+            return doc;
+        }
+
+        static List<SvgElement> TopElements(SvgDoc doc)
+        {
+            List<SvgElement> list = new List<SvgElement>();
+            for (SvgElement e = doc.GetSvgTopGroup().Child; e != null; e = e.Next)
+                list.Add(e);
+            return list;
+        }
+
+        [Fact]
+        public void PageWrittenToXmlReadsBackWithTheSameElementsAndAttributes()
+        {
+            SvgDoc page = NewPage();
+            SvgDoc read = SvgDoc.LoadPage(page.GetSvgRoot().GetTagXml());
+            List<SvgElement> before = TopElements(page), after = TopElements(read);
+            Assert.Equal(new[] { "rect", "ellipse", "circle", "polygon", "polyline", "trapezia", "text", "image" }, after.ConvertAll(e => e.ElementName));
+            for (int i = 0; i < before.Count; i++)
+                Assert.Equal(before[i].GetTagXml(), after[i].GetTagXml());
+            Assert.Equal(new[] { "a < b", "c & d" }, new[] { after[6].Child.ElementValue, after[6].Child.Next.ElementValue });
+            Assert.Equal(page.GUID, read.GUID);
+        }
+
+        static SKBitmap Draw(SvgDoc doc, int width, int height)
+        {
+            Bitmap bitmap = Bitmap.CreateBitmap(width, height, Bitmap.Config.Argb8888);
+            Canvas canvas = new Canvas(bitmap);
+            canvas.DrawColor(new Android.Graphics.Color(-1));
+            foreach (SvgElement e in TopElements(doc))
+            {
+                canvas.Save();
+                e.DrawShape(canvas);
+                canvas.Restore();
+            }
+            MemoryStream png = new MemoryStream();
+            bitmap.Compress(Bitmap.CompressFormat.Png, 100, png);
+            return SKBitmap.Decode(png.ToArray());
+        }
+
+        [Fact]
+        public void DrawnPageChangesThePixelsUnderItsShapesAndNoOthers()
+        {
+            SvgDoc page = NewPage();
+            SKBitmap pixels = Draw(page, 480, 220);
+            List<RectangleF> boxes = new List<RectangleF>(Boxes).ConvertAll(b => RectangleF.Inflate(b, 6, 6));
+            int[] changed = new int[boxes.Count];
+            for (int y = 0; y < pixels.Height; y++)
+            {
+                for (int x = 0; x < pixels.Width; x++)
+                {
+                    if (pixels.GetPixel(x, y) == SKColors.White)
+                        continue;
+                    int i = boxes.FindIndex(b => b.Contains(x, y));
+                    Assert.True(i >= 0, "pixel " + x + "," + y + " is off every shape");
+                    changed[i]++;
+                }
+            }
+            // The text is left out: its glyphs depend on the fonts of the machine.
+            for (int i = 0; i < changed.Length; i++)
+                Assert.True(i == 6 || changed[i] > 100, "element " + i + " changed " + changed[i] + " pixels");
+        }
+
+        [Fact]
+        public void SearchPointFindsADrawnShapeInsideItAndNotFarOutside()
+        {
+            SvgDoc page = NewPage();
+            Draw(page, 480, 220);
+            List<SvgElement> elements = TopElements(page);
+            Assert.Equal(SvgElement.PointPosition.ppSelect, elements[0].SearchPoint(new PointF(60, 50)));
+            Assert.Equal(SvgElement.PointPosition.ppUndefined, elements[0].SearchPoint(new PointF(300, 190)));
+            // Shapes without fill are found near their outline or points only.
+            ((SvgRect)elements[0]).Fill = Color.Transparent;
+            Assert.Equal(SvgElement.PointPosition.ppUndefined, elements[0].SearchPoint(new PointF(60, 50)));
+            Assert.Equal(SvgElement.PointPosition.ppSelect, elements[0].SearchPoint(new PointF(22, 50)));
+            Assert.Equal(SvgElement.PointPosition.ppSelect, elements[4].SearchPoint(new PointF(62, 176)));
+            Assert.Equal(SvgElement.PointPosition.ppUndefined, elements[4].SearchPoint(new PointF(80, 125)));
+        }
+    }
+}

@@ -17,6 +17,7 @@ namespace Android.App
         Window window;
         internal string title, message;
         internal bool cancelable = true;
+        bool backDown;
 
         public Dialog(Context context) { this.context = context; }
 
@@ -72,10 +73,11 @@ namespace Android.App
 
         public virtual void Cancel() => Dismiss();
 
-        // Back cancels the dialog on top, unless it was made not cancelable.
+        // Back cancels the dialog on top when the key comes up after it went down here, unless it was made not cancelable.
         public virtual bool DispatchKeyEvent(KeyEvent e)
         {
-            if (e.KeyCode == Keycode.Back && e.Action == KeyEventActions.Up && cancelable) Cancel();
+            if (e.KeyCode == Keycode.Back && e.Action == KeyEventActions.Up && backDown && cancelable) Cancel();
+            if (e.KeyCode == Keycode.Back) backDown = e.Action == KeyEventActions.Down;
             return e.KeyCode == Keycode.Back;
         }
     }

@@ -41,8 +41,6 @@ namespace Android.Views
 
         public int ActionIndex => (mAction >> 8) & 0xff;
 
-        public int PointerCount => mRaw.Length / 2;
-
         public float RawX => mRaw[0];
 
         public float RawY => mRaw[1];
@@ -81,9 +79,9 @@ namespace Android.Views
     {
         readonly float mX, mY;
 
-        internal DragEvent(DragAction action, float x, float y, ClipData data, bool result)
+        internal DragEvent(DragAction action, float x, float y, ClipData data)
         {
-            Action = action; mX = x; mY = y; Result = result;
+            Action = action; mX = x; mY = y;
             ClipDescription = action == DragAction.Ended ? null : data.Description;
             ClipData = action == DragAction.Drop ? data : null;
         }
@@ -93,8 +91,6 @@ namespace Android.Views
         public ClipDescription ClipDescription { get; }
 
         public ClipData ClipData { get; }
-
-        public bool Result { get; }
 
         public float GetX() => mX;
 

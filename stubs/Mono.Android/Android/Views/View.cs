@@ -15,7 +15,7 @@ namespace Android.Views
 
     public enum MeasureSpecMode { Unspecified = 0, Exactly = 1073741824, AtMost = int.MinValue }
 
-    public enum FocusSearchDirection { Backward = 1, Forward = 2 }
+    public enum FocusSearchDirection { Backward = 1 }
 
     public enum ScrollbarStyles { InsideOverlay = 0 }
 
@@ -78,6 +78,7 @@ namespace Android.Views
         IOnLongClickListener mOnLongClick;
         IOnTouchListener mOnTouch;
         internal IOnDragListener mOnDrag;
+        internal View mFocus;
         EventHandler mClick;
         EventHandler<LongClickEventArgs> mLongClickHandler;
         bool mPressed, mHasPerformedLongPress;
@@ -287,26 +288,20 @@ namespace Android.Views
             if (mLongPress != null) RemoveCallbacks(mLongPress);
         }
 
-        internal bool DispatchDragEvent(DragEvent e)
-        {
-            bool r = mOnDrag != null && mOnDrag.OnDrag(this, e);
-            if (this is ViewGroup g)
-                foreach (var c in g.Children.ToArray())
-                    if (e.Action == DragAction.Started || e.Action == DragAction.Ended) r |= c.DispatchDragEvent(e);
-            return r;
-        }
-
         public bool StartDrag(ClipData data, DragShadowBuilder shadowBuilder, Java.Lang.Object myLocalState, int flags)
         {
             if (RootView == null) return false;
-            WindowManagerImpl.StartDrag(data, shadowBuilder);
+            WindowManagerImpl.StartDrag(data);
             return true;
         }
 
+        // The focus of a view tree is kept by its top view.
         public bool RequestFocus()
         {
             if (!Focusable && !FocusableInTouchMode) return false;
-            WindowManagerImpl.FocusedView = this;
+            View top = this;
+            while (top.mParent != null) top = top.mParent;
+            top.mFocus = this;
             return true;
         }
 
@@ -443,7 +438,7 @@ namespace Android.Views
         {
             if (Width <= 0 || Height <= 0) return;
             mDrawingCache = Bitmap.CreateBitmap(Width, Height, Bitmap.Config.Argb8888);
-            Draw(new Canvas(mDrawingCache));
+            using (var canvas = new Canvas(mDrawingCache)) Draw(canvas);
         }
 
         public virtual void DestroyDrawingCache() => mDrawingCache = null;

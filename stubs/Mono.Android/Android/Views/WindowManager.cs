@@ -12,7 +12,7 @@ using Android.Widget;
 namespace Android.Views
 {
     [Flags]
-    public enum GravityFlags { NoGravity = 0, CenterHorizontal = 1, Left = 3, Right = 5, CenterVertical = 16, Center = 17, Top = 48, Bottom = 80 }
+    public enum GravityFlags { CenterHorizontal = 1, Left = 3, Right = 5, CenterVertical = 16, Center = 17, Top = 48 }
 
     [Flags]
     public enum WindowManagerFlags
@@ -73,6 +73,29 @@ namespace Android.Views
 
     public class Window : Java.Lang.Object
     {
+        // The window's root, with the theme's window background: touches nothing took go to its activity, keys to its activity or dialog.
+        sealed class Decor : FrameLayout
+        {
+            readonly Window mWindow;
+
+            public Decor(Window window) : base(window.Context)
+            {
+                mWindow = window;
+                SetBackgroundDrawable(new Graphics.Drawables.ColorDrawable(new Color(unchecked((int)0xFFFAFAFA))));
+            }
+
+            App.Activity Activity => Context is App.Activity a && a.Window == mWindow ? a : null;
+
+            public override bool DispatchTouchEvent(MotionEvent e) => base.DispatchTouchEvent(e) || (Activity?.OnTouchEvent(e) ?? false);
+
+            public override bool DispatchKeyEvent(KeyEvent e)
+            {
+                if (Activity != null) return Activity.DispatchKeyEvent(e);
+                var d = App.Dialog.Current;
+                return d != null && d.Window == mWindow && d.DispatchKeyEvent(e);
+            }
+        }
+
         FrameLayout mDecor;
         WindowManagerLayoutParams mAttributes = new WindowManagerLayoutParams();
 
@@ -80,7 +103,7 @@ namespace Android.Views
 
         public Context Context { get; }
 
-        public View DecorView => mDecor ??= new FrameLayout(Context);
+        public View DecorView => mDecor ??= new Decor(this);
 
         public virtual WindowManagerLayoutParams Attributes
         {
@@ -163,26 +186,49 @@ namespace Android.Views
             }
             var old = Surface;
             Surface = Bitmap.CreateBitmap(Math.Max(1, View.Width), Math.Max(1, View.Height), Bitmap.Config.Argb8888);
-            if (View.Visibility == ViewStates.Visible) View.Draw(new Canvas(Surface));
+            if (View.Visibility == ViewStates.Visible)
+                using (var canvas = new Canvas(Surface)) View.Draw(canvas);
             old?.Recycle();
         }
     }
 
     public sealed class WindowManagerImpl : Java.Lang.Object, IWindowManager
     {
-        public static int ScreenWidth = 1280, ScreenHeight = 800;
         public static WindowManagerImpl Instance { get; } = new WindowManagerImpl();
+
+        // The screen: 1280x800 landscape unless the host sets another size before the first window.
+        public static int ScreenWidth = 1280, ScreenHeight = 800;
         internal static readonly Handler Handler = new Handler();
         static readonly List<ViewRoot> roots = new List<ViewRoot>();
         static ViewRoot touchRoot;
         static ClipData drag;
         static View dragOver;
+        static readonly HashSet<View> dragAccept = new HashSet<View>();
 
         WindowManagerImpl() { }
 
         public Display DefaultDisplay { get; } = new Display();
 
-        public static View FocusedView { get; internal set; }
+        // The focused view of the window that takes keys (the top one that can take focus).
+        public static View FocusedView
+        {
+            get
+            {
+                var w = FocusWindow();
+                var f = w?.mFocus;
+                for (var v = f; v != null; v = v.mParent)
+                    if (v == w) return f;
+                return null;
+            }
+        }
+
+        static View FocusWindow()
+        {
+            var all = Windows;
+            for (int i = all.Count - 1; i >= 0; i--)
+                if ((all[i].mViewRoot.Params.Flags & WindowManagerFlags.NotFocusable) == 0 && all[i].Visibility == ViewStates.Visible) return all[i];
+            return null;
+        }
 
         static ViewRoot Root(View view) => view.mViewRoot ?? throw new Java.Lang.IllegalArgumentException("View not attached to window manager");
 
@@ -209,8 +255,6 @@ namespace Android.Views
             view.mViewRoot = null;
             view.DispatchDetached();
             if (touchRoot == root) touchRoot = null;
-            for (var f = FocusedView; f != null; f = f.mParent)
-                if (f == view) FocusedView = null;
         }
 
         public void RemoveViewImmediate(View view) => RemoveView(view);
@@ -225,14 +269,19 @@ namespace Android.Views
         public static Bitmap DrawScreen()
         {
             var screen = Bitmap.CreateBitmap(ScreenWidth, ScreenHeight, Bitmap.Config.Argb8888);
-            var canvas = new Canvas(screen);
-            canvas.DrawColor(Color.Black);
             ViewRoot[] all;
             lock (roots) all = roots.ToArray();
-            foreach (var r in all)
-                if (r.Surface != null && !r.Surface.IsRecycled) canvas.DrawBitmap(r.Surface, r.Left, r.Y, null);
+            using (var canvas = new Canvas(screen))
+            {
+                canvas.DrawColor(Color.Black);
+                foreach (var r in all)
+                    if (r.Surface != null && !r.Surface.IsRecycled) canvas.DrawBitmap(r.Surface, r.Left, r.Y, null);
+            }
             return screen;
         }
+
+        // The name of the Resource.Id field of that value.
+        public static string IdName(int id) => ResourceTable.Name("Id", id);
 
         // The view with the id Resource.Id.<name>, looked for from the top window down.
         public static View FindViewByIdName(string name)
@@ -284,26 +333,32 @@ namespace Android.Views
             return root.View.DispatchTouchEvent(ev);
         }
 
-        // A key goes to the top window that can take focus; false when it did not use it (the activity gets it then).
+        // A key goes to the top window that can take focus: a popup, a dialog or an activity.
         public static bool DispatchKeyEvent(KeyEvent e)
         {
-            var all = Windows;
-            for (int i = all.Count - 1; i >= 0; i--)
-                if ((all[i].mViewRoot.Params.Flags & WindowManagerFlags.NotFocusable) == 0 && all[i].Visibility == ViewStates.Visible) return all[i].DispatchKeyEvent(e);
-            return false;
+            return FocusWindow()?.DispatchKeyEvent(e) ?? false;
         }
 
-        internal static void StartDrag(ClipData data, View.DragShadowBuilder shadow)
+        // A drag goes to the views whose drag listener took its start.
+        internal static void StartDrag(ClipData data)
         {
             drag = data;
             dragOver = null;
-            foreach (var w in Windows) w.DispatchDragEvent(new DragEvent(DragAction.Started, 0, 0, data, false));
+            dragAccept.Clear();
+            foreach (var w in Windows) AcceptDrag(w, new DragEvent(DragAction.Started, 0, 0, data));
+        }
+
+        static void AcceptDrag(View v, DragEvent e)
+        {
+            if (v.mOnDrag != null && v.mOnDrag.OnDrag(v, e)) dragAccept.Add(v);
+            if (v is ViewGroup g)
+                foreach (var c in g.Children.ToArray()) AcceptDrag(c, e);
         }
 
         // A clip dragged from another app and dropped at screen coordinates.
         public static void DropClip(ClipData data, float x, float y)
         {
-            StartDrag(data, null);
+            StartDrag(data);
             DragTo(x, y, DragAction.Location);
             DragTo(x, y, DragAction.Drop);
         }
@@ -321,15 +376,15 @@ namespace Android.Views
             var data = drag;
             if (target != dragOver)
             {
-                dragOver?.mOnDrag.OnDrag(dragOver, new DragEvent(DragAction.Exited, 0, 0, data, false));
-                target?.mOnDrag.OnDrag(target, new DragEvent(DragAction.Entered, lx, ly, data, false));
+                dragOver?.mOnDrag.OnDrag(dragOver, new DragEvent(DragAction.Exited, 0, 0, data));
+                target?.mOnDrag.OnDrag(target, new DragEvent(DragAction.Entered, lx, ly, data));
                 dragOver = target;
             }
-            bool result = target != null && target.mOnDrag.OnDrag(target, new DragEvent(action, lx, ly, data, false));
+            target?.mOnDrag.OnDrag(target, new DragEvent(action, lx, ly, data));
             if (action != DragAction.Drop) return;
             drag = null;
             dragOver = null;
-            foreach (var w in Windows) w.DispatchDragEvent(new DragEvent(DragAction.Ended, 0, 0, data, result));
+            foreach (var v in dragAccept.ToArray()) v.mOnDrag.OnDrag(v, new DragEvent(DragAction.Ended, 0, 0, data));
         }
 
         static View DragTarget(View v, float x, float y, ref float lx, ref float ly)
@@ -342,7 +397,7 @@ namespace Android.Views
                     var t = DragTarget(c, x - c.mLeft + g.ScrollX, y - c.mTop + g.ScrollY, ref lx, ref ly);
                     if (t != null) return t;
                 }
-            if (v.mOnDrag == null) return null;
+            if (!dragAccept.Contains(v)) return null;
             lx = x; ly = y;
             return v;
         }

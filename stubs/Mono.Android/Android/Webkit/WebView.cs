@@ -11,13 +11,13 @@ using SkiaSharp;
 
 namespace Android.Webkit
 {
-    public enum ClientError { Unknown = -1, FileNotFound = -14 }
+    public enum ClientError { FileNotFound = -14 }
 
     public abstract class WebSettings : Java.Lang.Object
     {
-        public enum PluginState { On = 0, OnDemand = 1, Off = 2 }
+        public enum PluginState { On = 0 }
 
-        public enum RenderPriority { Normal = 0, High = 1, Low = 2 }
+        public enum RenderPriority { High = 1 }
 
         public abstract bool AllowFileAccess { get; set; }
         public abstract bool BlockNetworkImage { get; set; }

@@ -15,6 +15,8 @@ namespace Android.Widget
         public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         public FrameLayout(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs) { }
+
+        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => new MarginLayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
     }
 
     public class ScrollView : FrameLayout
@@ -77,7 +79,8 @@ namespace Android.Widget
             set { mOrientation = value; RequestLayout(); }
         }
 
-        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => new LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
+        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() =>
+            new LayoutParams(mOrientation == Orientation.Vertical ? ViewGroup.LayoutParams.MatchParent : ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
 
         internal override ViewGroup.LayoutParams GenerateLayoutParams(XmlAttributes attrs) => new LayoutParams(attrs);
 

@@ -8,12 +8,11 @@ using Android.Views;
 
 namespace Android.Widget
 {
-    public enum StretchMode { NoStretch = 0, StretchSpacing = 1, StretchColumnWidth = 2 }
+    public enum StretchMode { NoStretch = 0, StretchColumnWidth = 2 }
 
     public interface IAdapter : Runtime.IJavaObject
     {
         int Count { get; }
-        Java.Lang.Object GetItem(int position);
         long GetItemId(int position);
         View GetView(int position, View convertView, ViewGroup parent);
     }
@@ -39,12 +38,10 @@ namespace Android.Widget
     {
         public class ItemClickEventArgs : EventArgs
         {
-            public ItemClickEventArgs(AdapterView parent, View view, int position, long id)
+            public ItemClickEventArgs(View view, int position, long id)
             {
-                Parent = parent; View = view; Position = position; Id = id;
+                View = view; Position = position; Id = id;
             }
-
-            public AdapterView Parent { get; }
             public View View { get; }
             public int Position { get; }
             public long Id { get; }
@@ -52,14 +49,9 @@ namespace Android.Widget
 
         public class AdapterContextMenuInfo : Java.Lang.Object, IContextMenuContextMenuInfo
         {
-            public AdapterContextMenuInfo(View targetView, int position, long id)
-            {
-                TargetView = targetView; Position = position; Id = id;
-            }
+            internal AdapterContextMenuInfo(int position) { Position = position; }
 
-            public View TargetView;
             public int Position;
-            public long Id;
         }
 
         protected AdapterView(Context context) : base(context) { }
@@ -83,7 +75,7 @@ namespace Android.Widget
         public virtual bool PerformItemClick(View view, int position, long id)
         {
             if (ItemClick == null) return false;
-            ItemClick(this, new ItemClickEventArgs(this, view, position, id));
+            ItemClick(this, new ItemClickEventArgs(view, position, id));
             return true;
         }
     }
@@ -180,7 +172,7 @@ namespace Android.Widget
                     {
                         int p = mMotionPosition;
                         if (p < 0) return;
-                        mLongPressed = ShowContextMenu(new AdapterContextMenuInfo(GetChildAt(p - FirstVisiblePosition), p, mAdapter.GetItemId(p)));
+                        mLongPressed = ShowContextMenu(new AdapterContextMenuInfo(p));
                     });
                     if (mMotionPosition >= 0) PostDelayed(mLongPress, ViewConfiguration.LongPressTimeout);
                     break;

@@ -14,7 +14,7 @@ namespace Android.Widget
 {
     public class TextView : View
     {
-        public enum BufferType { Normal = 0, Spannable = 1, Editable = 2 }
+        public enum BufferType { Normal = 0 }
 
         public interface IOnEditorActionListener : Runtime.IJavaObject
         {
@@ -164,6 +164,7 @@ namespace Android.Widget
             mClickable = true;
             if (!(attrs is XmlAttributes a) || a.Get("gravity") == null) mGravity = GravityFlags.Center;
             if (!(attrs is XmlAttributes b) || b.Get("background") == null) SetBackgroundDrawable(DefaultBackground);
+            if (!(attrs is XmlAttributes c) || c.Get("padding") == null) SetPadding(12, 8, 12, 8);
         }
 
         // The theme's plain button face.

@@ -3,7 +3,7 @@ using Android.OS;
 
 namespace Android.Views.InputMethods
 {
-    public enum ShowFlags { Implicit = 1, Forced = 2 }
+    public enum ShowFlags { Forced = 2 }
 
     public enum HideSoftInputFlags { None = 0 }
 

@@ -312,7 +312,7 @@ namespace TelmeNix
                     IntentProbe_Argument_Group_Names = Intent.Extras.GetStringArray(IntentProbe_Argument_Group_Names_Key);
                     IntentProbe_Argument_Group_IDs = Intent.Extras.GetStringArray(IntentProbe_Argument_Group_IDs_Key);
                     IntentProbe_Argument_Document = Intent.Extras.GetString(IntentProbe_Argument_Document_Key);
-                    StreamWriter strw = File.CreateText("/sdcard/test.txt");
+                    StreamWriter strw = File.CreateText(TelmeNix.MyActivity.FileBrowser.FileUtil.GetSDPath() + "/test.txt");
                     if (IntentProbe_Argument_Files != null)
                         foreach (string s in IntentProbe_Argument_Files)
                             strw.WriteLine(s);

@@ -93,6 +93,7 @@ namespace Launcher
                 case "move2": Touch(1, MotionEventActions.Move, w); break;
                 case "up2": Touch(1, MotionEventActions.Up, w); break;
                 case "type":
+                    Arg(w, 1);
                     if (WindowManagerImpl.FocusedView is EditText edit) edit.Append(Rest(line, 1).Replace("\\n", "\n"));
                     else Console.WriteLine("No edit box has the focus");
                     break;
@@ -236,10 +237,10 @@ namespace Launcher
             }
         }
 
-        // The view a window was made for, inside the frames wrapped around it.
+        // The view a window was made for, inside the platform's frames wrapped around it.
         static View Content(View v)
         {
-            while (v.Id == -1 && v is ViewGroup g && g.ChildCount == 1) v = g.GetChildAt(0);
+            while (v.GetType().Assembly == typeof(View).Assembly && v.Id == -1 && v is ViewGroup g && g.ChildCount == 1) v = g.GetChildAt(0);
             return v;
         }
     }

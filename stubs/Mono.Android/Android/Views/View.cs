@@ -291,7 +291,7 @@ namespace Android.Views
         public bool StartDrag(ClipData data, DragShadowBuilder shadowBuilder, Java.Lang.Object myLocalState, int flags)
         {
             if (RootView == null) return false;
-            WindowManagerImpl.StartDrag(data);
+            WindowManagerImpl.StartDrag(data, shadowBuilder);
             return true;
         }
 

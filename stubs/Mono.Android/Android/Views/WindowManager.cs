@@ -204,6 +204,8 @@ namespace Android.Views
         static ClipData drag;
         static View dragOver;
         static readonly HashSet<View> dragAccept = new HashSet<View>();
+        static readonly Point dragTouch = new Point(0, 0);
+        static ImageView dragShadow;
 
         WindowManagerImpl() { }
 
@@ -339,9 +341,22 @@ namespace Android.Views
             return FocusWindow()?.DispatchKeyEvent(e) ?? false;
         }
 
-        // A drag goes to the views whose drag listener took its start.
-        internal static void StartDrag(ClipData data)
+        // A drag goes to the views whose drag listener took its start; its shadow follows the finger in a window that takes no touches.
+        internal static void StartDrag(ClipData data, View.DragShadowBuilder shadow)
         {
+            if (shadow != null)
+            {
+                var size = new Point(0, 0);
+                shadow.OnProvideShadowMetrics(size, dragTouch);
+                var bitmap = Bitmap.CreateBitmap(size.X, size.Y, Bitmap.Config.Argb8888);
+                using (var canvas = new Canvas(bitmap)) shadow.OnDrawShadow(canvas);
+                dragShadow = new ImageView(shadow.View.Context);
+                dragShadow.SetImageBitmap(bitmap);
+                var loc = new int[2];
+                shadow.View.GetLocationOnScreen(loc);
+                Instance.AddView(dragShadow, new WindowManagerLayoutParams(size.X, size.Y)
+                    { Gravity = GravityFlags.Left | GravityFlags.Top, X = loc[0], Y = loc[1], Flags = WindowManagerFlags.NotTouchable | WindowManagerFlags.NotFocusable });
+            }
             drag = data;
             dragOver = null;
             dragAccept.Clear();
@@ -358,7 +373,7 @@ namespace Android.Views
         // A clip dragged from another app and dropped at screen coordinates.
         public static void DropClip(ClipData data, float x, float y)
         {
-            StartDrag(data);
+            StartDrag(data, null);
             DragTo(x, y, DragAction.Location);
             DragTo(x, y, DragAction.Drop);
         }
@@ -374,6 +389,18 @@ namespace Android.Views
                 if (r.Contains(x, y)) target = DragTarget(all[i], x - r.Left, y - r.Y, ref lx, ref ly);
             }
             var data = drag;
+            if (dragShadow != null)
+            {
+                var lp = dragShadow.mViewRoot.Params;
+                lp.X = (int)x - dragTouch.X;
+                lp.Y = (int)y - dragTouch.Y;
+                if (action != DragAction.Drop) Instance.UpdateViewLayout(dragShadow, lp);
+                else
+                {
+                    Instance.RemoveView(dragShadow);
+                    dragShadow = null;
+                }
+            }
             if (target != dragOver)
             {
                 dragOver?.mOnDrag.OnDrag(dragOver, new DragEvent(DragAction.Exited, 0, 0, data));

@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using Android.Views;
+using Android.Widget;
+using SvgLib;
+using SvgLib.Elements;
+using SvgLib.Framework;
+using SvgLib.Framework.Enum;
+using Xunit;
+
+namespace TelmeNix.Tests
+{
+    [Collection("App")]
+    public class StartTests
+    {
+        readonly AppFixture app;
+
+        public StartTests(AppFixture app) { this.app = app; }
+
+        static string PageNumber(Android.App.Activity a) => a.FindViewById<TextView>(Resource.Id.pageNum).Text;
+
+        static List<SvgElement> TopElements(int page)
+        {
+            var list = new List<SvgElement>();
+            for (SvgElement e = SvgManager.Instance.GetPageSvgDoc(page).GetSvgTopGroup().Child; e != null; e = e.Next) list.Add(e);
+            return list;
+        }
+
+        [Fact]
+        public void WithoutExtrasTheWhiteboardStartsOnOnePageAsLargeAsTheScreen()
+        {
+            var main = app.Start().Main;
+            Assert.IsType<MainActivity>(main);
+            Assert.Equal("1/1", PageNumber(main));
+            var surface = main.FindViewById(Resource.Id.content);
+            Assert.Equal(WindowManagerImpl.ScreenWidth, surface.Width);
+            Assert.Equal(WindowManagerImpl.ScreenHeight, surface.Height);
+        }
+
+        [Fact]
+        public void ResourceStartOpensTheDocumentAndHidesTheCloseButton()
+        {
+            var m = SvgManager.Instance = SvgManager.GetNewInstance();
+            m.OnPenDown(new PointF(100, 100));
+            m.OnPenMove(new PointF(200, 150));
+            m.OnPenUp(new PointF(300, 120));
+            m.CreatePolylineElement();
+            m.OnInsertPage(-1, null);
+            m.CurrentOperationState = OperationState.STATE_RECT;
+            var rect = m.AddElementToOperate(100, 100, OperationState.STATE_IDLE);
+            rect.SvgStretchInit(new PointF(300, 200));
+            rect.SvgEnd();
+            string file = Path.Combine(app.Storage, "lesson.tbk");
+            m.Save(file);
+            var saved = m.GuidListOfDocuments;
+
+            var main = app.Start("--extra", "TB_IntentType=3", "--extra", "TB_IntentResource_Document=" + file).Main;
+            Assert.True(AppFixture.WaitFor(() => PageNumber(main) == "1/2"));
+            Assert.NotSame(m, SvgManager.Instance);
+            Assert.Equal(saved, SvgManager.Instance.GuidListOfDocuments);
+            Assert.IsType<SvgPolyline>(Assert.Single(TopElements(0)));
+            Assert.IsType<SvgRect>(Assert.Single(TopElements(1)));
+            Assert.Equal(ViewStates.Invisible, main.FindViewById(Resource.Id.leftbtnquit).Visibility);
+        }
+    }
+}

@@ -219,7 +219,15 @@ namespace SvgLib
                 {
                     StringBuilder sb = new StringBuilder("<tbk " + BackGround + ">\n");
                     foreach (SvgDoc page in m_lstPages)
+                    {
+                        // A page made before the screen's size was known is written with it, so that it is not scaled when read again.
+                        if (page.GetSvgRoot().Width == "0")
+                        {
+                            page.GetSvgRoot().Width = ScreenWidth.ToString();
+                            page.GetSvgRoot().Height = ScreenHeight.ToString();
+                        }
                         sb.Append(page.GetSvgRoot().GetTagXml());
+                    }
                     File.WriteAllText(file, sb.Append("</tbk>\n").ToString());
                     FileOfDocument = file;
                     IsDirty = false;

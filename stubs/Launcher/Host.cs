@@ -151,7 +151,7 @@ namespace Launcher
             var at = new int[2];
             view.GetLocationOnScreen(at);
             var point = new[] { at[0] + x, at[1] + y };
-            long now = System.Environment.TickCount64;
+            long now = SystemClock.UptimeMillis();
             if (finger == 0)
             {
                 if (action == MotionEventActions.Down) { downTime = now; touchView = view; finger2 = null; }

@@ -45,7 +45,8 @@ namespace SvgLib.Framework
 
         public enum SpecialShowMode { SpecialShowMode_None }
         public enum SvgBackgroundImage { SvgBackgroundImage_None, TianGe, MiZi, None = SvgBackgroundImage_None }
-        public enum ImageAlign { ImageAlign_Default, Source, Center, Stretch, Tile, None = ImageAlign_Default }
+        // None, which the background picker sets, is the page-filling grid that undo and redo set as 3.
+        public enum ImageAlign { ImageAlign_Default, Source, Center, Stretch, Tile, None = Stretch }
         public enum SvgFontStyle { attribute_not_set, normal, italic, Italic = italic }
         public enum SvgFontWeight { attribute_not_set, normal, bold, Bold = bold }
         public enum SvgFontUnderline { attribute_not_set, underline }

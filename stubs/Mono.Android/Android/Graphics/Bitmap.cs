@@ -52,8 +52,6 @@ namespace Android.Graphics
             SkBitmap = null;
         }
 
-        protected override void Dispose(bool disposing) => Recycle();
-
         internal SKBitmap Live => SkBitmap ?? throw new InvalidOperationException("Can't use a recycled bitmap");
 
         public int GetPixel(int x, int y) => unchecked((int)(uint)Live.GetPixel(x, y));

@@ -116,12 +116,14 @@ namespace Android.Media
         public virtual void Start()
         {
             if (m_state != State.Prepared && m_state != State.Started) throw new Java.Lang.IllegalStateException();
+            if (m_state == State.Prepared) System.Console.WriteLine("Sound: " + m_path);
             m_state = State.Started;
         }
 
         public virtual void Stop()
         {
             if (m_state != State.Prepared && m_state != State.Started && m_state != State.Stopped) throw new Java.Lang.IllegalStateException();
+            if (m_state == State.Started) System.Console.WriteLine("Sound stopped");
             m_state = State.Stopped;
         }
     }

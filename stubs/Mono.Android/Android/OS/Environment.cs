@@ -33,5 +33,8 @@ namespace Android.OS
     public sealed class SystemClock : Java.Lang.Object
     {
         public static long CurrentThreadTimeMillis() => (long)System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime.TotalMilliseconds;
+
+        // The looper's clock, which also times the touch events.
+        public static long UptimeMillis() => Looper.Now;
     }
 }

@@ -39,6 +39,15 @@ namespace Android.OS
             return true;
         }
 
+        // Runs the work on the main thread and waits for it there, for other threads that draw views.
+        internal static void Invoke(Action run)
+        {
+            if (OnMainThread) { run(); return; }
+            using var done = new ManualResetEventSlim();
+            Enqueue(null, 0, () => { try { run(); } finally { done.Set(); } }, null, null);
+            done.Wait();
+        }
+
         internal static void Remove(Handler target, object token)
         {
             lock (queue)

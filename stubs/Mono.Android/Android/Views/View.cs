@@ -437,8 +437,10 @@ namespace Android.Views
         public virtual void BuildDrawingCache(bool autoScale)
         {
             if (Width <= 0 || Height <= 0) return;
-            mDrawingCache = Bitmap.CreateBitmap(Width, Height, Bitmap.Config.Argb8888);
-            using (var canvas = new Canvas(mDrawingCache)) Draw(canvas);
+            var cache = Bitmap.CreateBitmap(Width, Height, Bitmap.Config.Argb8888);
+            // Views are drawn on the main thread, so a capture from a timer's thread waits there for its turn.
+            Looper.Invoke(() => { using (var canvas = new Canvas(cache)) Draw(canvas); });
+            mDrawingCache = cache;
         }
 
         public virtual void DestroyDrawingCache() => mDrawingCache = null;

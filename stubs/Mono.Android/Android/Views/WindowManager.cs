@@ -182,6 +182,9 @@ namespace Android.Views
                 int w = View.MeasuredWidth, h = View.MeasuredHeight, g = (int)Params.Gravity;
                 X = (g & 7) == 3 ? Params.X : (g & 7) == 5 ? sw - w - Params.X : (sw - w) / 2 + Params.X;
                 Y = (g & 0x70) == 0x30 ? Params.Y : (g & 0x70) == 0x50 ? sh - h - Params.Y : (sh - h) / 2 + Params.Y;
+                // As Android's window manager does, a window placed past an edge is moved back onto the screen.
+                X = Math.Max(0, Math.Min(X, sw - w));
+                Y = Math.Max(0, Math.Min(Y, sh - h));
                 View.Layout(0, 0, w, h);
             }
             var old = Surface;

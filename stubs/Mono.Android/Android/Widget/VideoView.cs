@@ -1,4 +1,5 @@
 // Stand-in for the Android platform API (Mono.Android): VideoView, a player view that holds its video and whether it plays.
+using System;
 using Android.Content;
 using Android.Util;
 using Android.Views;
@@ -24,10 +25,22 @@ namespace Android.Widget
             RequestLayout();
         }
 
-        public virtual void Start() => IsPlaying = mUri != null;
+        // What it plays is told as the screen would show it; its frames are a black area.
+        public virtual void Start()
+        {
+            IsPlaying = mUri != null;
+            if (IsPlaying) Console.WriteLine("Video: " + mUri);
+            Invalidate();
+        }
+
+        protected override void OnDraw(Android.Graphics.Canvas canvas)
+        {
+            if (IsPlaying) canvas.DrawColor(Android.Graphics.Color.Black);
+        }
 
         public virtual void StopPlayback()
         {
+            if (IsPlaying) Console.WriteLine("Video stopped");
             IsPlaying = false;
             mUri = null;
         }

@@ -15,7 +15,8 @@ namespace Android.Views.InputMethods
 
         public bool ShowSoftInput(View view, ShowFlags flags)
         {
-            if (view.RootView == null) return false;
+            // As on Android, a view that is not (or no longer) on screen gets no keyboard, null included.
+            if (view?.RootView == null) return false;
             mServed = view;
             return true;
         }

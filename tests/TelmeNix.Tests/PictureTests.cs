@@ -1,0 +1,162 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Android.App;
+using Bitmap = Android.Graphics.Bitmap;
+using Color = Android.Graphics.Color;
+using Android.Views;
+using Android.Widget;
+using SvgLib;
+using SvgLib.Elements;
+using TelmeNix.MyActivity.Camera;
+using TelmeNix.MyView;
+using TelmeNix.UI;
+using Xunit;
+
+namespace TelmeNix.Tests
+{
+    [Collection("App")]
+    public class PictureTests
+    {
+        readonly AppFixture app;
+
+        public PictureTests(AppFixture app) { this.app = app; }
+
+        // A real image file of one colour, written by the platform's encoder.
+        static string Image(string file, int w, int h, uint argb)
+        {
+            using (var s = File.Create(file))
+                Bitmap.CreateBitmap(Enumerable.Repeat(unchecked((int)argb), w * h).ToArray(), w, h, Bitmap.Config.Argb8888)
+                    .Compress(file.EndsWith(".png") ? Bitmap.CompressFormat.Png : Bitmap.CompressFormat.Jpeg, 90, s);
+            return file;
+        }
+
+        static List<SvgImage> Images()
+        {
+            var list = new List<SvgImage>();
+            for (var e = SvgManager.Instance.CurrentSvgDocument.GetSvgTopGroup().Child; e != null; e = e.Next)
+                if (e is SvgImage image) list.Add(image);
+            return list;
+        }
+
+        static Activity Top => Activity.Running.Last();
+
+        [Fact]
+        public void PictureOpensTheBrowserAtTheStorageRootAndPutsTheTappedImageOnThePage1024Wide()
+        {
+            Image(Path.Combine(app.Storage, "wide.png"), 1500, 600, 0xFFFF0000);
+            Image(Path.Combine(app.Storage, "small.jpg"), 30, 20, 0xFF00FF00);
+            File.WriteAllText(Path.Combine(app.Storage, "note.txt"), "x");
+            Directory.CreateDirectory(Path.Combine(app.Storage, "photos"));
+            var host = app.Start();
+            host.Execute("tap ibimage");
+            host.Execute("tap btPicture");
+            Assert.Equal(app.Storage, Top.FindViewById<TextView>(Resource.Id.file_tx_file_path).Text);
+            var rows = Top.FindViewById<ListView>(Resource.Id.file_list_views);
+            var names = Enumerable.Range(0, rows.ChildCount).Select(i => rows.GetChildAt(i).FindViewById<TextView>(Resource.Id.fileName).Text).ToList();
+            Assert.Contains("photos", names);
+            Assert.Contains("small.jpg", names);
+            Assert.DoesNotContain("note.txt", names);
+            int y = rows.GetChildAt(names.IndexOf("wide.png")).Top + 10;
+            host.Execute("down 50 " + y + " file_list_views");
+            host.Execute("up 50 " + y);
+            Assert.True(AppFixture.WaitFor(() => Images().Count == 1));
+            Assert.IsType<MainActivity>(Top);
+            Assert.Equal(1024, Images()[0].GetImageWidth());
+            host.Execute("tap panelHandle");
+            host.Execute("tap leftbtnpic");
+            host.Execute("tap btnPicture");
+            Assert.Equal(app.Storage, Top.FindViewById<TextView>(Resource.Id.file_tx_file_path).Text);
+        }
+
+        [Fact]
+        public void CameraPutsTheTakenFrameOnThePageAndBackChangesNothing()
+        {
+            var host = app.Start();
+            host.Execute("tap ibimage");
+            host.Execute("tap btCamera");
+            Assert.IsType<CameraPreview>(Top);
+            host.Execute("tap back_pic");
+            Assert.IsType<MainActivity>(Top);
+            Assert.Empty(Images());
+            host.Execute("tap panelHandle");
+            host.Execute("tap leftbtnpic");
+            host.Execute("tap btnCamera");
+            host.Execute("tap get_pic");
+            Assert.True(AppFixture.WaitFor(() => Images().Count == 1));
+            Assert.IsType<MainActivity>(Top);
+            Assert.Equal(720, Images()[0].GetImageWidth());
+        }
+
+        [Fact]
+        public void CoursewarePanelListsTheFilesShowsImagesAndPagesAndTogglesFullScreen()
+        {
+            var port = new TcpListener(IPAddress.Loopback, 0);
+            port.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/lesson.html";
+            port.Stop();
+            using var server = new HttpListener();
+            server.Prefixes.Add(url.Substring(0, url.LastIndexOf('/') + 1));
+            server.Start();
+            string red = Image(Path.Combine(app.Storage, "page1.png"), 600, 300, 0xFFFF0000), green = Image(Path.Combine(app.Storage, "page2.png"), 300, 600, 0xFF00FF00);
+            var host = app.Start("--extra", "TB_IntentType=1", "--extra", "TB_IntentProbe_Files=" + string.Join(",", red, green, url),
+                "--extra", "TB_IntentProbe_Document=" + Path.Combine(app.Storage, "probe.tbk"));
+            host.Execute("tap ibresource");
+            var panel = WindowManagerImpl.Windows.OfType<KJPicView>().Single();
+            var grid = panel.FindViewById<GridView>(Resource.Id.gridview_kejian);
+            Assert.True(AppFixture.WaitFor(() => panel.FindViewById(Resource.Id.body_layout).TranslationX == 0));
+            Assert.Equal(3, grid.ChildCount);
+            Assert.All(Enumerable.Range(0, 3).Select(grid.GetChildAt), c => Assert.Equal((220, 200), (c.Width, c.Height)));
+
+            var shown = panel.FindViewById(Resource.Id.image_show);
+            var at = new int[2];
+            shown.GetLocationOnScreen(at);
+            host.Execute("down 300 100 gridview_kejian");
+            host.Execute("up 300 100");
+            Assert.Equal(Color.Green.ToArgb(), WindowManagerImpl.DrawScreen().GetPixel(at[0] + shown.Width / 2, at[1] + shown.Height / 2));
+
+            host.Execute("down 500 100 gridview_kejian");
+            host.Execute("up 500 100");
+            var web = panel.FindViewById<MyWebView>(Resource.Id.webView);
+            Assert.True(AppFixture.WaitFor(() => !web.Settings.BlockNetworkImage));
+            Assert.Equal(url, web.Url);
+            Assert.Equal(ViewStates.Visible, panel.FindViewById<WebShowView>(Resource.Id.web_show).Visibility);
+            Assert.Equal(ViewStates.Gone, shown.Visibility);
+            host.Execute("tap webView");
+            host.Execute("tap webView");
+            Assert.Equal(WindowManagerImpl.ScreenWidth, panel.Width);
+            host.Execute("wait 700");
+            host.Execute("tap webView");
+            host.Execute("tap webView");
+            Assert.Equal(WindowManagerImpl.ScreenWidth / 2, panel.Width);
+        }
+
+        [Fact]
+        public void DraggingTheShownImageInsertsItOnThePageAndTapsSlideThePanelOut()
+        {
+            string file = Image(Path.Combine(app.Storage, "slide.png"), 400, 200, 0xFF0000FF);
+            var host = app.Start("--extra", "TB_IntentType=1", "--extra", "TB_IntentProbe_Files=" + file,
+                "--extra", "TB_IntentProbe_Document=" + Path.Combine(app.Storage, "probe.tbk"));
+            host.Execute("tap kjpic");
+            host.Execute("wait 600");
+            host.Execute("down 100 100 gridview_kejian");
+            host.Execute("up 100 100");
+            host.Execute("down 300 300 image_show");
+            host.Execute("move 0 300");
+            host.Execute("up -300 300");
+            Assert.Empty(WindowManagerImpl.Windows.OfType<KJPicView>());
+            var image = Assert.Single(Images());
+            Assert.Equal((172f, 200f, 400), (image.nX, image.nY, image.GetImageWidth()));
+
+            foreach (var close in new[] { "main_edit", "handle" })
+            {
+                host.Execute("tap ibresource");
+                host.Execute("wait 600");
+                host.Execute("tap " + close);
+                Assert.True(AppFixture.WaitFor(() => !WindowManagerImpl.Windows.OfType<KJPicView>().Any()), close);
+            }
+        }
+    }
+}

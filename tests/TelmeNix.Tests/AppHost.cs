@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Android.App;
 using Android.OS;
 using Android.Views;
 using Launcher;
+using SvgLib;
+using SvgLib.Framework;
 using Xunit;
 
 // The app and its platform keep static state (SvgManager.Instance, the activities, the windows): tests run one at a time.
@@ -36,6 +39,16 @@ namespace TelmeNix.Tests
         {
             for (int i = 0; i < ms / 50 && !condition(); i++) Looper.RunFor(50);
             return condition();
+        }
+
+        // The elements of the page's top layer: the current page, or the page of that index.
+        public static List<SvgElement> Elements(int page = -1) => Elements(page < 0 ? SvgManager.Instance.CurrentSvgDocument : SvgManager.Instance.GetPageSvgDoc(page));
+
+        public static List<SvgElement> Elements(SvgDoc doc)
+        {
+            var list = new List<SvgElement>();
+            for (SvgElement e = doc.GetSvgTopGroup().Child; e != null; e = e.Next) list.Add(e);
+            return list;
         }
 
         // Dismisses the dialogs, finishes the activities and removes the windows still open.

@@ -37,13 +37,6 @@ namespace TelmeNix.Tests
 
         static ClipData Clip(Host host) => ((ClipboardManager)host.App.GetSystemService("clipboard")).PrimaryClip;
 
-        static List<SvgElement> Elements()
-        {
-            var list = new List<SvgElement>();
-            for (var e = SvgManager.Instance.CurrentSvgDocument.GetSvgTopGroup().Child; e != null; e = e.Next) list.Add(e);
-            return list;
-        }
-
         static void Touch(Host host, params string[] lines)
         {
             foreach (var line in lines) host.Execute(line);
@@ -153,8 +146,8 @@ namespace TelmeNix.Tests
 
             // Bob's share dragged from the grid onto the page.
             Touch(host, "down 300 100 gridStuShareData", "move 0 100", "move -500 200", "up -500 200");
-            Assert.Equal(2, Elements().Count);
-            Assert.Equal(new SizeF(100, 80), Elements()[1].GlobalBounding.Size);
+            Assert.Equal(2, AppFixture.Elements().Count);
+            Assert.Equal(new SizeF(100, 80), AppFixture.Elements()[1].GlobalBounding.Size);
         }
 
         [Fact]
@@ -212,8 +205,8 @@ namespace TelmeNix.Tests
             var host = app.Start();
             host.Execute("drop TRACEBoard " + Rect + " 900 500");
             host.Execute($"drop TB_Probe_Bitmap {picture} 200 100");
-            Assert.Equal(new RectangleF(900, 500, 200, 150), Elements()[0].GlobalBounding);
-            var image = Assert.IsType<SvgImage>(Elements()[1]);
+            Assert.Equal(new RectangleF(900, 500, 200, 150), AppFixture.Elements()[0].GlobalBounding);
+            var image = Assert.IsType<SvgImage>(AppFixture.Elements()[1]);
             Assert.Equal(new RectangleF(200, 100, 40, 30), image.GlobalBounding);
             Assert.Equal(Color.Green.ToArgb(), WindowManagerImpl.DrawScreen().GetPixel(220, 115));
         }

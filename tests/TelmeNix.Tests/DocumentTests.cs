@@ -40,18 +40,11 @@ namespace TelmeNix.Tests
                 Directory.SetLastWriteTime(Path.Combine(Notes, names[i].Split('/')[0]), DateTime.Now.AddHours(-i));
         }
 
-        static List<SvgElement> Elements(int page)
-        {
-            var list = new List<SvgElement>();
-            for (SvgElement e = SvgManager.Instance.GetPageSvgDoc(page).GetSvgTopGroup().Child; e != null; e = e.Next) list.Add(e);
-            return list;
-        }
-
         // A black stroke from (300, 500) to (600, 600) on the current page.
         static void Stroke(Host host)
         {
             foreach (var c in new[] { "tap ibpen", "tap ibpen", "down 300 500", "move 600 600", "up 600 600" }) host.Execute(c);
-            Assert.True(AppFixture.WaitFor(() => Elements(SvgManager.Instance.CurrentSvgDocumentIndex).Count == 1));
+            Assert.True(AppFixture.WaitFor(() => AppFixture.Elements(SvgManager.Instance.CurrentSvgDocumentIndex).Count == 1));
         }
 
         static View Top => WindowManagerImpl.Windows.Last();
@@ -139,7 +132,7 @@ namespace TelmeNix.Tests
             SvgManager.ScreenWidth = SvgManager.ScreenHeight = 0;
             var host = app.Start();
             Stroke(host);
-            string stroke = Elements(0)[0].GetTagXml();
+            string stroke = AppFixture.Elements(0)[0].GetTagXml();
             SvgManager.Instance.OnInsertPage(-1, null);
             host.Execute("tap ibopen");
             host.Execute("dialog negative");
@@ -156,7 +149,7 @@ namespace TelmeNix.Tests
             Press("Notes2.tbk");
             Assert.True(AppFixture.WaitFor(() => ((TextView)host.Main.FindViewById(Resource.Id.pageNum)).Text == "1/2"));
             Assert.NotSame(page, SvgManager.Instance.GetPageSvgDoc(0));
-            Assert.Equal(stroke, Elements(0)[0].GetTagXml());
+            Assert.Equal(stroke, AppFixture.Elements(0)[0].GetTagXml());
         }
 
         [Fact]

@@ -19,13 +19,6 @@ namespace TelmeNix.Tests
 
         public DrawingTests(AppFixture app) { this.app = app; }
 
-        static List<SvgElement> Elements()
-        {
-            var list = new List<SvgElement>();
-            for (SvgElement e = SvgManager.Instance.CurrentSvgDocument.GetSvgTopGroup().Child; e != null; e = e.Next) list.Add(e);
-            return list;
-        }
-
         // A drag on the page in 10 px steps, as a finger sends its moves.
         static void Drag(Host host, int x0, int y0, int x1, int y1)
         {
@@ -55,8 +48,8 @@ namespace TelmeNix.Tests
             host.Execute("tap ibpen");
             host.Execute("tap ibtGreen");
             Drag(host, 300, 400, 600, 400);
-            Assert.True(AppFixture.WaitFor(() => Elements().Count == 2));
-            var strokes = Elements().Cast<SvgPolyline>().ToList();
+            Assert.True(AppFixture.WaitFor(() => AppFixture.Elements().Count == 2));
+            var strokes = AppFixture.Elements().Cast<SvgPolyline>().ToList();
             Assert.Equal((Color.Red.ToArgb(), 10f), (strokes[0].Stroke.ToArgb(), strokes[0].StrokeWidth));
             Assert.Equal((Color.Green.ToArgb(), 2f), (strokes[1].Stroke.ToArgb(), strokes[1].StrokeWidth));
             Assert.Equal(Color.Red.ToArgb(), Pixel(450, 204).ToArgb());
@@ -79,14 +72,14 @@ namespace TelmeNix.Tests
                 host.Execute("tap " + button);
                 int x = 200 + i % 5 * 210, y = 50 + i / 5 * 220;
                 Drag(host, x, y, x + 150, y + 100);
-                var shape = Elements().Last();
+                var shape = AppFixture.Elements().Last();
                 Assert.IsType(type, shape);
                 // The bounds of a stroke take in its width.
                 Rectangle drag = new Rectangle(x, y, 150, 100), bounds = Rectangle.Round(shape.GlobalBounding);
                 Assert.True(bounds.Contains(drag) && Rectangle.Inflate(drag, 2, 2).Contains(bounds), bounds.ToString());
                 Assert.Contains(Enumerable.Range(y, 100), j => Dark(Pixel(x + 75, j)));
             }
-            Assert.Equal(shapes.Length, Elements().Count);
+            Assert.Equal(shapes.Length, AppFixture.Elements().Count);
         }
 
         static string[] Lines(SvgElement text)
@@ -105,7 +98,7 @@ namespace TelmeNix.Tests
             host.Execute("up 300 200");
             host.Execute("type ab\\ncd");
             host.Execute("tap ibmouse");
-            var text = Assert.IsType<SvgText>(Assert.Single(Elements()));
+            var text = Assert.IsType<SvgText>(Assert.Single(AppFixture.Elements()));
             Assert.Equal(new[] { "ab", "cd" }, Lines(text));
             Assert.Contains(Enumerable.Range(190, 40), y => Pixel(310, y).ToArgb() != Color.White.ToArgb());
             host.Execute("down 310 210");
@@ -114,7 +107,7 @@ namespace TelmeNix.Tests
             Assert.Equal("ab\ncd", ((Android.Widget.EditText)WindowManagerImpl.FocusedView).Text);
             host.Execute("type e");
             host.Execute("tap ibmouse");
-            Assert.Same(text, Assert.Single(Elements()));
+            Assert.Same(text, Assert.Single(AppFixture.Elements()));
             Assert.Equal(new[] { "ab", "cde" }, Lines(text));
         }
 
@@ -125,11 +118,11 @@ namespace TelmeNix.Tests
             host.Execute("tap ibpen");
             host.Execute("tap ibtBig");
             Drag(host, 300, 300, 700, 300);
-            Assert.True(AppFixture.WaitFor(() => Elements().Count == 1));
+            Assert.True(AppFixture.WaitFor(() => AppFixture.Elements().Count == 1));
             host.Execute("tap iberase");
             Drag(host, 500, 200, 500, 400);
-            Assert.Equal(2, Elements().Count);
-            Assert.All(Elements(), e => Assert.False(e.GlobalBounding.Contains(500, 300)));
+            Assert.Equal(2, AppFixture.Elements().Count);
+            Assert.All(AppFixture.Elements(), e => Assert.False(e.GlobalBounding.Contains(500, 300)));
             Assert.True(Dark(Pixel(350, 300)) && Dark(Pixel(650, 300)) && !Dark(Pixel(500, 300)));
         }
 

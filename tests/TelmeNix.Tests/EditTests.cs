@@ -22,13 +22,6 @@ namespace TelmeNix.Tests
 
         public EditTests(AppFixture app) { this.app = app; }
 
-        static List<SvgElement> Elements()
-        {
-            var list = new List<SvgElement>();
-            for (SvgElement e = SvgManager.Instance.CurrentSvgDocument.GetSvgTopGroup().Child; e != null; e = e.Next) list.Add(e);
-            return list;
-        }
-
         static List<int> Selected() => SvgManager.Instance.CurrentListIdOfSelectedObjects;
 
         // Launcher commands, and "dr x0 y0 x1 y1 [id]": a drag from one point to the other, on the page or on the named view.
@@ -52,7 +45,7 @@ namespace TelmeNix.Tests
         {
             var host = app.Start();
             Run(host, "tap panelHandle", "wait 1000", "tap leftbtnrectangle", "dr 300 300 500 450", "dr 600 300 700 400", "tap leftbtnmouse");
-            Assert.Equal(2, Elements().Count);
+            Assert.Equal(2, AppFixture.Elements().Count);
             return host;
         }
 
@@ -66,7 +59,7 @@ namespace TelmeNix.Tests
         public void InSelectModeTouchesSelectMoveRotateStretchAndRubberBandTheElements()
         {
             var host = StartWithRectangles();
-            var (r1, r2) = (Elements()[0], Elements()[1]);
+            var (r1, r2) = (AppFixture.Elements()[0], AppFixture.Elements()[1]);
             Run(host, "down 301 375", "up 301 375");
             Assert.Equal(new[] { r1.InternalId }, Selected());
             // The micro-control window shows on the screen.
@@ -97,18 +90,18 @@ namespace TelmeNix.Tests
         public void MicroControlButtonsMoveScaleRotateLayerAndCopyTheSelection()
         {
             var host = StartWithRectangles();
-            var r1 = Elements()[0];
+            var r1 = AppFixture.Elements()[0];
             Run(host, "down 301 375", "up 301 375", "tap ctrl_direction_right", "tap ctrl_direction_bottom");
             Assert.Equal(new PointF(305, 305), r1.GlobalBounding.Location);
             Run(host, "tap ctrl_graph_size_up", "tap ctrl_graph_rotate_right");
             Assert.Equal(210, r1.GlobalBounding.Width, 1);
             Assert.Equal(0.2f, r1.RotateAngle, 3);
             Run(host, "tap ctrl_graph_move_first");
-            Assert.Same(r1, Elements().Last());
+            Assert.Same(r1, AppFixture.Elements().Last());
             Run(host, "tap ctrl_graph_move_back", "tap ctrl_edit_copy");
-            Assert.Equal(3, Elements().Count);
-            Assert.Same(r1, Elements()[0]);
-            Assert.Equal(r1.GlobalBounding.Location, Elements()[2].GlobalBounding.Location);
+            Assert.Equal(3, AppFixture.Elements().Count);
+            Assert.Same(r1, AppFixture.Elements()[0]);
+            Assert.Equal(r1.GlobalBounding.Location, AppFixture.Elements()[2].GlobalBounding.Location);
         }
 
         [Fact]
@@ -116,10 +109,10 @@ namespace TelmeNix.Tests
         {
             var host = StartWithRectangles();
             Run(host, "tap panelHandle", "wait 1000", "tap ibdoedit", "tap ibtUndo");
-            Assert.Single(Elements());
+            Assert.Single(AppFixture.Elements());
             Assert.False(Dark(650, 301));
             Run(host, "tap ibdoedit", "tap ibtRedo");
-            Assert.Equal(2, Elements().Count);
+            Assert.Equal(2, AppFixture.Elements().Count);
             Assert.True(Dark(650, 301));
         }
 
@@ -136,11 +129,11 @@ namespace TelmeNix.Tests
             Run(host, "tap ibdelete", "tap ibtMiBack");
             Assert.NotNull(Dialog.Current);
             Run(host, "dialog negative", "tap panelHandle", "down 601 350", "up 601 350", "tap leftbtndeletepage");
-            Assert.Single(Elements());
+            Assert.Single(AppFixture.Elements());
             Run(host, "tap leftbtndel");
-            Assert.Single(Elements());
+            Assert.Single(AppFixture.Elements());
             Run(host, "dialog positive");
-            Assert.Empty(Elements());
+            Assert.Empty(AppFixture.Elements());
         }
 
         [Fact]
@@ -169,7 +162,7 @@ namespace TelmeNix.Tests
             Assert.Equal("3/3", number.Text);
             Run(host, "dr 50 24 200 24 PageNum", "dr 50 24 200 24 PageNum");
             Assert.Equal("1/3", number.Text);
-            var b = Elements()[0].GlobalBounding;
+            var b = AppFixture.Elements()[0].GlobalBounding;
             Run(host, $"down {b.X + 2} {b.Y + b.Height / 2}", $"up {b.X + 2} {b.Y + b.Height / 2}");
             Assert.Equal("3/3", number.Text);
             Assert.Equal(2, SvgManager.Instance.CurrentSvgDocumentIndex);

@@ -20,13 +20,6 @@ namespace TelmeNix.Tests
 
         static string PageNumber(Android.App.Activity a) => a.FindViewById<TextView>(Resource.Id.pageNum).Text;
 
-        static List<SvgElement> TopElements(int page)
-        {
-            var list = new List<SvgElement>();
-            for (SvgElement e = SvgManager.Instance.GetPageSvgDoc(page).GetSvgTopGroup().Child; e != null; e = e.Next) list.Add(e);
-            return list;
-        }
-
         [Fact]
         public void WithoutExtrasTheWhiteboardStartsOnOnePageAsLargeAsTheScreen()
         {
@@ -59,8 +52,8 @@ namespace TelmeNix.Tests
             Assert.True(AppFixture.WaitFor(() => PageNumber(main) == "1/2"));
             Assert.NotSame(m, SvgManager.Instance);
             Assert.Equal(saved, SvgManager.Instance.GuidListOfDocuments);
-            Assert.IsType<SvgPolyline>(Assert.Single(TopElements(0)));
-            Assert.IsType<SvgRect>(Assert.Single(TopElements(1)));
+            Assert.IsType<SvgPolyline>(Assert.Single(AppFixture.Elements(0)));
+            Assert.IsType<SvgRect>(Assert.Single(AppFixture.Elements(1)));
             Assert.Equal(ViewStates.Invisible, main.FindViewById(Resource.Id.leftbtnquit).Visibility);
         }
     }

@@ -77,20 +77,12 @@ namespace TelmeNix.Tests
             return doc;
         }
 
-        static List<SvgElement> TopElements(SvgDoc doc)
-        {
-            List<SvgElement> list = new List<SvgElement>();
-            for (SvgElement e = doc.GetSvgTopGroup().Child; e != null; e = e.Next)
-                list.Add(e);
-            return list;
-        }
-
         [Fact]
         public void PageWrittenToXmlReadsBackWithTheSameElementsAndAttributes()
         {
             SvgDoc page = NewPage();
             SvgDoc read = SvgDoc.LoadPage(page.GetSvgRoot().GetTagXml());
-            List<SvgElement> before = TopElements(page), after = TopElements(read);
+            List<SvgElement> before = AppFixture.Elements(page), after = AppFixture.Elements(read);
             Assert.Equal(new[] { "rect", "ellipse", "circle", "polygon", "polyline", "trapezia", "text", "image" }, after.ConvertAll(e => e.ElementName));
             for (int i = 0; i < before.Count; i++)
                 Assert.Equal(before[i].GetTagXml(), after[i].GetTagXml());
@@ -103,7 +95,7 @@ namespace TelmeNix.Tests
             Bitmap bitmap = Bitmap.CreateBitmap(width, height, Bitmap.Config.Argb8888);
             Canvas canvas = new Canvas(bitmap);
             canvas.DrawColor(new Android.Graphics.Color(-1));
-            foreach (SvgElement e in TopElements(doc))
+            foreach (SvgElement e in AppFixture.Elements(doc))
             {
                 canvas.Save();
                 e.DrawShape(canvas);
@@ -142,7 +134,7 @@ namespace TelmeNix.Tests
         {
             SvgDoc page = NewPage();
             Draw(page, 480, 220);
-            List<SvgElement> elements = TopElements(page);
+            List<SvgElement> elements = AppFixture.Elements(page);
             Assert.Equal(SvgElement.PointPosition.ppSelect, elements[0].SearchPoint(new PointF(60, 50)));
             Assert.Equal(SvgElement.PointPosition.ppUndefined, elements[0].SearchPoint(new PointF(300, 190)));
             // Shapes without fill are found near their outline or points only.

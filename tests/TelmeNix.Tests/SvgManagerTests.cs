@@ -35,14 +35,6 @@ namespace TelmeNix.Tests
             m.OnPenUp(new PointF(xy[xy.Length - 2], xy[xy.Length - 1]));
         }
 
-        static List<SvgElement> TopElements(SvgDoc doc)
-        {
-            List<SvgElement> list = new List<SvgElement>();
-            for (SvgElement e = doc.GetSvgTopGroup().Child; e != null; e = e.Next)
-                list.Add(e);
-            return list;
-        }
-
         static List<PointF> PagePoints(SvgPolyline line)
         {
             List<PointF> points = new List<PointF>();
@@ -79,13 +71,13 @@ namespace TelmeNix.Tests
             Assert.Equal(m.GuidListOfDocuments, back.GuidListOfDocuments);
             for (int i = 0; i < 2; i++)
             {
-                List<SvgElement> before = TopElements(m.GetPageSvgDoc(i)), after = TopElements(back.GetPageSvgDoc(i));
+                List<SvgElement> before = AppFixture.Elements(m.GetPageSvgDoc(i)), after = AppFixture.Elements(back.GetPageSvgDoc(i));
                 Assert.Equal(before.ConvertAll(e => e.GUID), after.ConvertAll(e => e.GUID));
                 for (int j = 0; j < before.Count; j++)
                     Assert.Equal(before[j].GetTagXml(), after[j].GetTagXml());
             }
-            Assert.IsType<SvgPolyline>(TopElements(back.GetPageSvgDoc(0))[0]);
-            Assert.Equal(new RectangleF(100, 100, 100, 60), TopElements(back.GetPageSvgDoc(1))[0].GlobalBounding);
+            Assert.IsType<SvgPolyline>(AppFixture.Elements(back.GetPageSvgDoc(0))[0]);
+            Assert.Equal(new RectangleF(100, 100, 100, 60), AppFixture.Elements(back.GetPageSvgDoc(1))[0].GlobalBounding);
         }
 
         [Fact]
@@ -96,7 +88,7 @@ namespace TelmeNix.Tests
             Assert.Single(m.Polylines);
             Assert.True(m.CreatePolylineElement());
             Assert.Empty(m.Polylines);
-            SvgPolyline line = Assert.IsType<SvgPolyline>(Assert.Single(TopElements(m.CurrentSvgDocument)));
+            SvgPolyline line = Assert.IsType<SvgPolyline>(Assert.Single(AppFixture.Elements(m.CurrentSvgDocument)));
             Assert.Equal(new[] { new PointF(10, 10), new PointF(20, 15), new PointF(30, 25), new PointF(40, 30) }, PagePoints(line));
             Assert.False(m.CreatePolylineElement());
         }
@@ -117,7 +109,7 @@ namespace TelmeNix.Tests
             Assert.Equal(new[] { new PointF(10, 10), new PointF(110, 90) }, PagePoints(line));
             Assert.Null(m.AddElementToOperate(10, 10, OperationState.STATE_ERASER));
 
-            List<SvgElement> all = TopElements(m.CurrentSvgDocument);
+            List<SvgElement> all = AppFixture.Elements(m.CurrentSvgDocument);
             Assert.Equal(9, all.Count);
             Assert.Equal(new RectangleF(10, 10, 100, 80), all[0].GlobalBounding);
         }
@@ -156,7 +148,7 @@ namespace TelmeNix.Tests
             Assert.False(m.ProcessErase(m.CurrentSvgDocument, new Rectangle(300, 300, 20, 20)));
             m.ProcessEraseEnd(m.CurrentSvgDocument);
 
-            List<SvgElement> pieces = TopElements(m.CurrentSvgDocument);
+            List<SvgElement> pieces = AppFixture.Elements(m.CurrentSvgDocument);
             Assert.Equal(2, pieces.Count);
             Assert.Equal(new float[] { 10, 20, 30, 40 }, PagePoints((SvgPolyline)pieces[0]).ConvertAll(p => p.X));
             Assert.Equal(new float[] { 70, 80, 90, 100 }, PagePoints((SvgPolyline)pieces[1]).ConvertAll(p => p.X));
@@ -170,19 +162,19 @@ namespace TelmeNix.Tests
             SvgElement rect = DrawShape(m, OperationState.STATE_RECT, 100, 100, 200, 160);
             m.SetSvgRangeSelectAll();
             m.DeleteSelectedElements();
-            Assert.Empty(TopElements(m.CurrentSvgDocument));
+            Assert.Empty(AppFixture.Elements(m.CurrentSvgDocument));
 
             m.UndoOper();
-            SvgElement back = Assert.Single(TopElements(m.CurrentSvgDocument));
+            SvgElement back = Assert.Single(AppFixture.Elements(m.CurrentSvgDocument));
             Assert.Equal(rect.GUID, back.GUID);
             Assert.Equal(rect.GlobalBounding, back.GlobalBounding);
 
             m.RedoOper();
-            Assert.Empty(TopElements(m.CurrentSvgDocument));
+            Assert.Empty(AppFixture.Elements(m.CurrentSvgDocument));
 
             m.UndoOper();
             m.UndoOper();
-            Assert.Empty(TopElements(m.CurrentSvgDocument));
+            Assert.Empty(AppFixture.Elements(m.CurrentSvgDocument));
         }
 
         [Fact]
@@ -193,12 +185,12 @@ namespace TelmeNix.Tests
             Guid b = DrawShape(m, OperationState.STATE_ELLIPSE, 100, 100, 160, 140).GUID;
             m.SetSvgRangeSelectAll();
             m.Group();
-            SvgGroup group = Assert.IsType<SvgGroup>(Assert.Single(TopElements(m.CurrentSvgDocument)));
+            SvgGroup group = Assert.IsType<SvgGroup>(Assert.Single(AppFixture.Elements(m.CurrentSvgDocument)));
             Assert.Equal(new[] { a, b }, new[] { group.Child.GUID, group.LastChild.GUID });
             Assert.Equal(new RectangleF(10, 10, 150, 130), group.GlobalBounding);
 
             m.UnGroup();
-            Assert.Equal(new[] { a, b }, TopElements(m.CurrentSvgDocument).ConvertAll(e => e.GUID));
+            Assert.Equal(new[] { a, b }, AppFixture.Elements(m.CurrentSvgDocument).ConvertAll(e => e.GUID));
             Assert.Equal(2, m.CurrentListIdOfSelectedObjects.Count);
         }
 
@@ -214,7 +206,7 @@ namespace TelmeNix.Tests
             m.Copy();
             SvgManager.Paste(new Point(300, 400), null, null);
 
-            List<SvgElement> all = TopElements(m.CurrentSvgDocument);
+            List<SvgElement> all = AppFixture.Elements(m.CurrentSvgDocument);
             Assert.Equal(2, all.Count);
             Assert.NotEqual(rect.GUID, all[1].GUID);
             Assert.Equal(new RectangleF(300, 400, 100, 60), all[1].GlobalBounding);

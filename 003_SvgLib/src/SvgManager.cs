@@ -188,7 +188,7 @@ namespace SvgLib
                         back = new BKHolder(reader.GetAttribute("img"), reader.GetAttribute("drawstyle") ?? "0");
                         reader.Read();
                         while (reader.MoveToContent() == XmlNodeType.Element)
-                            pages.Add(SvgDoc.LoadPage(reader.ReadOuterXml()));
+                            pages.Add(new SvgDoc(reader.ReadOuterXml()));
                     }
                     if (pages.Count == 0)
                         pages.Add(new SvgDoc());
@@ -262,7 +262,7 @@ namespace SvgLib
             FinishCreating();
             if (index < 0)
                 index = m_nPageIndex + 1;
-            SvgDoc page = xml == null ? new SvgDoc() : SvgDoc.LoadPage(xml);
+            SvgDoc page = new SvgDoc(xml);
             m_lstPages.Insert(index, page);
             GoToPage(index);
             CancelOperStruct oper = NewOper(CancelOperStruct._CancelOperType._SvgDocAdd, index);
@@ -728,10 +728,8 @@ namespace SvgLib
                 return bErased;
             RectangleF bounding = line.GlobalBounding;
             bounding.Inflate(line.StrokeWidth, line.StrokeWidth);
-            if (!bounding.IntersectsWith(new RectangleF(rect.X, rect.Y, rect.Width, rect.Height)))
+            if (!bounding.IntersectsWith(rect))
                 return bErased;
-            // The owner's XML is kept before its first point is blanked, for the undo record.
-            string xml = m_lstErasedOwner.Contains(owner) ? null : owner.GetTagXml();
             bool[] erased;
             if (!m_dicErased.TryGetValue(line, out erased))
                 erased = new bool[line.pointArray.Length];
@@ -750,10 +748,12 @@ namespace SvgLib
             if (!bHit)
                 return bErased;
             m_dicErased[line] = erased;
-            if (xml != null)
+            // Blanking leaves the attributes as they were, so this is the owner's XML from before
+            // the erasing, for the undo record.
+            if (!m_lstErasedOwner.Contains(owner))
             {
                 m_lstErasedOwner.Add(owner);
-                m_lstErasedXML.Add(xml);
+                m_lstErasedXML.Add(owner.GetTagXml());
             }
             return true;
         }
@@ -867,12 +867,9 @@ namespace SvgLib
             group.unlinkElement();
             group.Next = elements[0];
             CancelOperStruct oper = NewOper(CancelOperStruct._CancelOperType._SvgEleMerge, m_nPageIndex);
-            oper.m_lstDelSvgElementId = new ArrayList();
-            oper.m_lstDelSvgElementXML = new ArrayList();
+            Record(elements, out oper.m_lstDelSvgElementId, out oper.m_lstDelSvgElementXML);
             foreach (SvgElement element in elements)
             {
-                oper.m_lstDelSvgElementId.Add(element.InternalId);
-                oper.m_lstDelSvgElementXML.Add(element.GetTagXml());
                 element.unlinkElement();
                 group.LastChild = element;
             }
@@ -893,13 +890,10 @@ namespace SvgLib
                 return;
             ResetSvgSelectFlag();
             CancelOperStruct oper = NewOper(CancelOperStruct._CancelOperType._SvgEleCancelMerge, m_nPageIndex);
-            oper.m_lstDelSvgElementId = new ArrayList();
-            oper.m_lstDelSvgElementXML = new ArrayList();
+            Record(groups, out oper.m_lstDelSvgElementId, out oper.m_lstDelSvgElementXML);
             List<SvgElement> children = new List<SvgElement>();
             foreach (SvgElement group in groups)
             {
-                oper.m_lstDelSvgElementId.Add(group.InternalId);
-                oper.m_lstDelSvgElementXML.Add(group.GetTagXml());
                 while (group.Child != null)
                 {
                     SvgElement child = group.Child;
@@ -944,19 +938,12 @@ namespace SvgLib
             RectangleF bounding = GetBounding(elements);
             foreach (SvgElement element in elements)
             {
-                NewGuids(element);
+                SvgDoc.NewGuids(element);
                 element.SvgPan(pt.X - bounding.X, pt.Y - bounding.Y);
                 element.SvgEnd();
                 manager.Select(element);
             }
             manager.PushAdd(elements, null);
-        }
-
-        static void NewGuids(SvgElement element)
-        {
-            element.GUID = Guid.NewGuid();
-            for (SvgElement child = element.Child; child != null; child = child.Next)
-                NewGuids(child);
         }
 
         static RectangleF GetBounding(List<SvgElement> elements)
@@ -1051,7 +1038,7 @@ namespace SvgLib
                     }
                     else
                     {
-                        m_lstPages.Insert(oper.m_nSvgDocIndex, SvgDoc.LoadPage((string)lstAdd[0]));
+                        m_lstPages.Insert(oper.m_nSvgDocIndex, new SvgDoc((string)lstAdd[0]));
                     }
                     m_nPageIndex = Math.Min(oper.m_nSvgDocIndex, m_lstPages.Count - 1);
                     break;
@@ -1102,14 +1089,22 @@ namespace SvgLib
         {
             if (oper == null)
                 oper = NewOper(CancelOperStruct._CancelOperType._SvgEleAdd, m_lstPages.IndexOf(elements.Count > 0 ? elements[0].m_doc : CurrentSvgDocument));
-            oper.m_lstAddSvgElementId = new ArrayList();
-            oper.m_lstAddSvgElementXML = new ArrayList();
+            Record(elements, out oper.m_lstAddSvgElementId, out oper.m_lstAddSvgElementXML);
+            PushOper(oper);
+        }
+
+        /// <summary>
+        /// The id and XML of each element, for the lists of an undo record.
+        /// </summary>
+        static void Record(List<SvgElement> elements, out ArrayList ids, out ArrayList xml)
+        {
+            ids = new ArrayList();
+            xml = new ArrayList();
             foreach (SvgElement element in elements)
             {
-                oper.m_lstAddSvgElementId.Add(element.InternalId);
-                oper.m_lstAddSvgElementXML.Add(element.GetTagXml());
+                ids.Add(element.InternalId);
+                xml.Add(element.GetTagXml());
             }
-            PushOper(oper);
         }
 
         static CancelOperStruct NewOper(CancelOperStruct._CancelOperType type, int nPage)
@@ -1170,12 +1165,9 @@ namespace SvgLib
 
         void RemoveElements(CancelOperStruct oper, List<SvgElement> elements)
         {
-            oper.m_lstDelSvgElementId = new ArrayList();
-            oper.m_lstDelSvgElementXML = new ArrayList();
+            Record(elements, out oper.m_lstDelSvgElementId, out oper.m_lstDelSvgElementXML);
             foreach (SvgElement element in elements)
             {
-                oper.m_lstDelSvgElementId.Add(element.InternalId);
-                oper.m_lstDelSvgElementXML.Add(element.GetTagXml());
                 ReplayInstance.Push(new SvgOperationDelete(SvgOperationManager.OperationType.OperationType_Delete, element));
                 element.m_doc.DeleteElement(element);
             }

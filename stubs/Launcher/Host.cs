@@ -148,9 +148,7 @@ namespace Launcher
             float x = Num(w, 1), y = Num(w, 2);
             var view = w.Length > 3 ? Find(w[3]) : action == MotionEventActions.Down && finger == 0 ? Find("content") : touchView;
             if (view == null) return;
-            var at = new int[2];
-            view.GetLocationOnScreen(at);
-            var point = new[] { at[0] + x, at[1] + y };
+            var point = OnScreen(view, x, y);
             long now = SystemClock.UptimeMillis();
             if (finger == 0)
             {
@@ -181,9 +179,16 @@ namespace Launcher
             if (n < 5) throw new Usage();
             var view = Find(n < w.Length ? w[^1] : "content");
             if (view == null) return;
+            var at = OnScreen(view, Num(w, n - 2), Num(w, n - 1));
+            WindowManagerImpl.DropClip(ClipData.NewPlainText(w[1], string.Join(" ", w, 2, n - 4)), at[0], at[1]);
+        }
+
+        // The point x y of the view, on the screen.
+        static float[] OnScreen(View view, float x, float y)
+        {
             var at = new int[2];
             view.GetLocationOnScreen(at);
-            WindowManagerImpl.DropClip(ClipData.NewPlainText(w[1], string.Join(" ", w, 2, n - 4)), at[0] + Num(w, n - 2), at[1] + Num(w, n - 1));
+            return new[] { at[0] + x, at[1] + y };
         }
 
         static void Screenshot(string file)

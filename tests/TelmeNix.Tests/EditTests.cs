@@ -140,10 +140,7 @@ namespace TelmeNix.Tests
         public void PageButtonsSwipesAndAPageLinkMoveBetweenPages()
         {
             var m = SvgManager.Instance = SvgManager.GetNewInstance();
-            m.CurrentOperationState = OperationState.STATE_RECT;
-            var link = m.AddElementToOperate(300, 300, OperationState.STATE_IDLE);
-            link.SvgStretchInit(new PointF(500, 450));
-            link.SvgEnd();
+            var link = SvgManagerTests.DrawShape(m, OperationState.STATE_RECT, 300, 300, 500, 450);
             m.OnInsertPage(-1, null);
             m.OnInsertPage(-1, null);
             link.Target = m.GuidListOfDocuments[2];

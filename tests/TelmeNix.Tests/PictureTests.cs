@@ -8,7 +8,6 @@ using Bitmap = Android.Graphics.Bitmap;
 using Color = Android.Graphics.Color;
 using Android.Views;
 using Android.Widget;
-using SvgLib;
 using SvgLib.Elements;
 using TelmeNix.MyActivity.Camera;
 using TelmeNix.MyView;
@@ -33,13 +32,7 @@ namespace TelmeNix.Tests
             return file;
         }
 
-        static List<SvgImage> Images()
-        {
-            var list = new List<SvgImage>();
-            for (var e = SvgManager.Instance.CurrentSvgDocument.GetSvgTopGroup().Child; e != null; e = e.Next)
-                if (e is SvgImage image) list.Add(image);
-            return list;
-        }
+        static List<SvgImage> Images() => AppFixture.Elements().OfType<SvgImage>().ToList();
 
         static Activity Top => Activity.Running.Last();
 

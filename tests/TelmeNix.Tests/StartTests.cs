@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Drawing;
 using System.IO;
 using Android.Views;
 using Android.Widget;
@@ -35,15 +34,10 @@ namespace TelmeNix.Tests
         public void ResourceStartOpensTheDocumentAndHidesTheCloseButton()
         {
             var m = SvgManager.Instance = SvgManager.GetNewInstance();
-            m.OnPenDown(new PointF(100, 100));
-            m.OnPenMove(new PointF(200, 150));
-            m.OnPenUp(new PointF(300, 120));
+            SvgManagerTests.DrawStroke(m, 100, 100, 200, 150, 300, 120);
             m.CreatePolylineElement();
             m.OnInsertPage(-1, null);
-            m.CurrentOperationState = OperationState.STATE_RECT;
-            var rect = m.AddElementToOperate(100, 100, OperationState.STATE_IDLE);
-            rect.SvgStretchInit(new PointF(300, 200));
-            rect.SvgEnd();
+            SvgManagerTests.DrawShape(m, OperationState.STATE_RECT, 100, 100, 300, 200);
             string file = Path.Combine(app.Storage, "lesson.tbk");
             m.Save(file);
             var saved = m.GuidListOfDocuments;

@@ -81,7 +81,7 @@ namespace TelmeNix.Tests
         public void PageWrittenToXmlReadsBackWithTheSameElementsAndAttributes()
         {
             SvgDoc page = NewPage();
-            SvgDoc read = SvgDoc.LoadPage(page.GetSvgRoot().GetTagXml());
+            SvgDoc read = new SvgDoc(page.GetSvgRoot().GetTagXml());
             List<SvgElement> before = AppFixture.Elements(page), after = AppFixture.Elements(read);
             Assert.Equal(new[] { "rect", "ellipse", "circle", "polygon", "polyline", "trapezia", "text", "image" }, after.ConvertAll(e => e.ElementName));
             for (int i = 0; i < before.Count; i++)

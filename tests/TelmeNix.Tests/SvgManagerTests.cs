@@ -18,7 +18,7 @@ namespace TelmeNix.Tests
         }
 
         // Touch down, move and up with a shape tool, as MainView does.
-        static SvgElement DrawShape(SvgManager m, OperationState state, float x1, float y1, float x2, float y2)
+        internal static SvgElement DrawShape(SvgManager m, OperationState state, float x1, float y1, float x2, float y2)
         {
             m.CurrentOperationState = state;
             SvgElement e = m.AddElementToOperate(x1, y1, OperationState.STATE_IDLE);
@@ -27,7 +27,7 @@ namespace TelmeNix.Tests
             return e;
         }
 
-        static void DrawStroke(SvgManager m, params float[] xy)
+        internal static void DrawStroke(SvgManager m, params float[] xy)
         {
             m.OnPenDown(new PointF(xy[0], xy[1]));
             for (int i = 2; i < xy.Length - 2; i += 2)

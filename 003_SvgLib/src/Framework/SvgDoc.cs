@@ -38,7 +38,7 @@ namespace SvgLib.Framework
         /// </summary>
         public BKHolder pageGroundImg = new BKHolder();
 
-        public Color BackColor { get; set; }
+        public Color BackColor { get; } = Color.White;
 
         SvgRoot m_root;
         SvgGroup m_groupBottom;
@@ -46,21 +46,13 @@ namespace SvgLib.Framework
         int m_nLastId = 0;
 
         /// <summary>
-        /// A blank page of the screen's size.
+        /// Without xml, a blank page of the screen's size. With xml, the page written by
+        /// GetSvgRoot().GetTagXml() is read from its svg element and its coordinates are converted
+        /// from the page's width and height to the screen (SvgRoot.FinishEleAttr); the root's new
+        /// size is written back, so that a page read again is not scaled again.
         /// </summary>
-        public SvgDoc()
-            : this(null)
+        public SvgDoc(string xml = null)
         {
-        }
-
-        /// <summary>
-        /// With xml, the page is read from its svg element and its coordinates are converted from
-        /// the page's width and height to the screen (SvgRoot.FinishEleAttr); the root's new size
-        /// is written back, so that a page read again is not scaled again.
-        /// </summary>
-        SvgDoc(string xml)
-        {
-            BackColor = Color.White;
             if (xml == null)
             {
                 m_root = (SvgRoot)AddElement(null, new SvgRoot(this));
@@ -85,14 +77,6 @@ namespace SvgLib.Framework
                 m_root.Height = (m_root.HeightValue * m_root.m_nYRatio).ToString("f2", SvgElement.localFormatProvider);
             }
             m_root.Finish();
-        }
-
-        /// <summary>
-        /// The page written by GetSvgRoot().GetTagXml().
-        /// </summary>
-        public static SvgDoc LoadPage(string xml)
-        {
-            return new SvgDoc(xml);
         }
 
         public SvgRoot GetSvgRoot()
@@ -303,7 +287,7 @@ namespace SvgLib.Framework
                 SetIds(child);
         }
 
-        static void NewGuids(SvgElement e)
+        internal static void NewGuids(SvgElement e)
         {
             e.GUID = Guid.NewGuid();
             for (SvgElement child = e.Child; child != null; child = child.Next)

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using Android.OS;
+using Android.Views.Animations;
 
 namespace Android.Animation
 {
@@ -37,6 +38,7 @@ namespace Android.Animation
     public abstract class ValueAnimator : Animator
     {
         const int FrameMillis = 16;
+        static readonly IInterpolator ease = new AccelerateDecelerateInterpolator();
         internal long mDuration = 300;
         long mStart;
         int mRun;
@@ -53,8 +55,8 @@ namespace Android.Animation
             frame = () =>
             {
                 if (run != mRun) return;
-                float t = mDuration <= 0 ? 1 : Math.Min(1f, (Looper.Now - mStart) / (float)mDuration);
-                Animate((float)(Math.Cos((t + 1) * Math.PI) / 2 + 0.5));
+                float t = Looper.Progress(mStart, mDuration);
+                Animate(ease.GetInterpolation(t));
                 if (t < 1) Main.PostDelayed(frame, FrameMillis);
                 else End();
             };

@@ -1,6 +1,7 @@
 // Stand-in for the Android platform API (Mono.Android): Activity, with the small activity manager that starts, stacks and finishes them.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Android.Content;
 using Android.OS;
@@ -39,7 +40,7 @@ namespace Android.App
 
         public Intent ResultData { get; private set; }
 
-        public Application Application => Application.Current ?? new Application();
+        public Application Application => (Application)ApplicationContext;
 
         public virtual Window Window => window ??= new Window(this);
 
@@ -215,19 +216,10 @@ namespace Android.App
             set
             {
                 adapter = value;
-                var list = FindList(Window.DecorView);
+                var list = Window.DecorView.Tree().OfType<ListView>().FirstOrDefault();
                 list.Adapter = value;
                 list.ItemClick += (s, e) => OnListItemClick(list, e.View, e.Position, e.Id);
             }
-        }
-
-        static ListView FindList(View v)
-        {
-            if (v is ListView l) return l;
-            if (v is ViewGroup g)
-                for (int i = 0; i < g.ChildCount; i++)
-                    if (FindList(g.GetChildAt(i)) is ListView found) return found;
-            return null;
         }
 
         protected virtual void OnListItemClick(ListView l, View v, int position, long id) { }

@@ -141,7 +141,7 @@ namespace Android.App
 
             public virtual Builder SetMessage(string message)
             {
-                dialog.message = message;
+                dialog.SetMessage(message);
                 return this;
             }
 

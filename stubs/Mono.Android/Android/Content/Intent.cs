@@ -58,7 +58,7 @@ namespace Android.Content
 
         public virtual int GetIntExtra(string name, int defaultValue) => extras == null ? defaultValue : extras.GetInt(name, defaultValue);
 
-        public virtual long GetLongExtra(string name, long defaultValue) => extras != null && extras.Map.TryGetValue(name, out var v) && v is long l ? l : defaultValue;
+        public virtual long GetLongExtra(string name, long defaultValue) => extras == null ? defaultValue : extras.Get(name, defaultValue);
 
         public override string ToString() => extras == null ? "{}" : extras.ToString();
     }

@@ -84,22 +84,21 @@ namespace Android.Graphics
         }
 
         public virtual void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint) =>
-            DrawBitmap(bitmap, SKRect.Create(0, 0, bitmap.Width, bitmap.Height), SKRect.Create(left, top, bitmap.Width, bitmap.Height), paint);
+            DrawBitmap(bitmap, null, SKRect.Create(left, top, bitmap.Width, bitmap.Height), paint);
 
-        public virtual void DrawBitmap(Bitmap bitmap, Rect src, RectF dst, Paint paint) =>
-            DrawBitmap(bitmap, src?.SkRect ?? SKRect.Create(0, 0, bitmap.Width, bitmap.Height), dst.SkRect, paint);
+        public virtual void DrawBitmap(Bitmap bitmap, Rect src, RectF dst, Paint paint) => DrawBitmap(bitmap, src?.SkRect, dst.SkRect, paint);
 
-        public virtual void DrawBitmap(Bitmap bitmap, Rect src, Rect dst, Paint paint) =>
-            DrawBitmap(bitmap, src?.SkRect ?? SKRect.Create(0, 0, bitmap.Width, bitmap.Height), dst.SkRect, paint);
+        public virtual void DrawBitmap(Bitmap bitmap, Rect src, Rect dst, Paint paint) => DrawBitmap(bitmap, src?.SkRect, dst.SkRect, paint);
 
-        void DrawBitmap(Bitmap bitmap, SKRect src, SKRect dst, Paint paint)
+        // The whole bitmap when there is no source rectangle.
+        void DrawBitmap(Bitmap bitmap, SKRect? src, SKRect dst, Paint paint)
         {
             if (bitmap.IsRecycled) throw new Java.Lang.RuntimeException("Canvas: trying to use a recycled bitmap " + bitmap);
             using (SKPaint p = paint?.SkPaint())
             using (SKImage image = SKImage.FromBitmap(bitmap.SkBitmap))
             {
                 if (p != null) p.Style = SKPaintStyle.Fill;
-                SkCanvas.DrawImage(image, src, dst, new SKSamplingOptions(SKFilterMode.Linear), p);
+                SkCanvas.DrawImage(image, src ?? SKRect.Create(0, 0, bitmap.Width, bitmap.Height), dst, new SKSamplingOptions(SKFilterMode.Linear), p);
             }
         }
     }

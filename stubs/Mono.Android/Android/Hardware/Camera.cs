@@ -45,10 +45,7 @@ namespace Android.Hardware
 
         public class Area : Java.Lang.Object
         {
-            internal readonly Rect Rect;
-            internal readonly int Weight;
-
-            public Area(Rect rect, int weight) { Rect = rect; Weight = weight; }
+            public Area(Rect rect, int weight) { }
         }
 
         public class Parameters : Java.Lang.Object
@@ -87,9 +84,7 @@ namespace Android.Hardware
         static Camera s_open;
 
         Parameters m_parameters = new Parameters();
-        ISurfaceHolder m_holder;
         bool m_previewing;
-        int m_displayOrientation;
 
         Camera() { }
 
@@ -120,9 +115,9 @@ namespace Android.Hardware
 
         public virtual void SetParameters(Parameters @params) => m_parameters = @params.Copy();
 
-        public void SetPreviewDisplay(ISurfaceHolder holder) => m_holder = holder;
+        public void SetPreviewDisplay(ISurfaceHolder holder) { }
 
-        public void SetDisplayOrientation(int degrees) => m_displayOrientation = degrees;
+        public void SetDisplayOrientation(int degrees) { }
 
         public void StartPreview() => m_previewing = true;
 

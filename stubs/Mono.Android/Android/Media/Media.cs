@@ -24,13 +24,6 @@ namespace Android.Media
 
         State m_state;
         string m_outputFile;
-        internal AudioSource? Audio;
-        internal VideoSource? Video;
-        internal OutputFormat Format;
-        internal AudioEncoder AudioCodec;
-        internal VideoEncoder VideoCodec;
-        internal int VideoWidth, VideoHeight, FrameRate;
-        internal Views.Surface Preview;
 
         void Expect(params State[] states)
         {
@@ -40,35 +33,32 @@ namespace Android.Media
         public void SetAudioSource(AudioSource audio_source)
         {
             Expect(State.Initial, State.Initialized);
-            Audio = audio_source;
             m_state = State.Initialized;
         }
 
         public void SetVideoSource(VideoSource video_source)
         {
             Expect(State.Initial, State.Initialized);
-            Video = video_source;
             m_state = State.Initialized;
         }
 
         public void SetOutputFormat(OutputFormat output_format)
         {
             Expect(State.Initialized);
-            Format = output_format;
             m_state = State.Configured;
         }
 
-        public void SetAudioEncoder(AudioEncoder audio_encoder) { Expect(State.Configured); AudioCodec = audio_encoder; }
+        public void SetAudioEncoder(AudioEncoder audio_encoder) => Expect(State.Configured);
 
-        public void SetVideoEncoder(VideoEncoder video_encoder) { Expect(State.Configured); VideoCodec = video_encoder; }
+        public void SetVideoEncoder(VideoEncoder video_encoder) => Expect(State.Configured);
 
-        public void SetVideoSize(int width, int height) { Expect(State.Configured); VideoWidth = width; VideoHeight = height; }
+        public void SetVideoSize(int width, int height) => Expect(State.Configured);
 
-        public void SetVideoFrameRate(int rate) { Expect(State.Configured); FrameRate = rate; }
+        public void SetVideoFrameRate(int rate) => Expect(State.Configured);
 
         public void SetOutputFile(string path) { Expect(State.Configured); m_outputFile = path; }
 
-        public void SetPreviewDisplay(Views.Surface sv) => Preview = sv;
+        public void SetPreviewDisplay(Views.Surface sv) { }
 
         // The output file is created here, as the platform recorder does.
         public void Prepare()

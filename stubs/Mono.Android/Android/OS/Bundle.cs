@@ -12,7 +12,7 @@ namespace Android.OS
 
         public Bundle(Bundle b) { Map = new Dictionary<string, object>(b.Map); }
 
-        T Get<T>(string key, T defaultValue) => key != null && Map.TryGetValue(key, out var v) && v is T t ? t : defaultValue;
+        internal T Get<T>(string key, T defaultValue) => key != null && Map.TryGetValue(key, out var v) && v is T t ? t : defaultValue;
 
         public bool ContainsKey(string key) => Map.ContainsKey(key);
 

@@ -24,6 +24,9 @@ namespace Android.OS
         // Milliseconds the looper has run; the clock stands still between runs.
         internal static long Now { get; private set; }
 
+        // The part of duration that has passed since start, from 0 to 1.
+        internal static float Progress(long start, long duration) => duration <= 0 ? 1 : Math.Min(1f, (Now - start) / (float)duration);
+
         internal static bool OnMainThread => thread == null || thread == Thread.CurrentThread;
 
         // The thread that starts activities and runs the looper is the main thread.

@@ -33,14 +33,6 @@ namespace Android.Runtime
     public static class AndroidEnvironment
     {
         public static event EventHandler<RaiseThrowableEventArgs> UnhandledExceptionRaiser;
-
-        internal static bool RaiseUnhandled(Exception e)
-        {
-            var handler = UnhandledExceptionRaiser;
-            if (handler == null) return false;
-            handler(null, new RaiseThrowableEventArgs(e));
-            return true;
-        }
     }
 
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]

@@ -60,23 +60,15 @@ namespace Android.Views
                     return mListener.OnDown(ev);
                 case MotionEventActions.Move:
                     if (mDown == null || mInLongPress) return false;
-                    float dx = mLastX - x, dy = mLastY - y;
+                    float dx = mLastX - x, dy = mLastY - y, tx = x - mDown.GetX(), ty = y - mDown.GetY();
                     bool handled = false;
-                    if (mInTapRegion)
-                    {
-                        float tx = x - mDown.GetX(), ty = y - mDown.GetY();
-                        if (tx * tx + ty * ty > ViewConfiguration.TouchSlop * ViewConfiguration.TouchSlop)
-                        {
-                            handled = mListener.OnScroll(mDown, ev, dx, dy);
-                            mLastX = x; mLastY = y;
-                            mInTapRegion = false;
-                            CancelLongPress();
-                        }
-                    }
-                    else if (System.Math.Abs(dx) >= 1 || System.Math.Abs(dy) >= 1)
+                    // The scroll starts when the finger leaves the tap region, then goes on with each move of a pixel or more.
+                    if (mInTapRegion ? tx * tx + ty * ty > ViewConfiguration.TouchSlop * ViewConfiguration.TouchSlop : System.Math.Abs(dx) >= 1 || System.Math.Abs(dy) >= 1)
                     {
                         handled = mListener.OnScroll(mDown, ev, dx, dy);
                         mLastX = x; mLastY = y;
+                        if (mInTapRegion) CancelLongPress();
+                        mInTapRegion = false;
                     }
                     mPrevious = MotionEvent.Obtain(ev);
                     return handled;

@@ -137,10 +137,10 @@ namespace Android.Views
             return new Color(unchecked((int)(v.Length <= 7 ? argb | 0xFF000000 : argb)));
         }
 
-        public Drawable GetDrawable(Context context, string name)
+        public Drawable GetDrawable(string name)
         {
             var v = Get(name);
-            if (v != null && v.StartsWith("@drawable/")) return context.Resources.GetDrawable(ResourceTable.Id("Drawable", v.Substring(10)));
+            if (v != null && v.StartsWith("@drawable/")) return ResourceTable.Drawable(v.Substring(10));
             var color = ParseColor(v);
             return color == null ? null : new ColorDrawable(color.Value);
         }

@@ -83,9 +83,10 @@ namespace Android.Views
         public bool Show(Content.Context context)
         {
             if (items.Count == 0) return false;
+            var sorted = items.OrderBy(i => i.Order).ToList();
             var layout = new LinearLayout(context) { Orientation = Orientation.Vertical };
             layout.AddView(new TextView(context) { Text = header });
-            foreach (var item in items.OrderBy(i => i.Order))
+            foreach (var item in sorted)
             {
                 var button = new Button(context) { Text = item.Title, Id = item.ItemId };
                 button.Click += (s, e) =>
@@ -95,7 +96,7 @@ namespace Android.Views
                 };
                 layout.AddView(button);
             }
-            Console.WriteLine("Context menu: " + header + " — " + string.Join(", ", items.OrderBy(i => i.Order).Select(i => i.Title)));
+            Console.WriteLine("Context menu: " + header + " — " + string.Join(", ", sorted.Select(i => i.Title)));
             WindowManagerImpl.Instance.AddView(layout, new WindowManagerLayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent) { Gravity = GravityFlags.Center });
             return true;
         }

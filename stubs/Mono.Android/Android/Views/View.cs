@@ -1,6 +1,7 @@
 // Stand-in for the Android platform API (Mono.Android): View, the base of every widget (state, layout, drawing, touch dispatch).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.Content;
 using Android.Content.Res;
 using Android.Graphics;
@@ -100,7 +101,7 @@ namespace Android.Views
                 case "invisible": mVisibility = ViewStates.Invisible; break;
                 case "gone": mVisibility = ViewStates.Gone; break;
             }
-            mBackground = a.GetDrawable(context, "background");
+            mBackground = a.GetDrawable("background");
             int p = a.GetDimension("padding", 0);
             SetPadding(a.GetDimension("paddingLeft", p), a.GetDimension("paddingTop", p), a.GetDimension("paddingRight", p), a.GetDimension("paddingBottom", p));
             mClickable = a.Get("clickable") == "true";
@@ -169,11 +170,18 @@ namespace Android.Views
             }
         }
 
-        public View FindViewById(int id) => FindViewTraversal(id);
+        public View FindViewById(int id) => Tree().FirstOrDefault(v => v.Id == id);
 
-        public T FindViewById<T>(int id) where T : View => (T)FindViewTraversal(id);
+        public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
 
-        internal virtual View FindViewTraversal(int id) => Id == id ? this : null;
+        // This view, then the views inside it, depth first; each group's children are taken when the walk comes to them.
+        internal IEnumerable<View> Tree()
+        {
+            yield return this;
+            if (this is ViewGroup g)
+                foreach (var c in g.Children.ToArray())
+                    foreach (var v in c.Tree()) yield return v;
+        }
 
         public virtual void SetPadding(int left, int top, int right, int bottom)
         {

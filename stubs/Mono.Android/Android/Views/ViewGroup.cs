@@ -91,17 +91,6 @@ namespace Android.Views
 
         internal virtual LayoutParams GenerateLayoutParams(XmlAttributes attrs) => new MarginLayoutParams(attrs);
 
-        internal override View FindViewTraversal(int id)
-        {
-            if (Id == id) return this;
-            foreach (var c in Children)
-            {
-                var v = c.FindViewTraversal(id);
-                if (v != null) return v;
-            }
-            return null;
-        }
-
         internal override void DispatchDetached()
         {
             foreach (var c in Children) c.DispatchDetached();

@@ -123,8 +123,6 @@ namespace Android.Views
 
         public virtual void AddFlags(WindowManagerFlags flags) => SetFlags(flags, flags);
 
-        public bool RequestFeature(WindowFeatures featureId) => mDecor == null;
-
         public void SetContentView(int layoutResID)
         {
             ((ViewGroup)DecorView).RemoveAllViews();
@@ -285,9 +283,6 @@ namespace Android.Views
             return screen;
         }
 
-        // The name of the Resource.Id field of that value.
-        public static string IdName(int id) => ResourceTable.Name("Id", id);
-
         // The view with the id Resource.Id.<name>, looked for from the top window down.
         public static View FindViewByIdName(string name)
         {
@@ -363,14 +358,9 @@ namespace Android.Views
             drag = data;
             dragOver = null;
             dragAccept.Clear();
-            foreach (var w in Windows) AcceptDrag(w, new DragEvent(DragAction.Started, 0, 0, data));
-        }
-
-        static void AcceptDrag(View v, DragEvent e)
-        {
-            if (v.mOnDrag != null && v.mOnDrag.OnDrag(v, e)) dragAccept.Add(v);
-            if (v is ViewGroup g)
-                foreach (var c in g.Children.ToArray()) AcceptDrag(c, e);
+            var started = new DragEvent(DragAction.Started, 0, 0, data);
+            foreach (var v in Windows.SelectMany(w => w.Tree()))
+                if (v.mOnDrag != null && v.mOnDrag.OnDrag(v, started)) dragAccept.Add(v);
         }
 
         // A clip dragged from another app and dropped at screen coordinates.

@@ -1,5 +1,4 @@
-// Stand-in for the Android platform API (Mono.Android): WebView as a plain browser engine that keeps what it is asked to load and calls back its clients in Android's order.
-using System.Collections.Generic;
+// Stand-in for the Android platform API (Mono.Android): WebView as a plain browser engine that keeps the address it is asked to load and calls back its clients in Android's order.
 using Android.Content;
 using Android.Content.PM;
 using Android.Graphics;
@@ -13,39 +12,25 @@ namespace Android.Webkit
 {
     public enum ClientError { FileNotFound = -14 }
 
-    public abstract class WebSettings : Java.Lang.Object
+    // The settings the app gives; the plain engine reads none of them.
+    public class WebSettings : Java.Lang.Object
     {
         public enum PluginState { On = 0 }
 
         public enum RenderPriority { High = 1 }
 
-        public abstract bool AllowFileAccess { get; set; }
-        public abstract bool BlockNetworkImage { get; set; }
-        public abstract bool BuiltInZoomControls { get; set; }
-        public abstract bool JavaScriptCanOpenWindowsAutomatically { get; set; }
-        public abstract bool JavaScriptEnabled { get; set; }
-        public abstract bool LoadWithOverviewMode { get; set; }
-        public abstract bool UseWideViewPort { get; set; }
-        public abstract void SetPluginState(PluginState state);
-        public abstract void SetRenderPriority(RenderPriority priority);
-        public abstract void SetSupportZoom(bool support);
-    }
+        internal WebSettings() { }
 
-    sealed class Settings : WebSettings
-    {
-        public override bool AllowFileAccess { get; set; } = true;
-        public override bool BlockNetworkImage { get; set; }
-        public override bool BuiltInZoomControls { get; set; }
-        public override bool JavaScriptCanOpenWindowsAutomatically { get; set; }
-        public override bool JavaScriptEnabled { get; set; }
-        public override bool LoadWithOverviewMode { get; set; }
-        public override bool UseWideViewPort { get; set; }
-        public PluginState Plugins;
-        public RenderPriority Priority;
-        public bool SupportZoom = true;
-        public override void SetPluginState(PluginState state) => Plugins = state;
-        public override void SetRenderPriority(RenderPriority priority) => Priority = priority;
-        public override void SetSupportZoom(bool support) => SupportZoom = support;
+        public virtual bool AllowFileAccess { get; set; } = true;
+        public virtual bool BlockNetworkImage { get; set; }
+        public virtual bool BuiltInZoomControls { get; set; }
+        public virtual bool JavaScriptCanOpenWindowsAutomatically { get; set; }
+        public virtual bool JavaScriptEnabled { get; set; }
+        public virtual bool LoadWithOverviewMode { get; set; }
+        public virtual bool UseWideViewPort { get; set; }
+        public virtual void SetPluginState(PluginState state) { }
+        public virtual void SetRenderPriority(RenderPriority priority) { }
+        public virtual void SetSupportZoom(bool support) { }
     }
 
     public class WebViewClient : Java.Lang.Object
@@ -74,13 +59,10 @@ namespace Android.Webkit
 
     public class WebView : AbsoluteLayout
     {
-        readonly Settings mSettings = new Settings();
-        readonly List<string> mHistory = new List<string>();
+        readonly WebSettings mSettings = new WebSettings();
         WebViewClient mClient = new WebViewClient();
         WebChromeClient mChrome = new WebChromeClient();
         int mLoads;
-        string mData;
-        bool mPaused;
 
         public WebView(Context context) : base(context) { }
 
@@ -92,28 +74,18 @@ namespace Android.Webkit
 
         public virtual string Url { get; private set; }
 
-
         public virtual void SetWebViewClient(WebViewClient client) => mClient = client;
 
         public virtual void SetWebChromeClient(WebChromeClient client) => mChrome = client;
 
-        public virtual void LoadUrl(string url)
-        {
-            mData = null;
-            Load(url);
-        }
+        public virtual void LoadUrl(string url) => Load(url);
 
-        public virtual void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl)
-        {
-            mData = data;
-            Load(baseUrl ?? "about:blank");
-        }
+        public virtual void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl) => Load(baseUrl ?? "about:blank");
 
         // On the main looper: the page starts, a missing file is reported as an error, progress reaches 100 and the page finishes.
         void Load(string url)
         {
             Url = url;
-            mHistory.Add(url);
             int load = ++mLoads;
             new Handler().Post(() =>
             {
@@ -129,19 +101,15 @@ namespace Android.Webkit
 
         public virtual void StopLoading() => mLoads++;
 
-        public virtual void ClearView()
-        {
-            mData = null;
-            Invalidate();
-        }
+        public virtual void ClearView() => Invalidate();
 
-        public virtual void ClearHistory() => mHistory.Clear();
+        public virtual void ClearHistory() { }
 
         public virtual void ClearCache(bool includeDiskFiles) { }
 
-        public virtual void OnPause() => mPaused = true;
+        public virtual void OnPause() { }
 
-        public virtual void OnResume() => mPaused = false;
+        public virtual void OnResume() { }
 
         public virtual Picture CapturePicture()
         {

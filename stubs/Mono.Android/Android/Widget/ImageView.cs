@@ -16,7 +16,7 @@ namespace Android.Widget
 
         public ImageView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
-            if (attrs is XmlAttributes a) mDrawable = a.GetDrawable(context, "src");
+            if (attrs is XmlAttributes a) mDrawable = a.GetDrawable("src");
         }
 
         public virtual void SetImageDrawable(Drawable drawable)

@@ -1,6 +1,6 @@
 // Stand-in for the Android platform API (Mono.Android): PopupWindow, shown as a window over the activity, and Toast, written to standard output.
 using System;
-using System.Collections.Generic;
+using System.Linq;
 using Android.Content;
 using Android.Content.Res;
 using Android.Graphics.Drawables;
@@ -87,16 +87,8 @@ namespace Android.Widget
             mDecor.AddView(mContent, new ViewGroup.MarginLayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent));
             mParams = new WindowManagerLayoutParams(mWidth, mHeight) { Gravity = gravity, X = x, Y = y, Flags = ComputeFlags(), WindowAnimations = AnimationStyle };
             WindowManagerImpl.Instance.AddView(mDecor, mParams);
-            var ids = new List<string>();
-            Buttons(mContent, ids);
+            var ids = mContent.Tree().Where(v => v.mClickable).Select(v => ResourceTable.Name("Id", v.Id)).Where(n => n != null);
             Console.WriteLine("Popup: " + string.Join(", ", ids));
-        }
-
-        static void Buttons(View v, List<string> ids)
-        {
-            if (v.mClickable && ResourceTable.Name("Id", v.Id) is string name) ids.Add(name);
-            if (v is ViewGroup g)
-                foreach (var c in g.Children) Buttons(c, ids);
         }
 
         WindowManagerFlags ComputeFlags() => WindowManagerFlags.LayoutInScreen | (Focusable ? 0 : WindowManagerFlags.NotFocusable) | (OutsideTouchable ? WindowManagerFlags.WatchOutsideTouch : 0);

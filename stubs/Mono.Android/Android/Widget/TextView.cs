@@ -138,8 +138,6 @@ namespace Android.Widget
 
     public class EditText : TextView
     {
-        int mSelection;
-
         public EditText(Context context) : base(context) { Init(); }
 
         public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { Init(); }
@@ -150,9 +148,7 @@ namespace Android.Widget
             Focusable = FocusableInTouchMode = true;
         }
 
-        public int SelectionStart => mSelection;
-
-        public void SetSelection(int index) => mSelection = Math.Clamp(index, 0, Text.Length);
+        public void SetSelection(int index) { }
     }
 
     public class Button : TextView
@@ -162,9 +158,10 @@ namespace Android.Widget
         public Button(Context context, IAttributeSet attrs) : base(context, attrs)
         {
             mClickable = true;
-            if (!(attrs is XmlAttributes a) || a.Get("gravity") == null) mGravity = GravityFlags.Center;
-            if (!(attrs is XmlAttributes b) || b.Get("background") == null) SetBackgroundDrawable(DefaultBackground);
-            if (!(attrs is XmlAttributes c) || c.Get("padding") == null) SetPadding(12, 8, 12, 8);
+            var a = attrs as XmlAttributes;
+            if (a?.Get("gravity") == null) mGravity = GravityFlags.Center;
+            if (a?.Get("background") == null) SetBackgroundDrawable(DefaultBackground);
+            if (a?.Get("padding") == null) SetPadding(12, 8, 12, 8);
         }
 
         // The theme's plain button face.

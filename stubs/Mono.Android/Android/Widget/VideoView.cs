@@ -8,7 +8,6 @@ namespace Android.Widget
 {
     public class VideoView : SurfaceView
     {
-        MediaController mController;
         Android.Net.Uri mUri;
 
         public VideoView(Context context) : base(context) { }
@@ -17,7 +16,7 @@ namespace Android.Widget
 
         public virtual bool IsPlaying { get; private set; }
 
-        public virtual void SetMediaController(MediaController controller) => mController = controller;
+        public virtual void SetMediaController(MediaController controller) { }
 
         public virtual void SetVideoURI(Android.Net.Uri uri)
         {

@@ -69,24 +69,17 @@ namespace Java.IO
             catch (System.Exception) { return false; }
         }
 
-        public virtual bool Delete()
-        {
-            try
-            {
-                if (IsFile) System.IO.File.Delete(Path);
-                else if (IsDirectory) Directory.Delete(Path);
-                else return false;
-                return true;
-            }
-            catch (System.Exception) { return false; }
-        }
+        public virtual bool Delete() => OnFileOrDirectory(System.IO.File.Delete, d => Directory.Delete(d));
 
-        public virtual bool RenameTo(File dest)
+        public virtual bool RenameTo(File dest) => OnFileOrDirectory(f => System.IO.File.Move(f, dest.Path), d => Directory.Move(d, dest.Path));
+
+        // The work for a file or for a directory on the path; false when there is neither or the work fails.
+        bool OnFileOrDirectory(Action<string> file, Action<string> directory)
         {
             try
             {
-                if (IsFile) System.IO.File.Move(Path, dest.Path);
-                else if (IsDirectory) Directory.Move(Path, dest.Path);
+                if (IsFile) file(Path);
+                else if (IsDirectory) directory(Path);
                 else return false;
                 return true;
             }

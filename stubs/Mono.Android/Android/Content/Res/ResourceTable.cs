@@ -71,10 +71,13 @@ namespace Android.Content.Res
             return s.Replace("\\n", "\n").Replace("\\'", "'").Replace("\\\"", "\"").Replace("\\@", "@");
         }
 
+        // The file <folder>/<name>.* of the resources, or null.
+        public static string File(string folder, string name) => name == null ? null : Directory.GetFiles(System.IO.Path.Combine(Dir, folder), name + ".*").FirstOrDefault();
+
         // drawable/<name>.png decoded into a BitmapDrawable.
         public static Drawable Drawable(string name)
         {
-            var file = name == null ? null : Directory.GetFiles(System.IO.Path.Combine(Dir, "drawable"), name + ".*").FirstOrDefault();
+            var file = File("drawable", name);
             if (file == null) throw new Resources.NotFoundException("Drawable resource " + name);
             return new BitmapDrawable(BitmapFactory.DecodeFile(file));
         }
@@ -82,17 +85,16 @@ namespace Android.Content.Res
         // The value of an enum or flag name declared for an attribute in values/attrs.xml.
         public static int? AttrValue(string attr, string value)
         {
+            var names = Values("attr").Where(a => (string)a.Attribute("name") == attr).SelectMany(a => a.Elements()).ToList();
             int sum = 0;
-            bool found = false;
             foreach (var part in value.Split('|'))
             {
-                var e = Values("attr").Where(a => (string)a.Attribute("name") == attr).SelectMany(a => a.Elements())
-                    .FirstOrDefault(x => (string)x.Attribute("name") == part.Trim());
+                var e = names.FirstOrDefault(x => (string)x.Attribute("name") == part.Trim());
                 if (e == null) return null;
-                sum |= Convert.ToInt32((string)e.Attribute("value"), ((string)e.Attribute("value")).StartsWith("0x") ? 16 : 10);
-                found = true;
+                var v = (string)e.Attribute("value");
+                sum |= Convert.ToInt32(v, v.StartsWith("0x") ? 16 : 10);
             }
-            return found ? sum : null;
+            return sum;
         }
     }
 }

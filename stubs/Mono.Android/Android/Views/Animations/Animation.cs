@@ -1,6 +1,5 @@
 // Stand-in for the Android platform API (Mono.Android): view animations, run on the main looper's clock.
 using System;
-using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Android.Content;
@@ -66,8 +65,7 @@ namespace Android.Views.Animations
         internal void Apply(Canvas canvas)
         {
             if (mStart < 0) return;
-            float t = Duration <= 0 ? 1 : Math.Min(1f, (Looper.Now - mStart) / (float)Duration);
-            Apply(canvas, Interpolator.GetInterpolation(t));
+            Apply(canvas, Interpolator.GetInterpolation(Looper.Progress(mStart, Duration)));
         }
 
         internal virtual void Apply(Canvas canvas, float fraction) { }
@@ -104,7 +102,7 @@ namespace Android.Views.Animations
         public static Animation LoadAnimation(Context context, int id)
         {
             var name = ResourceTable.Name("Animation", id);
-            var file = name == null ? null : Directory.GetFiles(System.IO.Path.Combine(ResourceTable.Dir, "anim"), name + ".*").FirstOrDefault();
+            var file = ResourceTable.File("anim", name);
             if (file == null) throw new Resources.NotFoundException("Animation resource ID #0x" + id.ToString("x"));
             var x = XDocument.Load(file).Root;
             if (x.Name.LocalName == "set") x = x.Elements().First();

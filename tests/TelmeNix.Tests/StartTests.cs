@@ -31,6 +31,15 @@ namespace TelmeNix.Tests
         }
 
         [Fact]
+        public void AnExceptionOnTheMainThreadIsLoggedBeforeItEndsTheApp()
+        {
+            app.Start();
+            new Android.OS.Handler().Post(() => throw new System.InvalidOperationException("stroke lost"));
+            Assert.Throws<System.InvalidOperationException>(() => Android.OS.Looper.RunPending());
+            Assert.Contains(Directory.GetFiles(MainView.LogPath, "*.log"), f => File.ReadAllText(f).Contains("stroke lost"));
+        }
+
+        [Fact]
         public void ResourceStartOpensTheDocumentAndHidesTheCloseButton()
         {
             var m = SvgManager.Instance = SvgManager.GetNewInstance();

@@ -51,6 +51,13 @@ namespace Android.OS
             done.Wait();
         }
 
+        // Main-thread work and input: what they throw reaches the app's unhandled-exception handlers, then ends the app.
+        internal static T Deliver<T>(Func<T> run)
+        {
+            try { return run(); }
+            catch (Exception e) { Android.Runtime.AndroidEnvironment.Raise(e); throw; }
+        }
+
         internal static void Remove(Handler target, object token)
         {
             lock (queue)
@@ -94,7 +101,7 @@ namespace Android.OS
                     }
                     queue.Remove(next);
                 }
-                next.Run();
+                Deliver(() => { next.Run(); return true; });
                 n++;
             }
             return n;

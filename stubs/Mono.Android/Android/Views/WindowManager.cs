@@ -298,7 +298,9 @@ namespace Android.Views
         }
 
         // A touch at screen coordinates goes to the top window that takes it, as the touch screen's input does.
-        public static bool DispatchTouchEvent(MotionEvent e)
+        public static bool DispatchTouchEvent(MotionEvent e) => Looper.Deliver(() => DeliverTouch(e));
+
+        static bool DeliverTouch(MotionEvent e)
         {
             var action = e.ActionMasked;
             if (drag != null)
@@ -336,7 +338,7 @@ namespace Android.Views
         // A key goes to the top window that can take focus: a popup, a dialog or an activity.
         public static bool DispatchKeyEvent(KeyEvent e)
         {
-            return FocusWindow()?.DispatchKeyEvent(e) ?? false;
+            return Looper.Deliver(() => FocusWindow()?.DispatchKeyEvent(e) ?? false);
         }
 
         // A drag goes to the views whose drag listener took its start; its shadow follows the finger in a window that takes no touches.

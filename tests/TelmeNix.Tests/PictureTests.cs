@@ -117,6 +117,8 @@ namespace TelmeNix.Tests
             Assert.Equal(url, web.Url);
             Assert.Equal(ViewStates.Visible, panel.FindViewById<WebShowView>(Resource.Id.web_show).Visibility);
             Assert.Equal(ViewStates.Gone, shown.Visibility);
+            // The web view counts its first tap against the time it was made.
+            host.Execute("wait 700");
             host.Execute("tap webView");
             host.Execute("tap webView");
             Assert.Equal(WindowManagerImpl.ScreenWidth, panel.Width);

@@ -2,6 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using Android.App;
 using Android.OS;
 using Android.Views;
@@ -9,6 +13,7 @@ using Launcher;
 using SvgLib;
 using SvgLib.Framework;
 using Xunit;
+using Color = System.Drawing.Color;
 
 // The app and its platform keep static state (SvgManager.Instance, the activities, the windows): tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -39,6 +44,49 @@ namespace TelmeNix.Tests
         {
             for (int i = 0; i < ms / 50 && !condition(); i++) Looper.RunFor(50);
             return condition();
+        }
+
+        // Launcher commands, and "dr x0 y0 x1 y1 [id]": a drag from one point to the other, on the page or on the named view.
+        public static void Run(Host host, params string[] lines)
+        {
+            foreach (var line in lines)
+            {
+                var w = line.Split(' ');
+                if (w[0] != "dr") { host.Execute(line); continue; }
+                string on = w.Length > 5 ? " " + w[5] : "";
+                host.Execute($"down {w[1]} {w[2]}{on}");
+                host.Execute($"move {(int.Parse(w[1]) + int.Parse(w[3])) / 2} {(int.Parse(w[2]) + int.Parse(w[4])) / 2}");
+                host.Execute("wait 20");
+                host.Execute($"move {w[3]} {w[4]}");
+                host.Execute($"up {w[3]} {w[4]}");
+            }
+        }
+
+        // The screen's pixel as last drawn.
+        public static Color Pixel(int x, int y) => Color.FromArgb(WindowManagerImpl.DrawScreen().GetPixel(x, y));
+
+        public static bool Dark(Color c) => c.R + c.G + c.B < 200;
+
+        // Serves the texts by path on 127.0.0.1 until disposed.
+        public static HttpListener Serve(Dictionary<string, string> texts, out string root)
+        {
+            var port = new TcpListener(IPAddress.Loopback, 0);
+            port.Start();
+            root = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
+            port.Stop();
+            var server = new HttpListener();
+            server.Prefixes.Add(root);
+            server.Start();
+            Task.Run(async () =>
+            {
+                while (server.IsListening)
+                {
+                    var c = await server.GetContextAsync();
+                    c.Response.OutputStream.Write(Encoding.UTF8.GetBytes(texts[c.Request.Url.AbsolutePath]));
+                    c.Response.Close();
+                }
+            });
+            return server;
         }
 
         // The elements of the page's top layer: the current page, or the page of that index.

@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Text;
-using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Bitmap = Android.Graphics.Bitmap;
@@ -36,33 +32,6 @@ namespace TelmeNix.Tests
         const string Rect = "<rect fill=\"Red\" stroke=\"Black\" x=\"0\" y=\"0\" width=\"200\" height=\"150\"/>";
 
         static ClipData Clip(Host host) => ((ClipboardManager)host.App.GetSystemService("clipboard")).PrimaryClip;
-
-        static void Touch(Host host, params string[] lines)
-        {
-            foreach (var line in lines) host.Execute(line);
-        }
-
-        // Serves the texts by path on 127.0.0.1 until disposed.
-        static HttpListener Serve(Dictionary<string, string> texts, out string root)
-        {
-            var port = new TcpListener(IPAddress.Loopback, 0);
-            port.Start();
-            root = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
-            port.Stop();
-            var server = new HttpListener();
-            server.Prefixes.Add(root);
-            server.Start();
-            Task.Run(async () =>
-            {
-                while (server.IsListening)
-                {
-                    var c = await server.GetContextAsync();
-                    c.Response.OutputStream.Write(Encoding.UTF8.GetBytes(texts[c.Request.Url.AbsolutePath]));
-                    c.Response.Close();
-                }
-            });
-            return server;
-        }
 
         [Fact]
         public void SaveAndExitSavesTheCallersDocumentAndHandsItBackWhileNoSaveCloseEndsWithoutSaving()
@@ -100,11 +69,11 @@ namespace TelmeNix.Tests
             int red = shot.GetPixel(160, 160);
             Assert.True((red >> 16 & 0xFF) > 200 && (red >> 8 & 0xFF) < 60, red.ToString("X"));
 
-            Touch(host, "down 600 600", "move 700 650", "up 700 650");
+            AppFixture.Run(host, "down 600 600", "move 700 650", "up 700 650");
             Assert.True(AppFixture.WaitFor(() => Clip(host).Description.Label == "TB_ShotScreen_Bitmap" && Clip(host).GetItemAt(0).Text != first));
             Assert.True(File.Exists(Clip(host).GetItemAt(0).Text));
             host.Execute("clip TB_ScreenShotStop x");
-            Touch(host, "down 600 500", "up 600 500", "wait 300");
+            AppFixture.Run(host, "down 600 500", "up 600 500", "wait 300");
             Assert.Equal("", Clip(host).Description.Label);
             Assert.Equal(2, Directory.GetFiles(log, "*.jpg").Length);
         }
@@ -121,7 +90,7 @@ namespace TelmeNix.Tests
             Assert.True(AppFixture.WaitFor(() => panel.FindViewById(Resource.Id.ll_baoliu).TranslationX == 0));
 
             // The selected rectangle dragged onto the panel goes to the first student's share folder and to the host.
-            Touch(host, "down 350 330", "move 360 340", "move 1000 400", "up 1000 400");
+            AppFixture.Run(host, "down 350 330", "move 360 340", "move 1000 400", "up 1000 400");
             Assert.Equal("TB_Groupshare_Send", Clip(host).Description.Label);
             string sent = Clip(host).GetItemAt(0).Text;
             Assert.Equal(Path.Combine(app.Storage, "TelmeNix", "ShareData"), Path.GetDirectoryName(sent));
@@ -131,7 +100,7 @@ namespace TelmeNix.Tests
 
             const string Share = "<rect fill=\"Blue\" stroke=\"Blue\" x=\"0\" y=\"0\" width=\"100\" height=\"80\"/>";
             var texts = new Dictionary<string, string> { ["/1_s2_a.xml"] = Share, ["/1_s1_b.xml"] = Share };
-            using var server = Serve(texts, out string root);
+            using var server = AppFixture.Serve(texts, out string root);
             host.Execute("clip TB_Groupshare_Receive " + root + "1_s2_a.xml");
             Assert.True(AppFixture.WaitFor(() => grid.ChildCount == 2));
             // An entry of a student not in the group is left out.
@@ -145,7 +114,7 @@ namespace TelmeNix.Tests
             Assert.Equal(Color.Blue.ToArgb(), WindowManagerImpl.DrawScreen().GetPixel(at[0] + thumbnail.Width / 2, at[1] + thumbnail.Height / 2));
 
             // Bob's share dragged from the grid onto the page.
-            Touch(host, "down 300 100 gridStuShareData", "move 0 100", "move -500 200", "up -500 200");
+            AppFixture.Run(host, "down 300 100 gridStuShareData", "move 0 100", "move -500 200", "up -500 200");
             Assert.Equal(2, AppFixture.Elements().Count);
             Assert.Equal(new SizeF(100, 80), AppFixture.Elements()[1].GlobalBounding.Size);
         }
@@ -178,21 +147,21 @@ namespace TelmeNix.Tests
             host.Execute($"drop TRACEBoard <rect fill=\"none\" stroke=\"Black\" x=\"0\" y=\"0\" width=\"200\" height=\"150\" voice=\"{sound}\"/> 700 300");
             host.Execute("tap ibmouse");
             // The first tap selects the element, the second hits its link mark, beside the rotation centre in the middle.
-            Touch(host, "down 300 350", "up 300 350", "down 385 360", "up 385 360");
+            AppFixture.Run(host, "down 300 350", "up 300 350", "down 385 360", "up 385 360");
             var videoView = (VideoView)host.Main.FindViewById(Resource.Id.videoView);
             Assert.True(videoView.IsPlaying);
             int[] at = new int[2];
             videoView.GetLocationOnScreen(at);
             Assert.Equal(new[] { 300, 300, 200, 150 }, new[] { at[0], at[1], videoView.Width, videoView.Height });
-            Touch(host, "down 600 600", "up 600 600");
+            AppFixture.Run(host, "down 600 600", "up 600 600");
             Assert.False(videoView.IsPlaying);
             Assert.Equal(ViewStates.Gone, videoView.Visibility);
 
             // The voice mark is the bottom right corner of the selected element.
             var player = (MediaPlayer)typeof(MainView).GetField("mMediaPlayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(((MainActivity)host.Main).MainView);
-            Touch(host, "down 700 350", "up 700 350", "down 885 435", "up 885 435");
+            AppFixture.Run(host, "down 700 350", "up 700 350", "down 885 435", "up 885 435");
             Assert.True(player.IsPlaying);
-            Touch(host, "down 885 435", "up 885 435");
+            AppFixture.Run(host, "down 885 435", "up 885 435");
             Assert.False(player.IsPlaying);
         }
 

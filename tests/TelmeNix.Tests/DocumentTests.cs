@@ -43,7 +43,7 @@ namespace TelmeNix.Tests
         // A black stroke from (300, 500) to (600, 600) on the current page.
         static void Stroke(Host host)
         {
-            foreach (var c in new[] { "tap ibpen", "tap ibpen", "down 300 500", "move 600 600", "up 600 600" }) host.Execute(c);
+            AppFixture.Run(host, "tap ibpen", "tap ibpen", "down 300 500", "move 600 600", "up 600 600");
             Assert.True(AppFixture.WaitFor(() => AppFixture.Elements(SvgManager.Instance.CurrentSvgDocumentIndex).Count == 1));
         }
 

@@ -28,10 +28,6 @@ namespace TelmeNix.Tests
             host.Execute($"up {x1} {y1}");
         }
 
-        static Color Pixel(int x, int y) => Color.FromArgb(WindowManagerImpl.DrawScreen().GetPixel(x, y));
-
-        static bool Dark(Color c) => c.R + c.G + c.B < 200;
-
         [Fact]
         public void PenButtonsAndPopupSetTheColourAndWidthOfTheStrokeADragDraws()
         {
@@ -52,9 +48,9 @@ namespace TelmeNix.Tests
             var strokes = AppFixture.Elements().Cast<SvgPolyline>().ToList();
             Assert.Equal((Color.Red.ToArgb(), 10f), (strokes[0].Stroke.ToArgb(), strokes[0].StrokeWidth));
             Assert.Equal((Color.Green.ToArgb(), 2f), (strokes[1].Stroke.ToArgb(), strokes[1].StrokeWidth));
-            Assert.Equal(Color.Red.ToArgb(), Pixel(450, 204).ToArgb());
-            Assert.Equal(Color.Green.ToArgb(), Pixel(450, 400).ToArgb());
-            Assert.Equal(Color.White.ToArgb(), Pixel(450, 404).ToArgb());
+            Assert.Equal(Color.Red.ToArgb(), AppFixture.Pixel(450, 204).ToArgb());
+            Assert.Equal(Color.Green.ToArgb(), AppFixture.Pixel(450, 400).ToArgb());
+            Assert.Equal(Color.White.ToArgb(), AppFixture.Pixel(450, 404).ToArgb());
         }
 
         [Fact]
@@ -77,7 +73,7 @@ namespace TelmeNix.Tests
                 // The bounds of a stroke take in its width.
                 Rectangle drag = new Rectangle(x, y, 150, 100), bounds = Rectangle.Round(shape.GlobalBounding);
                 Assert.True(bounds.Contains(drag) && Rectangle.Inflate(drag, 2, 2).Contains(bounds), bounds.ToString());
-                Assert.Contains(Enumerable.Range(y, 100), j => Dark(Pixel(x + 75, j)));
+                Assert.Contains(Enumerable.Range(y, 100), j => AppFixture.Dark(AppFixture.Pixel(x + 75, j)));
             }
             Assert.Equal(shapes.Length, AppFixture.Elements().Count);
         }
@@ -100,7 +96,7 @@ namespace TelmeNix.Tests
             host.Execute("tap ibmouse");
             var text = Assert.IsType<SvgText>(Assert.Single(AppFixture.Elements()));
             Assert.Equal(new[] { "ab", "cd" }, Lines(text));
-            Assert.Contains(Enumerable.Range(190, 40), y => Pixel(310, y).ToArgb() != Color.White.ToArgb());
+            Assert.Contains(Enumerable.Range(190, 40), y => AppFixture.Pixel(310, y).ToArgb() != Color.White.ToArgb());
             host.Execute("down 310 210");
             host.Execute("wait 1800");
             host.Execute("up 310 210");
@@ -123,7 +119,7 @@ namespace TelmeNix.Tests
             Drag(host, 500, 200, 500, 400);
             Assert.Equal(2, AppFixture.Elements().Count);
             Assert.All(AppFixture.Elements(), e => Assert.False(e.GlobalBounding.Contains(500, 300)));
-            Assert.True(Dark(Pixel(350, 300)) && Dark(Pixel(650, 300)) && !Dark(Pixel(500, 300)));
+            Assert.True(AppFixture.Dark(AppFixture.Pixel(350, 300)) && AppFixture.Dark(AppFixture.Pixel(650, 300)) && !AppFixture.Dark(AppFixture.Pixel(500, 300)));
         }
 
         [Fact]
@@ -136,7 +132,7 @@ namespace TelmeNix.Tests
                 host.Execute("tap " + button);
                 Assert.Equal(background, SvgManager.Instance.CurrentSvgDocument.BackgroundImage);
                 // The grids' art is a grey placeholder that fills the page.
-                Assert.Equal(background != SvgAttribute.SvgBackgroundImage.None, Pixel(640, 400).ToArgb() != Color.White.ToArgb());
+                Assert.Equal(background != SvgAttribute.SvgBackgroundImage.None, AppFixture.Pixel(640, 400).ToArgb() != Color.White.ToArgb());
             }
         }
 
@@ -144,7 +140,7 @@ namespace TelmeNix.Tests
         public void TheToolbarButtonAndThePanelHandleShowAndHideTheirBars()
         {
             var host = app.Start();
-            bool Shown(int x, int y) => Pixel(x, y).ToArgb() != Color.White.ToArgb();
+            bool Shown(int x, int y) => AppFixture.Pixel(x, y).ToArgb() != Color.White.ToArgb();
             Assert.True(Shown(56, 300));
             host.Execute("tap buttontoolbar");
             Assert.True(AppFixture.WaitFor(() => !Shown(56, 300)));

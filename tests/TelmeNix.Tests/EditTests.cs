@@ -24,65 +24,45 @@ namespace TelmeNix.Tests
 
         static List<int> Selected() => SvgManager.Instance.CurrentListIdOfSelectedObjects;
 
-        // Launcher commands, and "dr x0 y0 x1 y1 [id]": a drag from one point to the other, on the page or on the named view.
-        static void Run(Host host, params string[] lines)
-        {
-            foreach (var line in lines)
-            {
-                var w = line.Split(' ');
-                if (w[0] != "dr") { host.Execute(line); continue; }
-                string on = w.Length > 5 ? " " + w[5] : "";
-                host.Execute($"down {w[1]} {w[2]}{on}");
-                host.Execute($"move {(int.Parse(w[1]) + int.Parse(w[3])) / 2} {(int.Parse(w[2]) + int.Parse(w[4])) / 2}");
-                host.Execute("wait 20");
-                host.Execute($"move {w[3]} {w[4]}");
-                host.Execute($"up {w[3]} {w[4]}");
-            }
-        }
-
         // Two rectangles drawn from the left panel, then select mode.
         Host StartWithRectangles()
         {
             var host = app.Start();
-            Run(host, "tap panelHandle", "wait 1000", "tap leftbtnrectangle", "dr 300 300 500 450", "dr 600 300 700 400", "tap leftbtnmouse");
+            AppFixture.Run(host, "tap panelHandle", "wait 1000", "tap leftbtnrectangle", "dr 300 300 500 450", "dr 600 300 700 400", "tap leftbtnmouse");
             Assert.Equal(2, AppFixture.Elements().Count);
             return host;
         }
 
-        static bool Dark(int x, int y)
-        {
-            var c = Color.FromArgb(WindowManagerImpl.DrawScreen().GetPixel(x, y));
-            return c.R + c.G + c.B < 200;
-        }
+        static bool Dark(int x, int y) => AppFixture.Dark(AppFixture.Pixel(x, y));
 
         [Fact]
         public void InSelectModeTouchesSelectMoveRotateStretchAndRubberBandTheElements()
         {
             var host = StartWithRectangles();
             var (r1, r2) = (AppFixture.Elements()[0], AppFixture.Elements()[1]);
-            Run(host, "down 301 375", "up 301 375");
+            AppFixture.Run(host, "down 301 375", "up 301 375");
             Assert.Equal(new[] { r1.InternalId }, Selected());
             // The micro-control window shows on the screen.
-            var copy = WindowManagerImpl.FindViewByIdName("ctrl_edit_copy");
+            var copy = WindowManagerImpl.Windows.Select(w => w.FindViewById(Resource.Id.ctrl_edit_copy)).Last(v => v != null);
             var at = new int[2];
             copy.GetLocationOnScreen(at);
             Assert.InRange(at[0] + copy.Width, copy.Width, WindowManagerImpl.ScreenWidth);
-            Run(host, "dr 301 375 401 425");
+            AppFixture.Run(host, "dr 301 375 401 425");
             Assert.Equal(new PointF(400, 350), r1.GlobalBounding.Location);
             Assert.True(Dark(400, 400));
             // The rotate handle stands above the top edge's middle.
-            Run(host, "dr 500 320 650 425");
+            AppFixture.Run(host, "dr 500 320 650 425");
             Assert.InRange(r1.RotateAngle, 89, 91);
 
-            Run(host, "down 601 350", "up 601 350", "dr 710 410 760 460");
+            AppFixture.Run(host, "down 601 350", "up 601 350", "dr 710 410 760 460");
             Assert.Equal(new[] { r2.InternalId }, Selected());
             Assert.Equal(160, r2.GlobalBounding.Width, 1);
-            Run(host, "down 650 380", "down2 750 380", "move2 800 380", "move2 850 380", "up2 850 380", "up 650 380");
+            AppFixture.Run(host, "down 650 380", "down2 750 380", "move2 800 380", "move2 850 380", "up2 850 380", "up 650 380");
             Assert.InRange(r2.GlobalBounding.Width, 162, 170);
-            Run(host, "down 750 380", "down2 650 380", "move2 650 365", "move2 650 340", "up2 650 340", "up 750 380");
+            AppFixture.Run(host, "down 750 380", "down2 650 380", "move2 650 365", "move2 650 340", "up2 650 340", "up 750 380");
             Assert.InRange(r2.RotateAngle, 0.5, 3);
 
-            Run(host, "dr 550 250 900 600");
+            AppFixture.Run(host, "dr 550 250 900 600");
             Assert.Equal(new[] { r2.InternalId }, Selected());
         }
 
@@ -91,14 +71,14 @@ namespace TelmeNix.Tests
         {
             var host = StartWithRectangles();
             var r1 = AppFixture.Elements()[0];
-            Run(host, "down 301 375", "up 301 375", "tap ctrl_direction_right", "tap ctrl_direction_bottom");
+            AppFixture.Run(host, "down 301 375", "up 301 375", "tap ctrl_direction_right", "tap ctrl_direction_bottom");
             Assert.Equal(new PointF(305, 305), r1.GlobalBounding.Location);
-            Run(host, "tap ctrl_graph_size_up", "tap ctrl_graph_rotate_right");
+            AppFixture.Run(host, "tap ctrl_graph_size_up", "tap ctrl_graph_rotate_right");
             Assert.Equal(210, r1.GlobalBounding.Width, 1);
             Assert.Equal(0.2f, r1.RotateAngle, 3);
-            Run(host, "tap ctrl_graph_move_first");
+            AppFixture.Run(host, "tap ctrl_graph_move_first");
             Assert.Same(r1, AppFixture.Elements().Last());
-            Run(host, "tap ctrl_graph_move_back", "tap ctrl_edit_copy");
+            AppFixture.Run(host, "tap ctrl_graph_move_back", "tap ctrl_edit_copy");
             Assert.Equal(3, AppFixture.Elements().Count);
             Assert.Same(r1, AppFixture.Elements()[0]);
             Assert.Equal(r1.GlobalBounding.Location, AppFixture.Elements()[2].GlobalBounding.Location);
@@ -108,10 +88,10 @@ namespace TelmeNix.Tests
         public void UndoAndRedoFromTheirPopupTakeAwayAndPutBackTheLastShape()
         {
             var host = StartWithRectangles();
-            Run(host, "tap panelHandle", "wait 1000", "tap ibdoedit", "tap ibtUndo");
+            AppFixture.Run(host, "tap panelHandle", "wait 1000", "tap ibdoedit", "tap ibtUndo");
             Assert.Single(AppFixture.Elements());
             Assert.False(Dark(650, 301));
-            Run(host, "tap ibdoedit", "tap ibtRedo");
+            AppFixture.Run(host, "tap ibdoedit", "tap ibtRedo");
             Assert.Equal(2, AppFixture.Elements().Count);
             Assert.True(Dark(650, 301));
         }
@@ -123,16 +103,16 @@ namespace TelmeNix.Tests
             var output = new StringWriter();
             var stdout = Console.Out;
             Console.SetOut(output);
-            try { Run(host, "tap panelHandle", "wait 1000", "tap ibdelete", "tap ibtTiBack"); }
+            try { AppFixture.Run(host, "tap panelHandle", "wait 1000", "tap ibdelete", "tap ibtTiBack"); }
             finally { Console.SetOut(stdout); }
             Assert.Contains("Toast: " + host.Main.GetString(Resource.String.NoObSelected), output.ToString());
-            Run(host, "tap ibdelete", "tap ibtMiBack");
+            AppFixture.Run(host, "tap ibdelete", "tap ibtMiBack");
             Assert.NotNull(Dialog.Current);
-            Run(host, "dialog negative", "tap panelHandle", "down 601 350", "up 601 350", "tap leftbtndeletepage");
+            AppFixture.Run(host, "dialog negative", "tap panelHandle", "down 601 350", "up 601 350", "tap leftbtndeletepage");
             Assert.Single(AppFixture.Elements());
-            Run(host, "tap leftbtndel");
+            AppFixture.Run(host, "tap leftbtndel");
             Assert.Single(AppFixture.Elements());
-            Run(host, "dialog positive");
+            AppFixture.Run(host, "dialog positive");
             Assert.Empty(AppFixture.Elements());
         }
 
@@ -150,17 +130,17 @@ namespace TelmeNix.Tests
             var host = app.Start("--extra", "TB_IntentType=3", "--extra", "TB_IntentResource_Document=" + file);
             var number = host.Main.FindViewById<TextView>(Resource.Id.pageNum);
             Assert.True(AppFixture.WaitFor(() => number.Text == "1/3" && Dialog.Current == null));
-            Run(host, "tap page_next", "tap page_next");
+            AppFixture.Run(host, "tap page_next", "tap page_next");
             Assert.Equal("3/3", number.Text);
-            Run(host, "tap page_pre");
+            AppFixture.Run(host, "tap page_pre");
             Assert.Equal("2/3", number.Text);
             // A swipe starts on the number between the two arrows.
-            Run(host, "dr 190 24 40 24 PageNum");
+            AppFixture.Run(host, "dr 190 24 40 24 PageNum");
             Assert.Equal("3/3", number.Text);
-            Run(host, "dr 50 24 200 24 PageNum", "dr 50 24 200 24 PageNum");
+            AppFixture.Run(host, "dr 50 24 200 24 PageNum", "dr 50 24 200 24 PageNum");
             Assert.Equal("1/3", number.Text);
             var b = AppFixture.Elements()[0].GlobalBounding;
-            Run(host, $"down {b.X + 2} {b.Y + b.Height / 2}", $"up {b.X + 2} {b.Y + b.Height / 2}");
+            AppFixture.Run(host, $"down {b.X + 2} {b.Y + b.Height / 2}", $"up {b.X + 2} {b.Y + b.Height / 2}");
             Assert.Equal("3/3", number.Text);
             Assert.Equal(2, SvgManager.Instance.CurrentSvgDocumentIndex);
         }

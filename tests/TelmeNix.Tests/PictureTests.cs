@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Android.App;
 using Bitmap = Android.Graphics.Bitmap;
 using Color = Android.Graphics.Color;
@@ -86,13 +84,8 @@ namespace TelmeNix.Tests
         [Fact]
         public void CoursewarePanelListsTheFilesShowsImagesAndPagesAndTogglesFullScreen()
         {
-            var port = new TcpListener(IPAddress.Loopback, 0);
-            port.Start();
-            string url = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/lesson.html";
-            port.Stop();
-            using var server = new HttpListener();
-            server.Prefixes.Add(url.Substring(0, url.LastIndexOf('/') + 1));
-            server.Start();
+            using var server = AppFixture.Serve(new Dictionary<string, string>(), out string root);
+            string url = root + "lesson.html";
             string red = Image(Path.Combine(app.Storage, "page1.png"), 600, 300, 0xFFFF0000), green = Image(Path.Combine(app.Storage, "page2.png"), 300, 600, 0xFF00FF00);
             var host = app.Start("--extra", "TB_IntentType=1", "--extra", "TB_IntentProbe_Files=" + string.Join(",", red, green, url),
                 "--extra", "TB_IntentProbe_Document=" + Path.Combine(app.Storage, "probe.tbk"));

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
-using Android.Content.Res;
 using Android.Graphics;
 using Android.OS;
 using Android.Util;
@@ -281,20 +280,6 @@ namespace Android.Views
                     if (r.Surface != null && !r.Surface.IsRecycled) canvas.DrawBitmap(r.Surface, r.Left, r.Y, null);
             }
             return screen;
-        }
-
-        // The view with the id Resource.Id.<name>, looked for from the top window down.
-        public static View FindViewByIdName(string name)
-        {
-            int id = ResourceTable.Id("Id", name);
-            if (id == 0) return null;
-            var all = Windows;
-            for (int i = all.Count - 1; i >= 0; i--)
-            {
-                var v = all[i].FindViewById(id);
-                if (v != null) return v;
-            }
-            return null;
         }
 
         // A touch at screen coordinates goes to the top window that takes it, as the touch screen's input does.

@@ -1,4 +1,4 @@
-// Stand-in for the Android launcher and the touch screen: starts the app's main activity with Intent extras and does what Android would do for each command.
+// Stand-in for the Android launcher and the touch screen: starts the app's main activity, or the one named, with Intent extras and does what Android would do for each command.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -44,12 +44,19 @@ namespace Launcher
             Java.Lang.JavaSystem.ExitHandler = code => ExitCode = code;
             App = new TelmeNix.MyApp(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
             App.OnCreate();
-            var type = App.GetType().Assembly.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
-            var intent = new Intent(App, type);
+            var types = App.GetType().Assembly.GetTypes();
+            var type = types.First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+            var intent = new Intent();
             for (int i = 0; i < args.Length; i++)
                 if (args[i] == "--extra" && i + 1 < args.Length && args[i + 1].Contains('=')) Extra(intent, args[++i]);
+                else if (args[i] == "--activity" && i + 1 < args.Length)
+                {
+                    string name = args[++i];
+                    type = types.FirstOrDefault(t => t.FullName == name && t.IsSubclassOf(typeof(Activity)));
+                    if (type == null) { Console.WriteLine("No activity in the app: " + name); return null; }
+                }
                 else Console.WriteLine("Unknown argument: " + args[i]);
-            Main = Activity.Start(intent);
+            Main = Activity.Start(new Intent(App, type).PutExtras(intent));
             Settle();
             return Main;
         }
@@ -93,9 +100,11 @@ namespace Launcher
                 case "move2": Touch(1, MotionEventActions.Move, w); break;
                 case "up2": Touch(1, MotionEventActions.Up, w); break;
                 case "type":
-                    Arg(w, 1);
-                    if (WindowManagerImpl.FocusedView is EditText edit) edit.Append(Rest(line, 1).Replace("\\n", "\n"));
-                    else Console.WriteLine("No edit box has the focus");
+                case "clear":
+                    if (w[0] == "type") Arg(w, 1);
+                    if (WindowManagerImpl.FocusedView is not EditText edit) Console.WriteLine("No edit box has the focus");
+                    else if (w[0] == "clear") edit.Text = "";
+                    else edit.Append(Rest(line, 1).Replace("\\n", "\n"));
                     break;
                 case "back": Back(); break;
                 case "dialog":

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Android.App;
-using Android.Content;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
@@ -97,7 +96,11 @@ namespace TelmeNix.Tests
             Stroke(host);
             host.Execute("tap ibsave");
             Assert.Equal("Notes2", Shown(Resource.Id.dirNameEdit));
-            ((EditText)Top.FindViewById(Resource.Id.dirNameEdit)).Text = "Notes1";
+            host.Execute("clear");
+            host.Execute("tap btn_yes");
+            Assert.Equal("", Shown(Resource.Id.dirNameEdit));
+            Assert.Single(Directory.GetFiles(Notes));
+            host.Execute("type Notes1");
             host.Execute("tap btn_yes");
             Assert.Equal(host.Main.GetString(Resource.String.exit_overwrite_tip), Shown(Resource.Id.txt_popup_title));
             host.Execute("tap btn_yes");
@@ -241,10 +244,10 @@ namespace TelmeNix.Tests
         [Fact]
         public void SplashScreenStartsTheWhiteboardWithItsExtrasAndHandsBackItsResult()
         {
-            var host = app.Start();
-            AppFixture.Close();
             string file = Path.Combine(app.Storage, "splash", "s.tbk");
-            var splash = Activity.Start(new Intent(host.App, typeof(SplashScreen)).PutExtra("TB_IntentType", 3).PutExtra("TB_IntentResource_Document", file));
+            var host = app.Start("--activity", "TelmeNix.SplashScreen", "--extra", "TB_IntentType=3", "--extra", "TB_IntentResource_Document=" + file);
+            var splash = host.Main;
+            Assert.IsType<SplashScreen>(splash);
             Assert.True(AppFixture.WaitFor(() => Activity.Top is MainActivity));
             Assert.Equal(file, Activity.Top.Intent.GetStringExtra("TB_IntentResource_Document"));
             Stroke(host);

@@ -16,7 +16,7 @@ namespace Android.Views
 
     public enum MeasureSpecMode { Unspecified = 0, Exactly = 1073741824, AtMost = int.MinValue }
 
-    public enum FocusSearchDirection { Backward = 1 }
+    public enum FocusSearchDirection { Backward = 1, Forward = 2 }
 
     public enum ScrollbarStyles { InsideOverlay = 0 }
 

@@ -240,6 +240,8 @@ namespace Android.Views
             var root = new ViewRoot(view, @params as WindowManagerLayoutParams ?? new WindowManagerLayoutParams(@params.Width, @params.Height));
             view.mViewRoot = root;
             lock (roots) roots.Add(root);
+            // As for an app before API 28 in touch mode: a window that takes focus gives it to its first view focusable by touch.
+            if ((root.Params.Flags & WindowManagerFlags.NotFocusable) == 0 && view.mFocus == null) view.GetFocusables(FocusSearchDirection.Forward).FirstOrDefault(v => v.FocusableInTouchMode)?.RequestFocus();
             root.RequestLayout();
         }
 

@@ -74,6 +74,10 @@ namespace SvgLib
         /// </summary>
         SvgElement m_eleCreating;
         /// <summary>
+        /// Where AddElementToOperate put the shape it started: a shape still there was never dragged out.
+        /// </summary>
+        RectangleF? m_rectCreated;
+        /// <summary>
         /// XML of each selected element as it was when selected, for the undo record of a move.
         /// </summary>
         Dictionary<int, string> m_dicSelectedXML = new Dictionary<int, string>();
@@ -444,8 +448,12 @@ namespace SvgLib
             Paint(shape);
             shape.FinishEleAttr();
             shape.SetInitOperationPostion(x, y);
+            // A polygon keeps its template in pointArray0 for the drag to scale; until then it shows nothing.
+            if (shape is SvgPolygon polygon)
+                Array.Clear(polygon.pointArray);
             doc.AddElement(doc.GetSvgTopGroup(), shape);
             CurrentSvgElement = m_eleCreating = shape;
+            m_rectCreated = shape.GlobalBounding;
             IsDirty = true;
             return shape;
         }
@@ -1127,9 +1135,19 @@ namespace SvgLib
         void FinishCreating()
         {
             SvgElement element = m_eleCreating;
+            RectangleF? created = m_rectCreated;
             m_eleCreating = null;
+            m_rectCreated = null;
             if (element == null || element.Parent == null)
                 return;
+            if (element.GlobalBounding == created)
+            {
+                // Pressed and released without being dragged out: not kept.
+                element.m_doc.DeleteElement(element);
+                if (CurrentSvgElement == element)
+                    CurrentSvgElement = null;
+                return;
+            }
             if (element is SvgText)
                 element.SvgEnd();
             element.raiseCreateEvent();

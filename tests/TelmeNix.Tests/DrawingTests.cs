@@ -66,6 +66,9 @@ namespace TelmeNix.Tests
                 if (button == "leftbtnline") host.Execute("tap panelHandle");
                 else if (i < 9) host.Execute("tap ibshape");
                 host.Execute("tap " + button);
+                // A bare tap leaves no shape: none at the page's corner, none kept, no undo record.
+                AppFixture.Run(host, "down 1180 760", "up 1180 760");
+                Assert.False(AppFixture.Dark(AppFixture.Pixel(95, 100)));
                 int x = 200 + i % 5 * 210, y = 50 + i / 5 * 220;
                 Drag(host, x, y, x + 150, y + 100);
                 var shape = AppFixture.Elements().Last();
@@ -76,6 +79,8 @@ namespace TelmeNix.Tests
                 Assert.Contains(Enumerable.Range(y, 100), j => AppFixture.Dark(AppFixture.Pixel(x + 75, j)));
             }
             Assert.Equal(shapes.Length, AppFixture.Elements().Count);
+            AppFixture.Run(host, "wait 1000", "tap panelHandle", "wait 1000", "tap ibdoedit", "tap ibtUndo");
+            Assert.Equal(shapes.Length - 1, AppFixture.Elements().Count);
         }
 
         static string[] Lines(SvgElement text)

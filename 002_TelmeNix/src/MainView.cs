@@ -1305,6 +1305,7 @@ namespace TelmeNix
 		{
 			SvgManager.Instance.UndoOper();
 			SvgManager.Instance.CurrentSvgElement = null;
+			UpdatePageNumber();
 			SyncSurface();
 		}
 		
@@ -1312,6 +1313,7 @@ namespace TelmeNix
 		{
 			SvgManager.Instance.RedoOper();
 			SvgManager.Instance.CurrentSvgElement = null;
+			UpdatePageNumber();
 			SyncSurface();
 		}
 		

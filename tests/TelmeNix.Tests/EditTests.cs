@@ -143,6 +143,12 @@ namespace TelmeNix.Tests
             AppFixture.Run(host, $"down {b.X + 2} {b.Y + b.Height / 2}", $"up {b.X + 2} {b.Y + b.Height / 2}");
             Assert.Equal("3/3", number.Text);
             Assert.Equal(2, SvgManager.Instance.CurrentSvgDocumentIndex);
+            AppFixture.Run(host, "tap page_pre", "tap ibdelete", "tap ibtMiBack", "dialog positive");
+            Assert.Equal("2/2", number.Text);
+            AppFixture.Run(host, "tap ibdoedit", "tap ibtUndo");
+            Assert.Equal("2/3", number.Text);
+            AppFixture.Run(host, "tap ibdoedit", "tap ibtRedo");
+            Assert.Equal("2/2", number.Text);
         }
     }
 }

@@ -1168,6 +1168,8 @@ namespace TelmeNix
 				SvgManager.Instance.OnPrevPage();
 				UpdatePageNumber();
 			    SyncSurface();
+				if (bFromSyncEdit)
+					semaPageChanged.Release();
 		}
 
 		/// <summary>
@@ -1200,6 +1202,8 @@ namespace TelmeNix
 				SvgManager.Instance.OnNextPage();
 				UpdatePageNumber();
 				SyncSurface();
+				if (bFromSyncEdit)
+					semaPageChanged.Release();
 		}
 		
 		public void OnInsertPage()

@@ -149,6 +149,14 @@ namespace TelmeNix.Tests
             Assert.Equal("2/3", number.Text);
             AppFixture.Run(host, "tap ibdoedit", "tap ibtRedo");
             Assert.Equal("2/2", number.Text);
+            // A caller off the main thread waits until the page has changed.
+            var view = ((MainActivity)host.Main).MainView;
+            var waiting = System.Threading.Tasks.Task.Run(view.OnPrevPageAsyncAndWait);
+            Assert.True(AppFixture.WaitFor(() => waiting.IsCompleted));
+            Assert.Equal("1/2", number.Text);
+            waiting = System.Threading.Tasks.Task.Run(view.OnNextPageAsyncAndWait);
+            Assert.True(AppFixture.WaitFor(() => waiting.IsCompleted));
+            Assert.Equal("2/2", number.Text);
         }
     }
 }

@@ -2857,7 +2857,7 @@ namespace TelmeNix
 					if ((newScale > 1.2 && newScale < 2) || (newScale < 0.8 && newScale > 0.5)) {
 						modeTouch = ZOOM;
 					
-					}else if (rotation > 6) {
+					}else if (Math.Abs (rotation) > 6) {
 						modeTouch = ROTATE;	
 					}			
 				} else if (modeTouch == ZOOM) 

@@ -61,6 +61,10 @@ namespace TelmeNix.Tests
             Assert.InRange(r2.GlobalBounding.Width, 162, 170);
             AppFixture.Run(host, "down 750 380", "down2 650 380", "move2 650 365", "move2 650 340", "up2 650 340", "up 750 380");
             Assert.InRange(r2.RotateAngle, 0.5, 3);
+            // Turned the other way, it rotates back.
+            double turned = r2.RotateAngle;
+            AppFixture.Run(host, "down 750 380", "down2 650 380", "move2 650 395", "move2 650 420", "up2 650 420", "up 750 380");
+            Assert.InRange(r2.RotateAngle, turned - 3, turned - 0.5);
 
             AppFixture.Run(host, "dr 550 250 900 600");
             Assert.Equal(new[] { r2.InternalId }, Selected());

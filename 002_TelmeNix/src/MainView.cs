@@ -1262,6 +1262,8 @@ namespace TelmeNix
 			windowParamsForDrag.Y = y;
 			windowParamsForDrag.Width = w;
 			windowParamsForDrag.Height = h;
+			viewToDrag.SetImageBitmap(bmp);
+			viewToDrag.Visibility = ViewStates.Visible;
 			addDragView();
 		
 			 windowManager.UpdateViewLayout( viewToDrag, windowParamsForDrag);

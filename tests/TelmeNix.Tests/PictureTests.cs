@@ -119,6 +119,12 @@ namespace TelmeNix.Tests
             host.Execute("tap webView");
             host.Execute("tap webView");
             Assert.Equal(WindowManagerImpl.ScreenWidth / 2, panel.Width);
+            // Dragged out past its left edge, the page's picture follows the finger.
+            AppFixture.Run(host, "down 300 300 webView", "move 100 300", "move -20 300");
+            var drag = WindowManagerImpl.Windows.OfType<ImageView>().Single();
+            Assert.Equal(ViewStates.Visible, drag.Visibility);
+            host.Execute("up -20 300");
+            Assert.Empty(WindowManagerImpl.Windows.OfType<ImageView>());
         }
 
         [Fact]

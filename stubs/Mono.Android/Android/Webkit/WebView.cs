@@ -107,6 +107,13 @@ namespace Android.Webkit
 
         public virtual void ClearCache(bool includeDiskFiles) { }
 
+        // A web view takes each touch it gets, so the rest of a gesture comes to it too.
+        public override bool OnTouchEvent(MotionEvent e)
+        {
+            base.OnTouchEvent(e);
+            return true;
+        }
+
         public virtual void OnPause() { }
 
         public virtual void OnResume() { }

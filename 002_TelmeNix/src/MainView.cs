@@ -1667,7 +1667,7 @@ namespace TelmeNix
 				pd.SetMessage(strHint);
 				pd.Show();
 				
-				Toast.MakeText(ctx, strHint, ToastLength.Long);
+				Toast.MakeText(ctx, strHint, ToastLength.Long).Show();
 				new System.Threading.Thread (new System.Threading.ParameterizedThreadStart ((object o) =>
 				{
 					act();

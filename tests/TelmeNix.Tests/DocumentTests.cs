@@ -88,9 +88,14 @@ namespace TelmeNix.Tests
             Stroke(host);
             host.Execute("tap ibsave");
             Assert.Equal("Notes1", Shown(Resource.Id.dirNameEdit));
-            host.Execute("tap btn_yes");
+            var output = new StringWriter();
+            var stdout = Console.Out;
+            Console.SetOut(output);
+            try { host.Execute("tap btn_yes"); }
+            finally { Console.SetOut(stdout); }
             string file = Path.Combine(Notes, "Notes1.tbk");
             Assert.True(AppFixture.WaitFor(() => File.Exists(file) && !SvgManager.Instance.IsDirty));
+            Assert.Contains("Toast: " + file, output.ToString());
 
             host = app.Start();
             Stroke(host);

@@ -574,7 +574,7 @@ namespace TelmeNix
 			switch (exitType)
 			{
 			case 0:
-					MainActivity.Instance.FinishActivity(0);
+					MainActivity.Instance.Finish();
 			break;
 			case 1:
 				if (SvgManager.Instance.OnSaveComplete != null) {

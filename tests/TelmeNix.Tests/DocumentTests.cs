@@ -231,6 +231,12 @@ namespace TelmeNix.Tests
             host.Execute("tap leftbtnquit");
             Assert.True(host.Main.IsFinishing);
 
+            // OK on the exit popup ends the whiteboard.
+            host = app.Start();
+            ((MainActivity)host.Main).MainView.ShowPopupWindowExit(0, null);
+            AppFixture.Run(host, "wait 100", "tap btn_yes");
+            Assert.True(host.Main.IsFinishing);
+
             string file = Path.Combine(app.Storage, "opened.tbk");
             File.WriteAllText(file, "<tbk >\n</tbk>\n");
             host = app.Start("--extra", "TB_IntentType=3", "--extra", "TB_IntentResource_Document=" + file);

@@ -34,8 +34,8 @@ namespace TelmeNix
 
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
-            // Always reports Ok with the editor's data, even when the editor returned Canceled.
-            this.SetResult(Result.Ok, data);
+            // Reports the editor's result code and data.
+            this.SetResult(resultCode, data);
             base.OnActivityResult(requestCode, resultCode, data);
             this.Finish();
         }

@@ -267,6 +267,14 @@ namespace TelmeNix.Tests
             Assert.Equal(Result.Ok, splash.ResultCode);
             Assert.Equal(file, splash.ResultData.GetStringExtra("TB_IntentProbe_Result_File"));
             Assert.True(File.Exists(file));
+
+            // Backing out of the whiteboard is handed back as cancelled.
+            host = app.Start("--activity", "TelmeNix.SplashScreen");
+            splash = host.Main;
+            Assert.True(AppFixture.WaitFor(() => Activity.Top is MainActivity));
+            AppFixture.Run(host, "back", "back");
+            Assert.True(AppFixture.WaitFor(() => splash.IsFinishing));
+            Assert.Equal(Result.Canceled, splash.ResultCode);
         }
     }
 }

@@ -6,6 +6,7 @@ using SvgLib;
 using SvgLib.Elements;
 using SvgLib.Framework;
 using SvgLib.Framework.Enum;
+using TelmeNix.Manager;
 using Xunit;
 
 namespace TelmeNix.Tests
@@ -28,6 +29,19 @@ namespace TelmeNix.Tests
             var surface = main.FindViewById(Resource.Id.content);
             Assert.Equal(WindowManagerImpl.ScreenWidth, surface.Width);
             Assert.Equal(WindowManagerImpl.ScreenHeight, surface.Height);
+        }
+
+        [Fact]
+        public void TheScreenStackFinishesAndLetsGoOfTheActivityItPops()
+        {
+            var main = app.Start().Main;
+            var screens = ScreenManager.Instance;
+            Assert.False(screens.isExistActivity(main));
+            screens.pushActivity(main);
+            screens.popActivity();
+            Assert.True(main.IsFinishing);
+            Assert.False(screens.isExistActivity(main));
+            screens.popAllActivity();
         }
 
         [Fact]

@@ -49,11 +49,16 @@ namespace TelmeNix.Manager
         /// </summary>
         public void popActivity()
         {
-			// Requires a non-empty stack. The activity is finished, but its entry is not removed
+			// Does nothing when no activity is held. The activity is finished and its entry removed
 			// from the stack.
+			if (activityStack == null || activityStack.Size() == 0)
+			{
+				return;
+			}
 			Android.App.Activity activity = (Android.App.Activity)activityStack.LastElement ();
 			if(activity != null){
 				activity.Finish();
+				activityStack.Remove((Java.Lang.Object)activity);
 				activity = null;
 			}
         }
@@ -64,7 +69,7 @@ namespace TelmeNix.Manager
         /// <returns></returns>
         public bool isExistActivity(Android.App.Activity activity)
         {
-			return activity != null && activityStack.Contains((Java.Lang.Object)activity);
+			return activity != null && activityStack != null && activityStack.Contains((Java.Lang.Object)activity);
         }
         /// <summary>
         /// 结束指定的Activity
@@ -74,7 +79,7 @@ namespace TelmeNix.Manager
             if (activity != null)
             {			
 				activity.Finish();
-                activityStack.Remove((Java.Lang.Object)activity);
+                activityStack?.Remove((Java.Lang.Object)activity);
                 activity = null;
 				return true;
 			}
@@ -83,6 +88,10 @@ namespace TelmeNix.Manager
 		
         public void popActivity(Java.Lang.Class cls)
         {
+            if (activityStack == null)
+            {
+                return;
+            }
             for (int i = 0; i < activityStack.Size(); i++)
             {
 				Android.App.Activity activity = (Android.App.Activity)activityStack.Get (i);
@@ -102,7 +111,7 @@ namespace TelmeNix.Manager
         /// </summary>
         public Android.App.Activity currentActivity()
         {
-            return  (Android.App.Activity)activityStack.LastElement ();
+            return activityStack == null || activityStack.Size() == 0 ? null : (Android.App.Activity)activityStack.LastElement ();
         }
 
         /// <summary>

@@ -482,7 +482,7 @@ namespace TelmeNix
 		semaOpen.Acquire();
 	}
 
-	public void Open(String strFile)
+	public void Open(String strFile, bool bFromSyncEdit = false)
 	{		
 		// The completion callback is installed before Open starts so that it cannot be missed. It
 		// redraws, queues a page-number update, unblocks OpenAsyncAndWait, and then puts an "OK"
@@ -490,7 +490,8 @@ namespace TelmeNix
 		SvgManager.Instance.OnOpenComplete = () => {
 			SyncSurface();
 			MainHandler.SendMessage(MainHandler.ObtainMessage(WHAT_UpdatePageNumber));
-			semaOpen.Release();
+			if (bFromSyncEdit)
+				semaOpen.Release();
 			
 			ClipboardManager.PrimaryClip = ClipData.NewPlainText(Intent_StartOK_Key,"OK");
 			LogUtil.Log2File("OpenDocument Sent OK Message");
@@ -1742,7 +1743,7 @@ namespace TelmeNix
 					Toast.MakeText(MainActivity.Instance, (string)m.Obj, ToastLength.Short).Show();
 					break;
 				case WHAT_OpenFile:
-					Open((string)m.Obj);
+					Open((string)m.Obj, true);
 				break;
 				case WHAT_ResetOperationState:
 					MainActivity.Instance.ResetState();

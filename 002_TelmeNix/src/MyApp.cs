@@ -41,7 +41,7 @@ namespace TelmeNix
 			// Each crash gets its own file named from the date and time, with colons replaced by
 			// dashes; AppendText adds to that file when two crashes share the same second.
 			StreamWriter sw = File.AppendText(MainView.LogPath + Java.IO.File.Separator + DateTime.Now.ToLongDateString() + DateTime.Now.ToLongTimeString().Replace(':','-') + ".log");
-				sw.WriteLine(DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss.fff"));
+				sw.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff"));
 				sw.WriteLine(e.Exception.Message);
 				sw.WriteLine(e.Exception.StackTrace);
 				sw.WriteLine(e.Exception.Source);

@@ -528,6 +528,7 @@ namespace TelmeNix
 
         protected override void OnDestroy()
         {
+            StopTimer();
             base.OnDestroy();
         }
 

@@ -81,6 +81,32 @@ namespace TelmeNix.Tests
             Assert.Equal(720, Images()[0].GetImageWidth());
         }
 
+        class Other : Activity { }
+
+        [Fact]
+        public void VideoRecordsFromTheFirstPressToTheSecondOrToAPauseThatClosesTheScreen()
+        {
+            string file = Path.Combine(app.Storage, "clip.3gp");
+            foreach (bool pause in new[] { false, true })
+            {
+                File.Delete(file);
+                var host = app.Start("--activity", "TelmeNix.MyActivity.Camera.CameraPreview", "--extra", "type=2", "--extra", "file=" + file);
+                var preview = Top;
+                host.Execute("down 100 100 sfView");
+                host.Execute("up 100 100");
+                host.Execute("tap get_pic");
+                Assert.Equal(preview.GetString(Resource.String.videoend), preview.FindViewById<Button>(Resource.Id.get_pic).Text);
+                if (pause)
+                {
+                    Activity.Start(new Android.Content.Intent(host.App, typeof(Other)));
+                    Top.Finish();
+                }
+                else host.Execute("tap get_pic");
+                Assert.DoesNotContain(preview, Activity.Running);
+                Assert.True(File.Exists(file), "pause " + pause);
+            }
+        }
+
         [Fact]
         public void CoursewarePanelListsTheFilesShowsImagesAndPagesAndTogglesFullScreen()
         {

@@ -72,9 +72,8 @@ namespace TelmeNix.MyActivity.Camera
                         {
                             try
                             {
-                                // This branch runs only when camera is null, so GetParameters here
-                                // throws a NullReferenceException, which the RuntimeException
-                                // catch does not catch.
+                                // The back camera found is opened by its index.
+                                camera = Android.Hardware.Camera.Open(camIdx);
                                 var parameters = camera.GetParameters();
                                 if (parameters.SupportedPictureSizes != null
                                     && parameters.SupportedPictureSizes.Count > 1)
@@ -87,7 +86,6 @@ namespace TelmeNix.MyActivity.Camera
                                 {
                                     parameters.SetPictureSize(1280, 768);
                                 }
-                                camera = Android.Hardware.Camera.Open();
                                 camera.SetParameters(parameters);
                             }
                             catch (Java.Lang.RuntimeException e)
@@ -98,8 +96,8 @@ namespace TelmeNix.MyActivity.Camera
                     }
                 }
 
-                // Any setup failure is ignored, and errorMessage is always null, so callers cannot
-                // tell success from failure.
+                // A setup failure, or no camera at all, releases the camera and returns the error;
+                // null means the camera is open.
                 try
                 {
 					camera.SetPreviewDisplay(holder);
@@ -107,7 +105,8 @@ namespace TelmeNix.MyActivity.Camera
                 }
                 catch (System.Exception ioe)
                 {
-                    return errorMessage;
+                    CloseDriver();
+                    return ioe.Message;
                 }
             }
             return errorMessage;

@@ -140,6 +140,7 @@ namespace TelmeNix.MyActivity.Camera
 						try{
 							mMediaRecorder.Start();
 						}catch(Java.Lang.Exception){
+							return;
 						}
 						bRecording = true;
 						getPic.Text = Application.GetString(Resource.String.videoend);
@@ -153,7 +154,8 @@ namespace TelmeNix.MyActivity.Camera
 		{
 			base.OnPause ();
 			// The camera driver is released whenever the screen leaves the foreground. The
-			// recorder is stopped only if it was started.
+			// recorder is stopped only if it was started; the recording then ends and the screen
+			// closes, as after the second press.
 			if(type == TYPE_TAKE_PHOTO){
 				CameraManager.get().StopPreview ();
 				CameraManager.get().CloseDriver ();
@@ -164,7 +166,8 @@ namespace TelmeNix.MyActivity.Camera
 					mMediaRecorder.Stop();
 						// 释放资源
 					mMediaRecorder.Release();
-					
+					bRecording = false;
+					Finish();
 				}
 			}
 		}
@@ -175,6 +178,12 @@ namespace TelmeNix.MyActivity.Camera
 		{
 			base.OnResume ();
 		}
+
+		protected override void OnDestroy ()
+		{
+			base.OnDestroy ();
+			mMediaRecorder.Release();
+		}
 		
 		
 		
@@ -182,6 +191,7 @@ namespace TelmeNix.MyActivity.Camera
 		/// Created with the instance, so it already exists when OnCreate configures it.
 		/// </summary>
 		private MediaRecorder mMediaRecorder = new MediaRecorder();
+		private bool bPrepared = false;
 		
 		
 		
@@ -200,16 +210,23 @@ namespace TelmeNix.MyActivity.Camera
 				try{
 					// Opening the driver needs the live holder, so it happens here rather than in
 					// OnCreate.
-					CameraManager.get().OpenDriver (holder);
+					string error = CameraManager.get().OpenDriver (holder);
+					if (error != null) {
+						Toast.MakeText (this, error, ToastLength.Short).Show ();
+						Finish ();
+						return;
+					}
 					CameraManager.get().StartPreview (WindowManager.DefaultDisplay.Rotation);
 					
 				}catch (Java.IO.IOException e) {
 					throw new Java.Lang.RuntimeException (e);
 				}
 				
-			}else{
+			}else if(!bPrepared){
+				// Prepared once: a surface made again after a pause must not prepare it twice.
 				mMediaRecorder.SetPreviewDisplay(holder.Surface);
 				mMediaRecorder.Prepare();
+				bPrepared = true;
 			}
 
 		}
@@ -222,7 +239,7 @@ namespace TelmeNix.MyActivity.Camera
 		public override bool OnTouchEvent (MotionEvent e)
 		{
 			MotionEventActions act = e.ActionMasked;
-			if(act == MotionEventActions.Up){
+			if(act == MotionEventActions.Up && type == TYPE_TAKE_PHOTO){
 				CameraManager.get().RequestAutoFocus(new Point((int)e.GetX(), (int)e.GetY()));
 				
 			}

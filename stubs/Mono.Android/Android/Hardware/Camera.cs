@@ -105,6 +105,12 @@ namespace Android.Hardware
             }
         }
 
+        public static Camera Open(int cameraId)
+        {
+            if (cameraId != 0) throw new Java.Lang.RuntimeException("Unknown camera ID");
+            return Open();
+        }
+
         public void Release()
         {
             lock (typeof(Camera)) if (s_open == this) s_open = null;

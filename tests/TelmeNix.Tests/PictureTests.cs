@@ -81,6 +81,31 @@ namespace TelmeNix.Tests
             Assert.Equal(720, Images()[0].GetImageWidth());
         }
 
+        static List<string> Names()
+        {
+            var rows = Top.FindViewById<ListView>(Resource.Id.file_list_views);
+            return Enumerable.Range(0, rows.ChildCount).Select(i => rows.GetChildAt(i).FindViewById<TextView>(Resource.Id.fileName).Text).ToList();
+        }
+
+        [Fact]
+        public void BrowserOfAllFilesListsNewestFirstThenByNameAndBackClimbsThenCloses()
+        {
+            string dir = Directory.CreateDirectory(Path.Combine(app.Storage, "same")).FullName;
+            foreach (var n in new[] { "c", "a", "d", "b", "e" }) File.WriteAllText(Path.Combine(dir, n + ".png"), n);
+            foreach (var n in new[] { "a", "b", "c", "d" }) File.SetLastWriteTime(Path.Combine(dir, n + ".png"), new System.DateTime(2024, 1, 1));
+            var host = app.Start("--activity", "TelmeNix.MyActivity.FileBrowser.FileBrowser", "--extra", "_fileType=0");
+            var browser = Top;
+            int y = Top.FindViewById<ListView>(Resource.Id.file_list_views).GetChildAt(Names().IndexOf("same")).Top + 10;
+            host.Execute("down 50 " + y + " file_list_views");
+            host.Execute("up 50 " + y);
+            Assert.Equal(dir, Top.FindViewById<TextView>(Resource.Id.file_tx_file_path).Text);
+            Assert.Equal(new[] { "e.png", "a.png", "b.png", "c.png", "d.png" }, Names());
+            host.Execute("back");
+            Assert.Equal(app.Storage, Top.FindViewById<TextView>(Resource.Id.file_tx_file_path).Text);
+            host.Execute("back");
+            Assert.DoesNotContain(browser, Activity.Running);
+        }
+
         class Other : Activity { }
 
         [Fact]

@@ -195,13 +195,13 @@ namespace TelmeNix.MyActivity.FileBrowser
 
 
 		/// <summary>
-		/// For the ALL type neither case matches, so Back does nothing and only the close button
-		/// leaves.
+		/// The ALL type climbs and closes as the photo type does.
 		/// </summary>
 		private void back(){
 			// Parent is null at the file system root; ViewFiles then gets null.
 			var parent = new File (_currentPath).Parent;
 			switch (_fileType) {
+			case FILE_BROWSER_FILE_TYPE_ALL:
 			case FILE_BROWSER_FILE_TYPE_PHOTO:
                 {
                     // Climbing stops at the storage root (example: "/sdcard/a" goes up to

@@ -36,14 +36,13 @@ namespace TelmeNix.MyActivity.FileBrowser
 
        
         /// <summary>
-        /// Newest first. Never returns 0, so equal times are not treated as equal, and sorts that
-        /// check consistency may throw.
+        /// Newest first; equal times compare as equal.
         /// </summary>
         public int CompareTo(FileInfo another)
         {
             if (another.modifiedTime > modifiedTime)
                 return 1;
-            return - 1;
+            return another.modifiedTime < modifiedTime ? -1 : 0;
         }
     }
 }

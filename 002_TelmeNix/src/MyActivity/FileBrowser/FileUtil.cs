@@ -113,11 +113,11 @@ namespace TelmeNix.MyActivity.FileBrowser
             }
             if (src.IsDirectory)
             {
-                // Unlike the other recursive helpers, a null list from an unreadable folder is not
-                // checked here.
+                // As in the other recursive helpers, a null list from an unreadable folder counts
+                // as empty.
                 var list = src.ListFiles();
                 tar.Mkdir();
-                for (var i = 0; i < list.Length; i++)
+                for (var i = 0; list != null && i < list.Length; i++)
                 {
                     CopyFile(list[i].AbsoluteFile, new Java.IO.File(tar.AbsoluteFile + Java.IO.File.Separator + list[i].Name));
                 }

@@ -50,13 +50,14 @@ namespace TelmeNix.Utils
 			{
 				this.process = Runtime.GetRuntime().Exec("su");
 				byte[] buff = new byte[1024];
-				// This read blocks until su writes to stderr or closes it; any stderr output is
-				// treated as a failed root attempt.
-				int read_size = process.ErrorStream.Read(buff, 0, 1024);
+				// A granted su runs the echo and answers on stdout; a refused su exits, so stdout
+				// closes with nothing read (or the write fails), which is a failed root attempt.
+				process.OutputStream.Write(Encoding.UTF8.GetBytes("echo root\n"));
+				process.OutputStream.Flush();
+				int read_size = process.InputStream.Read(buff, 0, 1024);
 				//出现超级用户提示
-				if (read_size > 0)
+				if (read_size <= 0)
 				{
-					Encoding.UTF8.GetString(buff, 0, read_size);
 					return false;
 				}
 				// The command stream is set only after a successful su start; rootCommand returns
@@ -131,6 +132,7 @@ namespace TelmeNix.Utils
 		public List<string> execCommand(string[] cmd, string workDir, bool isStdout)
 		{
 			List<string> lineArray = null;
+			Process process = null;
 			try
 			{
 				ProcessBuilder processBuilder = new ProcessBuilder(cmd);
@@ -138,18 +140,25 @@ namespace TelmeNix.Utils
 					processBuilder.Directory(new Java.IO.File(workDir));
 				// stderr is merged into stdout, so errors appear in the returned lines.
 				processBuilder.RedirectErrorStream(true);
-				Process process = processBuilder.Start();
+				process = processBuilder.Start();
 				if (isStdout)
 				{
 					lineArray = new List<string>();
 					handleStdout(lineArray, process);
 				}
+				else
+					this.inputStream2Str(process.InputStream);
+				process.WaitFor();
 			}
 			catch (System.Exception e)
 			{
+				lineArray = null;
+				LogUtil.Log2File("ShellUtil execCommand\r\n" + e.Message + "\r\n" + e.StackTrace);
+				if (process != null)
+					process.Destroy();
 			}
-			// Null when isStdout is false or the process could not start; the process is never
-			// waited for here.
+			// Null when isStdout is false or the command could not start or be read; the output is
+			// read to its end and the process waited for.
 			return lineArray;
 		}
 
@@ -193,10 +202,13 @@ namespace TelmeNix.Utils
 		{
 			StringBuffer sb = new StringBuffer();
 			byte[] buf = new byte[4096];
+			// One decoder for the whole stream keeps a character split between two reads whole.
+			Decoder decoder = Encoding.UTF8.GetDecoder();
+			char[] chars = new char[Encoding.UTF8.GetMaxCharCount(4096)];
 			int len;
 			// Reading stops at end of stream, so this blocks until the process closes its output.
 			while ((len = input.Read(buf, 0, 4096)) > 0)
-				sb.Append(Encoding.UTF8.GetString(buf, 0, len));
+				sb.Append(new string(chars, 0, decoder.GetChars(buf, 0, len, chars, 0)));
 			return sb.ToString();
 		}
 	}

@@ -81,6 +81,21 @@ namespace TelmeNix.Tests
             Assert.Equal(720, Images()[0].GetImageWidth());
         }
 
+        [Fact]
+        public void CameraHeldElsewhereClosesThePreviewAndPutsNothing()
+        {
+            var host = app.Start();
+            var held = Android.Hardware.Camera.Open();
+            try
+            {
+                host.Execute("tap ibimage");
+                host.Execute("tap btCamera");
+                Assert.IsType<MainActivity>(Top);
+                Assert.Empty(Images());
+            }
+            finally { held.Release(); }
+        }
+
         static List<string> Names()
         {
             var rows = Top.FindViewById<ListView>(Resource.Id.file_list_views);

@@ -58,8 +58,10 @@ namespace TelmeNix.MyActivity.Camera
             string errorMessage = null;
             if (camera == null)
             {
-                // Open can fail or return null when there is no back camera.
-                camera = Android.Hardware.Camera.Open();
+                // Open fails when the camera is in use and returns null when there is no back
+                // camera; either way the cameras are searched.
+                try { camera = Android.Hardware.Camera.Open(); }
+                catch (Java.Lang.RuntimeException e) { errorMessage = e.Message; }
                 if (camera == null)
                 {
                     var cameraCount = 0;
@@ -96,8 +98,8 @@ namespace TelmeNix.MyActivity.Camera
                     }
                 }
 
-                // A setup failure, or no camera at all, releases the camera and returns the error;
-                // null means the camera is open.
+                // A setup failure, or no camera at all, releases the camera and returns the error
+                // (the open's, if it failed); null means the camera is open.
                 try
                 {
 					camera.SetPreviewDisplay(holder);
@@ -106,10 +108,10 @@ namespace TelmeNix.MyActivity.Camera
                 catch (System.Exception ioe)
                 {
                     CloseDriver();
-                    return ioe.Message;
+                    return errorMessage ?? ioe.Message;
                 }
             }
-            return errorMessage;
+            return null;
 
         }
 

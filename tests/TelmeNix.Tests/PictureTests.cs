@@ -82,6 +82,72 @@ namespace TelmeNix.Tests
         }
 
         [Fact]
+        public void CameraHeldElsewhereClosesThePreviewAndPutsNothing()
+        {
+            var host = app.Start();
+            var held = Android.Hardware.Camera.Open();
+            try
+            {
+                host.Execute("tap ibimage");
+                host.Execute("tap btCamera");
+                Assert.IsType<MainActivity>(Top);
+                Assert.Empty(Images());
+            }
+            finally { held.Release(); }
+        }
+
+        static List<string> Names()
+        {
+            var rows = Top.FindViewById<ListView>(Resource.Id.file_list_views);
+            return Enumerable.Range(0, rows.ChildCount).Select(i => rows.GetChildAt(i).FindViewById<TextView>(Resource.Id.fileName).Text).ToList();
+        }
+
+        [Fact]
+        public void BrowserOfAllFilesListsNewestFirstThenByNameAndBackClimbsThenCloses()
+        {
+            string dir = Directory.CreateDirectory(Path.Combine(app.Storage, "same")).FullName;
+            foreach (var n in new[] { "c", "a", "d", "b", "e" }) File.WriteAllText(Path.Combine(dir, n + ".png"), n);
+            foreach (var n in new[] { "a", "b", "c", "d" }) File.SetLastWriteTime(Path.Combine(dir, n + ".png"), new System.DateTime(2024, 1, 1));
+            var host = app.Start("--activity", "TelmeNix.MyActivity.FileBrowser.FileBrowser", "--extra", "_fileType=0");
+            var browser = Top;
+            int y = Top.FindViewById<ListView>(Resource.Id.file_list_views).GetChildAt(Names().IndexOf("same")).Top + 10;
+            host.Execute("down 50 " + y + " file_list_views");
+            host.Execute("up 50 " + y);
+            Assert.Equal(dir, Top.FindViewById<TextView>(Resource.Id.file_tx_file_path).Text);
+            Assert.Equal(new[] { "e.png", "a.png", "b.png", "c.png", "d.png" }, Names());
+            host.Execute("back");
+            Assert.Equal(app.Storage, Top.FindViewById<TextView>(Resource.Id.file_tx_file_path).Text);
+            host.Execute("back");
+            Assert.DoesNotContain(browser, Activity.Running);
+        }
+
+        class Other : Activity { }
+
+        [Fact]
+        public void VideoRecordsFromTheFirstPressToTheSecondOrToAPauseThatClosesTheScreen()
+        {
+            string file = Path.Combine(app.Storage, "clip.3gp");
+            foreach (bool pause in new[] { false, true })
+            {
+                File.Delete(file);
+                var host = app.Start("--activity", "TelmeNix.MyActivity.Camera.CameraPreview", "--extra", "type=2", "--extra", "file=" + file);
+                var preview = Top;
+                host.Execute("down 100 100 sfView");
+                host.Execute("up 100 100");
+                host.Execute("tap get_pic");
+                Assert.Equal(preview.GetString(Resource.String.videoend), preview.FindViewById<Button>(Resource.Id.get_pic).Text);
+                if (pause)
+                {
+                    Activity.Start(new Android.Content.Intent(host.App, typeof(Other)));
+                    Top.Finish();
+                }
+                else host.Execute("tap get_pic");
+                Assert.DoesNotContain(preview, Activity.Running);
+                Assert.True(File.Exists(file), "pause " + pause);
+            }
+        }
+
+        [Fact]
         public void CoursewarePanelListsTheFilesShowsImagesAndPagesAndTogglesFullScreen()
         {
             using var server = AppFixture.Serve(new Dictionary<string, string>(), out string root);

@@ -58,8 +58,10 @@ namespace TelmeNix.MyActivity.Camera
             string errorMessage = null;
             if (camera == null)
             {
-                // Open can fail or return null when there is no back camera.
-                camera = Android.Hardware.Camera.Open();
+                // Open fails when the camera is in use and returns null when there is no back
+                // camera; either way the cameras are searched.
+                try { camera = Android.Hardware.Camera.Open(); }
+                catch (Java.Lang.RuntimeException e) { errorMessage = e.Message; }
                 if (camera == null)
                 {
                     var cameraCount = 0;
@@ -72,9 +74,8 @@ namespace TelmeNix.MyActivity.Camera
                         {
                             try
                             {
-                                // This branch runs only when camera is null, so GetParameters here
-                                // throws a NullReferenceException, which the RuntimeException
-                                // catch does not catch.
+                                // The back camera found is opened by its index.
+                                camera = Android.Hardware.Camera.Open(camIdx);
                                 var parameters = camera.GetParameters();
                                 if (parameters.SupportedPictureSizes != null
                                     && parameters.SupportedPictureSizes.Count > 1)
@@ -87,7 +88,6 @@ namespace TelmeNix.MyActivity.Camera
                                 {
                                     parameters.SetPictureSize(1280, 768);
                                 }
-                                camera = Android.Hardware.Camera.Open();
                                 camera.SetParameters(parameters);
                             }
                             catch (Java.Lang.RuntimeException e)
@@ -98,8 +98,8 @@ namespace TelmeNix.MyActivity.Camera
                     }
                 }
 
-                // Any setup failure is ignored, and errorMessage is always null, so callers cannot
-                // tell success from failure.
+                // A setup failure, or no camera at all, releases the camera and returns the error
+                // (the open's, if it failed); null means the camera is open.
                 try
                 {
 					camera.SetPreviewDisplay(holder);
@@ -107,10 +107,11 @@ namespace TelmeNix.MyActivity.Camera
                 }
                 catch (System.Exception ioe)
                 {
-                    return errorMessage;
+                    CloseDriver();
+                    return errorMessage ?? ioe.Message;
                 }
             }
-            return errorMessage;
+            return null;
 
         }
 

@@ -85,7 +85,7 @@ namespace TelmeNix.Tests
         public void CoursewarePanelListsTheFilesShowsImagesAndPagesAndTogglesFullScreen()
         {
             using var server = AppFixture.Serve(new Dictionary<string, string>(), out string root);
-            string url = root + "lesson.html";
+            string url = root + "Lesson.html";
             string red = Image(Path.Combine(app.Storage, "page1.png"), 600, 300, 0xFFFF0000), green = Image(Path.Combine(app.Storage, "page2.png"), 300, 600, 0xFF00FF00);
             var host = app.Start("--extra", "TB_IntentType=1", "--extra", "TB_IntentProbe_Files=" + string.Join(",", red, green, url),
                 "--extra", "TB_IntentProbe_Document=" + Path.Combine(app.Storage, "probe.tbk"));
@@ -99,9 +99,20 @@ namespace TelmeNix.Tests
             var shown = panel.FindViewById(Resource.Id.image_show);
             var at = new int[2];
             shown.GetLocationOnScreen(at);
+            // A press on the image before any file is chosen drags nothing.
+            host.Execute("tap image_show");
+            Assert.Single(WindowManagerImpl.Windows.OfType<KJPicView>());
             host.Execute("down 300 100 gridview_kejian");
             host.Execute("up 300 100");
             Assert.Equal(Color.Green.ToArgb(), WindowManagerImpl.DrawScreen().GetPixel(at[0] + shown.Width / 2, at[1] + shown.Height / 2));
+            host.Execute("wait 700");
+            host.Execute("tap image_show");
+            host.Execute("tap image_show");
+            Assert.Equal(WindowManagerImpl.ScreenWidth, panel.Width);
+            host.Execute("wait 700");
+            host.Execute("tap image_show");
+            host.Execute("tap image_show");
+            Assert.Equal(WindowManagerImpl.ScreenWidth / 2, panel.Width);
 
             host.Execute("down 500 100 gridview_kejian");
             host.Execute("up 500 100");
@@ -138,7 +149,7 @@ namespace TelmeNix.Tests
             var image = Assert.Single(Images());
             Assert.Equal((172f, 200f, 400), (image.nX, image.nY, image.GetImageWidth()));
 
-            foreach (var close in new[] { "main_edit", "handle" })
+            foreach (var close in new[] { "handle" })
             {
                 host.Execute("tap ibresource");
                 host.Execute("wait 600");

@@ -41,6 +41,8 @@ namespace TelmeNix.UI
         private WebShowView web_show;
         private float Xstart;
         private float Xdown;
+        private float XshowDown;
+        private float YshowDown;
 
         private OfGridViewAdapterBG gridViewAdapter;
 
@@ -128,12 +130,18 @@ namespace TelmeNix.UI
 
         private void image_show_Touch(object sender, View.TouchEventArgs e)
         {
+            // The image's own touch handling still runs, so a tap reaches image_show_Click; only
+            // a release that drops the image, and closes the panel, is kept from it.
+            e.Handled = false;
             switch (e.Event.Action)
             {
                 case MotionEventActions.Down:
+                    XshowDown = e.Event.RawX;
+                    YshowDown = e.Event.RawY;
                     // Offsetting by 110, half of the 220 px floating image, centres it under the
-                    // finger.
-                    startDrag((int)(e.Event.RawX) - 110, (int)(e.Event.RawY) - 110);
+                    // finger. Until a grid item is chosen there is no image to drag.
+                    if (image_show.Tag != null)
+                        startDrag((int)(e.Event.RawX) - 110, (int)(e.Event.RawY) - 110);
                     break;
                 case MotionEventActions.Move:
                     if (dragImageView != null)
@@ -143,10 +151,18 @@ namespace TelmeNix.UI
                     if (dragImageView != null)
                     {
                         // The floating image is removed before the drop is reported. onDrop uses
-                        // the raw, uncentred touch point.
+                        // the raw, uncentred touch point. Less than 10 px of travel is a tap, which
+                        // drops nothing.
                         stopDrag();
-                        onDrop((int)(e.Event.RawX), (int)(e.Event.RawY));
+                        if (System.Math.Abs(XshowDown - e.Event.RawX) >= 10 || System.Math.Abs(YshowDown - e.Event.RawY) >= 10)
+                        {
+                            e.Handled = true;
+                            onDrop((int)(e.Event.RawX), (int)(e.Event.RawY));
+                        }
                     }
+                    break;
+                case MotionEventActions.Cancel:
+                    stopDrag();
                     break;
                 default:
                     break;
@@ -301,7 +317,7 @@ namespace TelmeNix.UI
                     image_show.RequestLayout();
                     web_show.Visibility = ViewStates.Visible;
                     web_show.RequestLayout();
-                    web_show.OpenURL(url);
+                    web_show.OpenURL(list[e.Position].getSourceFile());
                 }
             }
             image_show.Tag = cur;

@@ -159,6 +159,12 @@ namespace TelmeNix.Tests
             Assert.True(AppFixture.WaitFor(() => content.Visibility == ViewStates.Visible && Shown(10, 400)));
             host.Execute("tap panelHandle");
             Assert.True(AppFixture.WaitFor(() => content.Visibility == ViewStates.Gone && !Shown(10, 400)));
+            // A tap while the bar slides in leaves the slide to end in its time.
+            host.Execute("tap panelHandle");
+            host.Execute("wait 300");
+            host.Execute("tap panelHandle");
+            host.Execute("wait 250");
+            Assert.True(Shown(100, 400));
         }
     }
 }

@@ -231,6 +231,7 @@ namespace TelmeNix.Control
 		
 		private float scrollY;
 		private float scrollX;
+		private bool mIgnoreGesture;
 		
 		public bool OnDown(MotionEvent e)
 		{
@@ -499,6 +500,13 @@ namespace TelmeNix.Control
 		public bool OnTouch(View v, MotionEvent e)
 		{
 			MotionEventActions action = e.Action;
+			
+			// A gesture that starts while an animation runs is ignored to its end, so it can
+			// neither track nor post another animation.
+			if (action == MotionEventActions.Down)
+				mIgnoreGesture = mState == State.ANIMATING;
+			if (mIgnoreGesture)
+				return false;
 			
 			if (action == MotionEventActions.Down)
 			{

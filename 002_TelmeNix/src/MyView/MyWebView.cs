@@ -31,7 +31,7 @@ namespace TelmeNix.MyView
         #endregion
 
         #region Visable Member
-        private Color cutColor = new Color(90606060);
+        private Color cutColor = new Color(unchecked((int)0x90606060));
         Handler h = new Handler();
         private Android.Graphics.Paint mPaint;
         private Android.Graphics.Rect padRect;
@@ -176,7 +176,7 @@ namespace TelmeNix.MyView
             return bitmap;
         }
         /// <summary>
-        /// The file name is the path plus a yyyyMMddhhmmss stamp and ".jpg", so path should end
+        /// The file name is the path plus a yyyyMMddHHmmss stamp and ".jpg", so path should end
         /// with a separator. Returns false on any exception.
         /// </summary>
         public static bool takeScreenShot(View view, string path)
@@ -192,8 +192,8 @@ namespace TelmeNix.MyView
 
             Paint paint = new Paint();
             paint.Color = Color.Yellow;
-            String format = "yyyyMMddhhmmss";
-            String time = new SimpleDateFormat(format).Format(new Date(Android.OS.SystemClock.CurrentThreadTimeMillis()));
+            String format = "yyyyMMddHHmmss";
+            String time = new SimpleDateFormat(format).Format(new Date(Java.Lang.JavaSystem.CurrentTimeMillis()));
             canvas.Save();
             canvas.Restore();
             Stream outa = null;
@@ -259,8 +259,9 @@ namespace TelmeNix.MyView
         }
 
         /// <summary>
-        /// Reads the raw framebuffer after a root chmod and returns null when root is unavailable
-        /// or reading fails. It assumes four bytes per pixel in R,G,B,A order.
+        /// Reads the raw framebuffer after a root chown to this app's user, which leaves other apps'
+        /// access as it was, and returns null when root is unavailable or reading fails. It
+        /// assumes four bytes per pixel in R,G,B,A order.
         /// </summary>
         public Bitmap getScreenShotBitmap()
         {
@@ -275,7 +276,7 @@ namespace TelmeNix.MyView
                 {
                     return null;
                 }
-                mShellUtil.rootCommand("chmod 777 /dev/graphics/fb0");
+                mShellUtil.rootCommand("chown " + System.Environment.UserName + " /dev/graphics/fb0");
                 mShellUtil.rootRelease();
                 inStream = new FileStream("/dev/graphics/fb0", FileMode.Open);
                 Android.Graphics.PixelFormat pixelFormat = new Android.Graphics.PixelFormat();

@@ -145,6 +145,7 @@ namespace TelmeNix.MyView
                 case MotionEventActions.Move:
                     return OnTouchMove(new PointF(e.GetX(), e.GetY()));
                 case MotionEventActions.Up:
+                case MotionEventActions.Cancel:
                     return OnTouchUp(new PointF(e.GetX(), e.GetY()));
                 default:
                     return true;

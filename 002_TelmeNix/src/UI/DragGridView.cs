@@ -130,6 +130,9 @@ namespace TelmeNix.UI
 						// test it against other views on the screen.
 						onDrop((int)ev.RawX, (int)ev.RawY);
 						break;
+					case MotionEventActions.Cancel:
+						stopDrag();
+						break;
 				}
 			}
 			return base.OnTouchEvent(ev);

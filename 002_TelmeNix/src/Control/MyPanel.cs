@@ -114,8 +114,9 @@ namespace TelmeNix.Control
 	   
 	   public void setOpen(bool open, bool animate)
 	   {
-		   // Acts only when the requested state differs from the current one.
-		   if (isOpen() ^ open)
+		   // Acts only when the requested state differs from the current one, and no animation or
+		   // drag is under way.
+		   if (mState == State.READY && (isOpen() ^ open))
 		   {
 			   mIsShrinking = !open;
 			   if (animate)
@@ -185,9 +186,9 @@ namespace TelmeNix.Control
 	   protected override void OnLayout(bool changed, int l, int t, int r, int b)
 	   {
 		   base.OnLayout(changed, l, t, r, b);
-		   // Sizes are captured once, at the first layout where they are not both zero. A panel
-		   // first laid out closed (content Gone) reads zeros and tries again on later layouts.
-		   if (mContentWidth == 0 && mContentHeight == 0)
+		   // Sizes are taken at every layout where they are not both zero. A panel laid out
+		   // closed (content Gone) reads zeros and keeps the last sizes.
+		   if (mContent.Width != 0 || mContent.Height != 0)
 		   {
 			   mContentWidth  = mContent.Width;
 			   mContentHeight = mContent.Height;

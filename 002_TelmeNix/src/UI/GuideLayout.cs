@@ -28,6 +28,7 @@ namespace TelmeNix.UI
         //动画
         private AnimatorSet mShowAnimatorSet;
         private AnimatorSet mHideAnimatorSet;
+        private AnimatorListener mHideListener;
 
         //Handler
         private Handler mHandler;
@@ -118,8 +119,8 @@ namespace TelmeNix.UI
         {
             mainView.Visibility = ViewStates.Visible;
             mShowAnimatorSet.Start();
-            // The handler is subscribed after every Start, so repeated opens stack duplicate
-            // subscriptions. Each extra one adds another RequestLayout.
+            // The handler is subscribed after every Start; taking it off first keeps it once.
+            mShowAnimatorSet.AnimationEnd -= ShowAnimatorSet_AnimationEnd;
             mShowAnimatorSet.AnimationEnd += ShowAnimatorSet_AnimationEnd;
         }
 
@@ -133,12 +134,13 @@ namespace TelmeNix.UI
             try
             {
                 mHideAnimatorSet.Start();
-                // Likewise, a new end listener is added on every hide. Each one removes all views
-                // from the window manager when the slide ends.
-                mHideAnimatorSet.AddListener(new AnimatorListener(a =>
-                {
-                    MainActivity.Instance.LocalWindowManagerInstance.RemoveAllView();
-                }));
+                // The end listener is added at the first hide only. It removes all views from the
+                // window manager when the slide ends.
+                if (mHideListener == null)
+                    mHideAnimatorSet.AddListener(mHideListener = new AnimatorListener(a =>
+                    {
+                        MainActivity.Instance.LocalWindowManagerInstance.RemoveAllView();
+                    }));
             }
             catch (Exception e)
             {

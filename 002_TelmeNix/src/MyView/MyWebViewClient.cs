@@ -31,9 +31,9 @@ namespace TelmeNix.MyView
 
         public override bool ShouldOverrideUrlLoading(WebView view, string url)
         {
-            // Every link is loaded in this view itself.
+            // Every link is loaded in this view itself, once: true tells the view not to load it too.
             view.LoadUrl(url);
-            return base.ShouldOverrideUrlLoading(view, url);
+            return true;
         }
     }
 }

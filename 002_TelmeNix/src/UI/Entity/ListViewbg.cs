@@ -78,7 +78,8 @@ namespace TelmeNix.UI.Entity
                                 conn.ConnectTimeout = 6000;
                                 conn.DoInput = true;
                                 conn.UseCaches = true;
-                                bitmap = BitmapFactory.DecodeStream(conn.InputStream);
+                                using (var input = conn.InputStream)
+                                    bitmap = BitmapFactory.DecodeStream(input);
                             }
                             catch (Exception e)
                             {

@@ -77,9 +77,6 @@ namespace TelmeNix.UI.N
                 case Resource.Id.ibtMiBack:
                     {
                         pop.Dismiss();
-                        // The selection is cleared before the dialog, so it stays cleared even
-                        // when the page delete is cancelled.
-                        SvgLib.SvgManager.Instance.CurrentListIdOfSelectedObjects.Clear();
                         iParentBt.SetImageResource(Resource.Drawable.tb_del_icon);
                         AlertDialog.Builder builder = new AlertDialog.Builder(context);
                         builder.SetTitle(Resource.String.titleDlg);
@@ -87,8 +84,10 @@ namespace TelmeNix.UI.N
                         builder.SetPositiveButton(context.GetString(Resource.String.delete),
                             delegate
                             {
-                                // -1 is passed as the page index; the page number display is
-                                // refreshed right after the delete is started.
+                                // The selection is cleared only when the page goes. -1 is passed as
+                                // the page index; the page number display is refreshed right after
+                                // the delete is started.
+                                SvgLib.SvgManager.Instance.CurrentListIdOfSelectedObjects.Clear();
                                 Globals.View.OnDeletePageAsync(-1);
                                 Globals.View.UpdatePageNumber();
                             }

@@ -316,27 +316,31 @@ namespace SvgLib.Elements
 
 			//保存下来现在的坐标值		
             PointF ptfShift = new PointF();
+            // The box centre, mirrored as the shape is drawn.
+            float xBox = (m_rectBounding.Left + m_rectBounding.Width / 2) * (IsHorizFliped ? -1 : 1);
+            float yBox = (m_rectBounding.Top + m_rectBounding.Height / 2) * (IsVertFliped ? -1 : 1);
             if (Rotated)
             {
-                ptfShift.X = m_rectBounding.Left + m_rectBounding.Width / 2;
-                ptfShift.Y = m_rectBounding.Top + m_rectBounding.Height / 2;
+                // Turned by the angle into page axes, as the shape is drawn.
+                ptfShift.X = (float)(xBox * Math.Cos(RotateAngle * Math.PI / 180) - yBox * Math.Sin(RotateAngle * Math.PI / 180));
+                ptfShift.Y = (float)(yBox * Math.Cos(RotateAngle * Math.PI / 180) + xBox * Math.Sin(RotateAngle * Math.PI / 180));
             }
             else
             {
-                ptfShift.X = m_rectBounding.Left + m_rectBounding.Width / 2;
-                ptfShift.Y = m_rectBounding.Top + m_rectBounding.Height / 2;
+                ptfShift.X = xBox;
+                ptfShift.Y = yBox;
             }
 
             // The vertices are centre-relative, so the box centre is the offset that the moved
-            // vertex caused. The shape centre is moved by that amount.
+            // vertex caused. The shape centre is moved by that amount on the page.
             XRealCenter += ptfShift.X;
             YRealCenter += ptfShift.Y;
             XCenter += ptfShift.X;
             YCenter += ptfShift.Y;
 
 			//几何中心的位移量，翻转时方向相反
-			float xShift = XCenter - XCenter0;
-			float yShift = YCenter - YCenter0;
+			float xShift = xBox;
+			float yShift = yBox;
 			if (IsHorizFliped)
 			{
 				xShift = -xShift;
@@ -353,7 +357,7 @@ namespace SvgLib.Elements
             XRotateCenter0 = XCenter;
             YRotateCenter0 = YCenter;
 			
-			// The vertices are shifted by the same amount the centre moved, so on screen they stay
+			// The vertices are shifted by the box centre in their own axes, so on screen they stay
 			// where they were while being re-expressed around the new centre.
 			for(int i = 0; i < pointArray.Length; i++)
 			{
@@ -582,26 +586,21 @@ namespace SvgLib.Elements
 		/// <param name="sPoints"></param>
 		public void ParsePointsData(string sPoints)
 		{
-			// Vertices are separated only by single spaces and each pair must be written as "x,y".
-			// A token with no comma makes IndexOf return -1, and Substring then throws. An empty
-			// or blank string gives zero-length arrays.
-			string[] points = sPoints.Trim().Split(' ');				// 分割出每个坐标点数据
+			// The numbers are separated by commas or white space, as in "x,y x,y" or "x y x y",
+			// and taken two at a time; an odd last number is left out. An empty or blank string
+			// gives zero-length arrays.
+			string[] points = sPoints.Split(new char[] { ',', ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);	// 分割出每个坐标值
 			ArrayList arr = new ArrayList();							// 定义动态数组管理每个点对象
-			foreach (string ps in points)
+			for (int i = 0; i + 1 < points.Length; i += 2)
 			{
-				string tmpP = ps.Trim();
-				if (tmpP != "")
-				{
-					int iPos = tmpP.IndexOf(',');							// 分割出坐标对的x, y值
-					string x = tmpP.Substring(0, iPos);
-					string y = tmpP.Substring(iPos+1, tmpP.Length-iPos-1);
+				string x = points[i];									// 坐标对的x, y值
+				string y = points[i + 1];
 
-					float xf = SvgDoc.ParseFloat(x, SvgElement.localFormatProvider);
-					float yf = SvgDoc.ParseFloat(y, SvgElement.localFormatProvider);
+				float xf = SvgDoc.ParseFloat(x, SvgElement.localFormatProvider);
+				float yf = SvgDoc.ParseFloat(y, SvgElement.localFormatProvider);
 
-					PointF ptf = new PointF(xf, yf);						// 初始化一个点对象
-					arr.Add(ptf);												// 将创建的点对象添加到动态数组中
-				}
+				PointF ptf = new PointF(xf, yf);						// 初始化一个点对象
+				arr.Add(ptf);												// 将创建的点对象添加到动态数组中
 			}
 
 			int iLength = arr.Count;
@@ -678,13 +677,20 @@ namespace SvgLib.Elements
 
 		public override bool SvgScale(float scaleX, float scaleY)
 		{
-			// Only the centre and the size are scaled. The stored vertices are unchanged until a
-			// later stretch recomputes them from the new size.
+			// The centre, the rotate centre, the size and the centre-relative vertices are scaled,
+			// so the whole shape scales about the page origin.
 			XCenter *= scaleX;
 			YCenter *= scaleY;
+			XRotateCenter *= scaleX;
+			YRotateCenter *= scaleY;
 
 			WidthValue *= scaleX;
 			HeightValue *= scaleY;
+			for (int i = 0; i < pointArray.Length; i++)
+			{
+				pointArray[i].X *= scaleX;
+				pointArray[i].Y *= scaleY;
+			}
 
 			this.SvgEnd();
 			return true;
@@ -865,6 +871,15 @@ namespace SvgLib.Elements
 				return PP;
 
 			PointF pto = TranslatePointToCenter(point);
+			// The vertices are drawn mirrored, so the point is mirrored back to meet them.
+			if (m_bHorizFlipped)
+			{
+				pto.X = -pto.X;
+			}
+			if (m_bVertFlipped)
+			{
+				pto.Y = -pto.Y;
+			}
 			for (int i = 0; i < pointArray.Length - 1; i++)
 			{
 				// 计算直线斜率k
@@ -925,7 +940,7 @@ namespace SvgLib.Elements
 			
 			atts += this.Stroke.ToArgb().ToString() + " ";
 
-			atts += this.StrokeWidth;
+			atts += this.StrokeWidth.ToString(SvgElement.localFormatProvider);
 
 			return atts;
 		}
@@ -1050,8 +1065,18 @@ namespace SvgLib.Elements
 					SvgOperationHotpointMove operHotpointMove = (SvgOperationHotpointMove)oper;
 					this.m_iHotPtIndex = operHotpointMove.m_nIndexOfPoint;
 					// Passing true skips the translation to centre-relative coordinates, because
-					// the recorded point is already centre-relative.
-					this.SvgMoveHotPoint(operHotpointMove.m_ptHotpoint, true);
+					// the recorded point is already centre-relative. It is stored unmirrored, so it
+					// is mirrored as drawn for SvgMoveHotPoint to take the mirror off again.
+					PointF ptHotpoint = operHotpointMove.m_ptHotpoint;
+					if (this.IsHorizFliped)
+					{
+						ptHotpoint.X = -ptHotpoint.X;
+					}
+					if (this.IsVertFliped)
+					{
+						ptHotpoint.Y = -ptHotpoint.Y;
+					}
+					this.SvgMoveHotPoint(ptHotpoint, true);
 					break;
 				default :
 					base.Replay(oper);

@@ -278,7 +278,7 @@ namespace SvgLib.Elements
 							DrawLines(g, painter, pointsToLine, 0, -1);
 						}
 					}
-					else
+					else if (pointArray.Length > 0)
 					{
 						DrawLines(g, painter, pointArray, 0, -1);
 					}
@@ -460,33 +460,29 @@ namespace SvgLib.Elements
                         return true;
                 }
                 /// <summary>
-                /// Expects space-separated "x,y" pairs, for example "10,20 30.5,40". Extra spaces
-                /// give empty tokens, and those are skipped. A pair whose numbers fail to parse is
-                /// dropped without an error, so the result can be shorter than the input. Both
-                /// arrays are rebuilt here, replacing any erased or stretched state.
+                /// Expects numbers separated by commas or white space, taken two at a time, for
+                /// example "10,20 30.5,40" or "10 20 30.5 40". Extra separators are skipped, and
+                /// an odd last number is left out. A pair whose numbers fail to parse is dropped
+                /// without an error, so the result can be shorter than the input. Both arrays are
+                /// rebuilt here, replacing any erased or stretched state.
                 /// </summary>
                 public void ParsePointsData(string sPoints)
                 {
-                        String[] PolylineArray = sPoints.Trim().Split(' ');
+                        String[] PolylineArray = sPoints.Split(new char[] { ',', ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
                         ArrayList mArrayList = new ArrayList();
-                        foreach (string sValue in PolylineArray)
+                        for (int nIndex = 0; nIndex + 1 < PolylineArray.Length; nIndex += 2)
                         {
-                                string svalue = sValue.Trim();
-                                if (svalue != "")
+                                string xValue = PolylineArray[nIndex];
+                                string yValue = PolylineArray[nIndex + 1];
+                                try
                                 {
-                                        int nIndex = svalue.IndexOf(',');
-                                        string xValue = svalue.Substring(0, nIndex);
-                                        string yValue = svalue.Substring(nIndex + 1, svalue.Length - nIndex - 1);
-                                        try
-                                        {
-                                                float xtmp = SvgDoc.ParseFloat(xValue, localFormatProvider);
-                                                float ytmp = SvgDoc.ParseFloat(yValue, localFormatProvider);
-                                                PointF point = new PointF(xtmp, ytmp);
-                                                mArrayList.Add(point);
-                                        }
-                                        catch (Exception)
-                                        {
-                                        }
+                                        float xtmp = SvgDoc.ParseFloat(xValue, localFormatProvider);
+                                        float ytmp = SvgDoc.ParseFloat(yValue, localFormatProvider);
+                                        PointF point = new PointF(xtmp, ytmp);
+                                        mArrayList.Add(point);
+                                }
+                                catch (Exception)
+                                {
                                 }
                         }
                         int count = mArrayList.Count;
@@ -567,15 +563,23 @@ namespace SvgLib.Elements
                         OnBoundingUpdated(-WidthValue / 2.0f, -HeightValue / 2.0f, WidthValue, HeightValue);
                 }
                 /// <summary>
-                /// Scales only the center and the size, not the points. SvgEnd then makes the
-                /// result the new baseline and writes it out.
+                /// Scales the centers, the size and the center-relative points, so the whole
+                /// stroke scales about the page origin. SvgEnd then makes the result the new
+                /// baseline and writes it out.
                 /// </summary>
                 public override bool SvgScale(float scaleX, float scaleY)
                 {
                         XCenter *= scaleX;
                         YCenter *= scaleY;
+                        XRotateCenter *= scaleX;
+                        YRotateCenter *= scaleY;
                         WidthValue *= scaleX;
                         HeightValue *= scaleY;
+                        for (int i = 0; i < pointArray.Length; i++)
+                        {
+                                pointArray[i].X *= scaleX;
+                                pointArray[i].Y *= scaleY;
+                        }
                         SvgEnd();
                         return true;
                 }
@@ -604,6 +608,9 @@ namespace SvgLib.Elements
                         string sPolyline = "";
                         for (int i = 0; i < pointArray.Length; i++)
                         {
+                                // An erased point is no point of the stroke and is left out.
+                                if (bErasing && pointArray[i].IsEmpty)
+                                        continue;
                                 x = pointArray[i].X + XCenter;
                                 y = pointArray[i].Y + YCenter;
                                 sPolyline += x.ToString("f2", localFormatProvider) + "," + y.ToString("f2", localFormatProvider) + " ";
@@ -742,7 +749,7 @@ namespace SvgLib.Elements
                 /// </summary>
                 public override string GetModifiableAttributes()
                 {
-                        return this.Transform + ":" + this.CX + " " + this.CY + " " + this.RX + " " + this.RY + " " + this.Fill.ToArgb().ToString() + " " + this.Stroke.ToArgb().ToString() + " " + this.StrokeWidth.ToString() + ":" + this.Points;
+                        return this.Transform + ":" + this.CX + " " + this.CY + " " + this.RX + " " + this.RY + " " + this.Fill.ToArgb().ToString() + " " + this.Stroke.ToArgb().ToString() + " " + this.StrokeWidth.ToString(localFormatProvider) + ":" + this.Points;
                 }
                 public override void SetModifiableAttributes(string attr)
                 {

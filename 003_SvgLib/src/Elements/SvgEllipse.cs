@@ -100,12 +100,13 @@ namespace SvgLib.Elements
 				XCenter = SvgDoc.ParseFloat(CX, SvgElement.localFormatProvider);
 			if (CY.Length > 0)
 				YCenter = SvgDoc.ParseFloat(CY, SvgElement.localFormatProvider);
-			// This constructor stores the width and height in the rotation centre fields, not in
-			// WidthValue/HeightValue.
+			// The rotation centre is the centre.
 			if (Width.Length > 0)
-				XRotateCenter = SvgDoc.ParseFloat(Width, SvgElement.localFormatProvider);
+				WidthValue = SvgDoc.ParseFloat(Width, SvgElement.localFormatProvider);
 			if (Height.Length > 0)
-				YRotateCenter = SvgDoc.ParseFloat(Height, SvgElement.localFormatProvider);
+				HeightValue = SvgDoc.ParseFloat(Height, SvgElement.localFormatProvider);
+			XRotateCenter = XCenter;
+			YRotateCenter = YCenter;
 
 			InitXPos = 0;
 			InitYPos = 0;
@@ -279,8 +280,10 @@ namespace SvgLib.Elements
 		{
 			XCenter *= scaleX;
 			YCenter *= scaleY;
+			XRotateCenter *= scaleX;
+			YRotateCenter *= scaleY;
 
-			// Scales from the committed baseline size, but the centre from its current value.
+			// Scales from the committed baseline size, but the centres from their current values.
 			WidthValue = WidthValue0 * scaleX;
 			HeightValue = HeightValue0 * scaleY;
 			SvgEnd();
@@ -388,9 +391,9 @@ namespace SvgLib.Elements
 			PointF pt = TranslatePointToCenter(point);
 			if ((pos == SvgElement.PointPosition.ppUndefined) && (Fill == Color.Transparent))
 			{
-				// The band test divides by (half-size - 8), so each side must be larger than 8. At
+				// The band test divides by (half-size - 8), so each side must be larger than 16. At
 				// a width of 16 the divisor is zero.
-				if (WidthValue > 8 && HeightValue > 8)
+				if (WidthValue > 16 && HeightValue > 16)
 				{
 					// Below 1 means the point lies inside the ellipse shrunk by 8 on each
 					// half-axis.
@@ -408,10 +411,10 @@ namespace SvgLib.Elements
 				}
 				else
 				{
-					// For small ellipses the point counts as a hit when its normalised distance is
-					// above 0.7, which also includes points outside the shape. E.g. WidthValue 6
-					// and HeightValue 6 with pt (2.5, 0) gives 6.25 / 9 ≈ 0.69, so it misses.
-					if (pt.X * pt.X / (WidthValue * WidthValue / 4) + pt.Y * pt.Y / (HeightValue * HeightValue / 4) > 0.7)
+					// A small ellipse has no inner edge to the band: the point is a hit anywhere
+					// inside the ellipse grown by 8 on each half-axis. E.g. WidthValue 6 and
+					// HeightValue 6 with pt (10, 0) gives 100 / 121 < 1, so it hits.
+					if (pt.X * pt.X / ((WidthValue / 2 + 8) * (WidthValue / 2 + 8)) + pt.Y * pt.Y / ((HeightValue / 2 + 8) * (HeightValue / 2 + 8)) < 1.0f)
 						return SvgElement.PointPosition.ppSelect;
 					else
 						return SvgElement.PointPosition.ppUndefined;
@@ -437,7 +440,7 @@ namespace SvgLib.Elements
 				RX + " " +
 				RY + " " +
 				Stroke.ToArgb().ToString() + " " +
-				StrokeWidth + " ";
+				StrokeWidth.ToString(SvgElement.localFormatProvider) + " ";
 			if (Fill == Color.Transparent)
 				attr += Color.Transparent.Name;
 			else

@@ -312,13 +312,15 @@ namespace SvgLib.Elements
             return true;
         }
         /// <summary>
-        /// Scaling multiplies the centre too, so the rectangle scales about the origin rather than
-        /// about its own centre. SvgEnd then commits the result at once.
+        /// Scaling multiplies the centre and the rotate centre too, so the rectangle scales about
+        /// the origin rather than about its own centre. SvgEnd then commits the result at once.
         /// </summary>
         public override bool SvgScale(float scaleX, float scaleY)
         {
             XCenter *= scaleX;
             YCenter *= scaleY;
+            XRotateCenter *= scaleX;
+            YRotateCenter *= scaleY;
             WidthValue *= scaleX;
             HeightValue *= scaleY;
             SvgEnd();
@@ -404,6 +406,8 @@ namespace SvgLib.Elements
             {
                 YRotateCenter = SvgDoc.ParseFloat(RY, localFormatProvider);
             }
+            // Conversion writes RX and RY, so whether they were given is kept from here.
+            bool bNoRotateCenter = RX.Length == 0 && RY.Length == 0;
 
             ParseTransformData(Transform);
 
@@ -455,7 +459,7 @@ namespace SvgLib.Elements
 
             // With neither RX nor RY given, the rotate centre is the centre of the shape, and it
             // is written back so that later round trips keep it.
-            if (RX.Length == 0 && RY.Length == 0)
+            if (bNoRotateCenter)
             {
                 XRotateCenter = XCenter;
                 YRotateCenter = YCenter;
@@ -522,7 +526,7 @@ namespace SvgLib.Elements
                 rtval += Fill.ToArgb().ToString() + " ";
             }
             rtval += Stroke.ToArgb().ToString() + " ";
-            rtval += StrokeWidth;
+            rtval += StrokeWidth.ToString(localFormatProvider);
             return rtval;
         }
 

@@ -281,7 +281,7 @@ namespace SvgLib.Elements
                 else if (Type == SvgAttribute.SvgTrapeziaType.right_angled_triangle_right)
                     Type = SvgAttribute.SvgTrapeziaType.right_angled_triangle_left;
             }
-            else if (Type == SvgAttribute.SvgTrapeziaType.left && point.X > InitXPos) Type = SvgAttribute.SvgTrapeziaType.attribute_not_set;
+            else if (Type == SvgAttribute.SvgTrapeziaType.left && point.X > InitXPos) Type = SvgAttribute.SvgTrapeziaType.general;
             else if (Type == SvgAttribute.SvgTrapeziaType.right_angled_triangle_left)
                 Type = SvgAttribute.SvgTrapeziaType.right_angled_triangle_right;
             return true;
@@ -368,13 +368,15 @@ namespace SvgLib.Elements
         }
 
         /// <summary>
-        /// The center is scaled too, so positions scale about the page origin and not the shape;
-        /// SvgEnd then commits the result.
+        /// The center and the rotate center are scaled too, so positions scale about the page
+        /// origin and not the shape; SvgEnd then commits the result.
         /// </summary>
         public override bool SvgScale(float scaleX, float scaleY)
         {
             XCenter *= scaleX;
             YCenter *= scaleY;
+            XRotateCenter *= scaleX;
+            YRotateCenter *= scaleY;
             WidthValue *= scaleX;
             HeightValue *= scaleY;
 
@@ -426,6 +428,8 @@ namespace SvgLib.Elements
             if (Height.Length > 0) HeightValue = SvgDoc.ParseFloat(Height, SvgElement.localFormatProvider);
             if (RX.Length > 0) XRotateCenter = SvgDoc.ParseFloat(RX, SvgElement.localFormatProvider);
             if (RY.Length > 0) YRotateCenter = SvgDoc.ParseFloat(RY, SvgElement.localFormatProvider);
+            // Conversion writes RX and RY, so whether they were given is kept from here.
+            bool bNoRotateCenter = (RX.Length == 0) && (RY.Length == 0);
 
             // In conversion mode every coordinate is scaled by the root ratios. X values are also
             // moved by m_nXDiff * (ratio - 1), and the converted values are written back to the
@@ -467,7 +471,7 @@ namespace SvgLib.Elements
             YCenter = yPos + HeightValue / 2;
             XCenter0 = XCenter;
             YCenter0 = YCenter;
-            if ((RX.Length == 0) && (RY.Length == 0))
+            if (bNoRotateCenter)
             {
                 XRotateCenter = XCenter;
                 YRotateCenter = YCenter;
@@ -640,7 +644,7 @@ namespace SvgLib.Elements
             else attr += Fill.ToArgb().ToString() + " ";
             attr += Stroke.ToArgb().ToString() + " ";
 
-            attr += StrokeWidth;
+            attr += StrokeWidth.ToString(SvgElement.localFormatProvider);
             return attr;
         }
 

@@ -3,8 +3,10 @@ using System.Drawing;
 using System.IO;
 using Android.Graphics;
 using SkiaSharp;
+using SvgLib;
 using SvgLib.Elements;
 using SvgLib.Framework;
+using SvgLib.Framework.Enum;
 using Xunit;
 
 using Bitmap = Android.Graphics.Bitmap;
@@ -143,6 +145,114 @@ namespace TelmeNix.Tests
             Assert.Equal(SvgElement.PointPosition.ppSelect, elements[0].SearchPoint(new PointF(22, 50)));
             Assert.Equal(SvgElement.PointPosition.ppSelect, elements[4].SearchPoint(new PointF(62, 176)));
             Assert.Equal(SvgElement.PointPosition.ppUndefined, elements[4].SearchPoint(new PointF(80, 125)));
+            // A small ellipse is not found far from it.
+            SvgEllipse dot = Add(page, Styled(new SvgEllipse(page) { CX = F(460), CY = F(200), Width = F(6), Height = F(6) }, Color.Transparent));
+            Assert.Equal(SvgElement.PointPosition.ppUndefined, dot.SearchPoint(new PointF(60, 50)));
+            // An unfilled polygon flipped left to right is found past the end of an edge as drawn, not of its mirror.
+            SvgPolygon polygon = (SvgPolygon)elements[3];
+            polygon.Fill = Color.Transparent;
+            polygon.IsHorizFliped = true;
+            Assert.Equal(SvgElement.PointPosition.ppSelect, polygon.SearchPoint(new PointF(325, 95)));
+            Assert.Equal(SvgElement.PointPosition.ppUndefined, polygon.SearchPoint(new PointF(435, 95)));
+        }
+
+        // A triangle selected on the page of a new manager, as the app selects and turns it.
+        static SvgPolygon Triangle(bool flipped, float angle)
+        {
+            SvgManager m = SvgManager.Instance = SvgManager.GetNewInstance();
+            SvgDoc doc = m.CurrentSvgDocument;
+            SvgPolygon polygon = Add(doc, Styled(new SvgPolygon(doc, "100$00,100$00 200$00,100$00 150$00,200$00"), Color.Orange));
+            polygon.IsHorizFliped = flipped;
+            m.CurrentOperationState = OperationState.STATE_MOUSE;
+            m.SelectObjectOnMouseDown(new PointF(150, 150));
+            if (angle != 0)
+                m.ProcessRotate0(angle);
+            return polygon;
+        }
+
+        // Where a vertex of the polygon is on the page, as its own frame takes the page point back.
+        static void AssertVertexAt(SvgPolygon polygon, int i, PointF page)
+        {
+            PointF pt = polygon.TranslatePointToCenter(page);
+            Assert.Equal(polygon.IsHorizFliped ? -pt.X : pt.X, polygon.pointArray[i].X, 2);
+            Assert.Equal(pt.Y, polygon.pointArray[i].Y, 2);
+        }
+
+        [Fact]
+        public void AVertexOfARotatedOrFlippedPolygonDraggedMovesAloneAndTheShapeStaysCentred()
+        {
+            // Turned a quarter: the vertices are at (200,100), (200,200) and (100,150).
+            SvgPolygon polygon = Triangle(false, 90);
+            Assert.Equal(SvgElement.PointPosition.ppHotPoints, SvgManager.Instance.SelectObjectOnMouseDown(new PointF(100, 150)));
+            Assert.Equal(2, polygon.m_iHotPtIndex);
+            polygon.SvgMoveHotPoint(new PointF(190, 190), false);
+            AssertVertexAt(polygon, 0, new PointF(200, 100));
+            AssertVertexAt(polygon, 1, new PointF(200, 200));
+            AssertVertexAt(polygon, 2, new PointF(190, 190));
+            // Flipped: the vertices are at (200,100), (100,100) and (150,200).
+            polygon = Triangle(true, 0);
+            Assert.Equal(SvgElement.PointPosition.ppHotPoints, SvgManager.Instance.SelectObjectOnMouseDown(new PointF(150, 200)));
+            polygon.SvgMoveHotPoint(new PointF(240, 240), false);
+            AssertVertexAt(polygon, 0, new PointF(200, 100));
+            AssertVertexAt(polygon, 2, new PointF(240, 240));
+            Assert.Equal(170, polygon.XCenter, 2);
+            // The move recorded and replayed leaves the vertex where it is.
+            PointF[] before = (PointF[])polygon.pointArray.Clone();
+            polygon.Replay(polygon.GetOperation(SvgOperationManager.OperationType.OperationType_HotpointMove));
+            Assert.Equal(before, polygon.pointArray);
+        }
+
+        [Fact]
+        public void ScaledShapesTakeTheirPointsAndRotateCentreAlong()
+        {
+            SvgPolygon polygon = Triangle(false, 0);
+            polygon.SvgScale(2, 2);
+            Assert.Equal("200$00,200$00 400$00,200$00 300$00,400$00", polygon.Points);
+            SvgDoc page = NewPage();
+            SvgEllipse ellipse = new SvgEllipse(page, F(100), F(50), F(40), F(20));
+            Assert.Equal(new[] { 40f, 20f, 100f, 50f }, new[] { ellipse.WidthValue, ellipse.HeightValue, ellipse.XRotateCenter, ellipse.YRotateCenter });
+            List<SvgElement> shapes = AppFixture.Elements(page).FindAll(e => e is SvgBasicShape && !(e is SvgCircle));
+            shapes.Add(ellipse);
+            foreach (SvgElement e in shapes)
+            {
+                PointF pivot = new PointF(e.XRotateCenter, e.YRotateCenter);
+                e.SvgScale(2, 2);
+                Assert.Equal(new PointF(pivot.X * 2, pivot.Y * 2), new PointF(e.XRotateCenter, e.YRotateCenter));
+            }
+        }
+
+        [Fact]
+        public void PointsSeparatedByWhiteSpaceAloneLoad()
+        {
+            string xml = NewPage().GetSvgRoot().GetTagXml()
+                .Replace("360$00,20$00 420$00,80$00 340$00,80$00", "360 20&#10;420,80&#9;340 80")
+                .Replace("20$00,120$00 60$00,180$00 100$00,130$00", "20 120 60 180 100 130");
+            List<SvgElement> elements = AppFixture.Elements(new SvgDoc(xml));
+            Assert.Equal(new PointF(-40, 30), ((SvgPolygon)elements[3]).pointArray[2]);
+            Assert.Equal(3, ((SvgPolyline)elements[4]).pointArray.Length);
+        }
+
+        [Fact]
+        public void AStrokeWithNoPointsDrawsNothingAndAnErasedPointIsNotSaved()
+        {
+            SvgDoc page = new SvgDoc();
+            Add(page, Styled(new SvgPolyline(page, ""), Color.Transparent));
+            Draw(page, 100, 100);
+            SvgPolyline line = Add(page, Styled(new SvgPolyline(page, "20$00,120$00 60$00,180$00 100$00,130$00"), Color.Transparent));
+            line.ProcessRubberOper(line.TranslatePointToCenter(new PointF(60, 180)), 10);
+            line.SvgEnd();
+            Assert.Equal(new[] { "20$00", "120$00", "100$00", "130$00" }, line.Points.Split(' ', ','));
+        }
+
+        [Fact]
+        public void ATrapeziumDraggedLeftAndBackRightIsAgainTheGeneralOne()
+        {
+            SvgTrapezia trapezia = new SvgTrapezia(new SvgDoc()) { Type = SvgAttribute.SvgTrapeziaType.general };
+            trapezia.SetInitOperationPostion(700, 200);
+            trapezia.SvgStretchInit(new PointF(600, 260));
+            Assert.Equal(SvgAttribute.SvgTrapeziaType.left, trapezia.Type);
+            trapezia.SvgStretchInit(new PointF(850, 300));
+            Assert.Equal(SvgAttribute.SvgTrapeziaType.general, trapezia.Type);
         }
     }
 }

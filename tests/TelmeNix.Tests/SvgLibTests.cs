@@ -157,11 +157,11 @@ namespace TelmeNix.Tests
         }
 
         // A triangle selected on the page of a new manager, as the app selects and turns it.
-        static SvgPolygon Triangle(bool flipped, float angle)
+        static SvgPolygon Triangle(bool flipped, float angle, string pivot = "")
         {
             SvgManager m = SvgManager.Instance = SvgManager.GetNewInstance();
             SvgDoc doc = m.CurrentSvgDocument;
-            SvgPolygon polygon = Add(doc, Styled(new SvgPolygon(doc, "100$00,100$00 200$00,100$00 150$00,200$00"), Color.Orange));
+            SvgPolygon polygon = Add(doc, Styled(new SvgPolygon(doc, "100$00,100$00 200$00,100$00 150$00,200$00") { RX = pivot, RY = pivot }, Color.Orange));
             polygon.IsHorizFliped = flipped;
             m.CurrentOperationState = OperationState.STATE_MOUSE;
             m.SelectObjectOnMouseDown(new PointF(150, 150));
@@ -189,6 +189,12 @@ namespace TelmeNix.Tests
             AssertVertexAt(polygon, 0, new PointF(200, 100));
             AssertVertexAt(polygon, 1, new PointF(200, 200));
             AssertVertexAt(polygon, 2, new PointF(190, 190));
+            // Turned a quarter about (100,100): the vertices are at (100,100), (100,200) and (0,150).
+            polygon = Triangle(false, 90, F(100));
+            Assert.Equal(SvgElement.PointPosition.ppHotPoints, SvgManager.Instance.SelectObjectOnMouseDown(new PointF(0, 150)));
+            polygon.SvgMoveHotPoint(new PointF(90, 190), false);
+            AssertVertexAt(polygon, 0, new PointF(100, 100));
+            AssertVertexAt(polygon, 2, new PointF(90, 190));
             // Flipped: the vertices are at (200,100), (100,100) and (150,200).
             polygon = Triangle(true, 0);
             Assert.Equal(SvgElement.PointPosition.ppHotPoints, SvgManager.Instance.SelectObjectOnMouseDown(new PointF(150, 200)));

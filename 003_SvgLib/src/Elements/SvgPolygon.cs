@@ -321,6 +321,12 @@ namespace SvgLib.Elements
             float yBox = (m_rectBounding.Top + m_rectBounding.Height / 2) * (IsVertFliped ? -1 : 1);
             if (Rotated)
             {
+                // A rotate centre off the centre is first folded into the centre, as SvgStretch
+                // does, since the rotate centre is put on the centre below.
+                if (XCenter != XRotateCenter || YCenter != YRotateCenter)
+                {
+                    this.ResetRotateCenter();
+                }
                 // Turned by the angle into page axes, as the shape is drawn.
                 ptfShift.X = (float)(xBox * Math.Cos(RotateAngle * Math.PI / 180) - yBox * Math.Sin(RotateAngle * Math.PI / 180));
                 ptfShift.Y = (float)(yBox * Math.Cos(RotateAngle * Math.PI / 180) + xBox * Math.Sin(RotateAngle * Math.PI / 180));

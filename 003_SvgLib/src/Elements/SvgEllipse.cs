@@ -100,11 +100,11 @@ namespace SvgLib.Elements
 				XCenter = SvgDoc.ParseFloat(CX, SvgElement.localFormatProvider);
 			if (CY.Length > 0)
 				YCenter = SvgDoc.ParseFloat(CY, SvgElement.localFormatProvider);
-			// The rotation centre is the centre.
 			if (Width.Length > 0)
 				WidthValue = SvgDoc.ParseFloat(Width, SvgElement.localFormatProvider);
 			if (Height.Length > 0)
 				HeightValue = SvgDoc.ParseFloat(Height, SvgElement.localFormatProvider);
+			// The rotation centre is the centre.
 			XRotateCenter = XCenter;
 			YRotateCenter = YCenter;
 

@@ -265,6 +265,8 @@ namespace SvgLib.Elements
         public bool EncodeWithString(string inputFileName)
         {
             Bitmap bmp = BitmapFactory.DecodeFile(inputFileName);
+            if (bmp == null)
+                return false;
             imgElement = bmp;
             WidthValue = imgElement.Width;
             HeightValue = imgElement.Height;

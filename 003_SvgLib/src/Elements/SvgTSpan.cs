@@ -88,7 +88,7 @@ namespace SvgLib.Elements
                 // again here rather than assumed from an earlier draw.
                 SvgElement.painter.TextSize = fFontSize;
                 SvgElement.painter.Color = Android.Graphics.Color.Argb(255, Fill.R, Fill.G, Fill.B);
-                SvgElement.painter.SetStyle(Paint.Style.Stroke);
+                SvgElement.painter.SetStyle(Paint.Style.Fill);
 
                 if (FontStyle == SvgAttribute.SvgFontStyle.italic && FontWeight == SvgAttribute.SvgFontWeight.bold)
                 {

@@ -873,11 +873,15 @@ namespace SvgLib.Framework
                 SvgAttribute t = (SvgAttribute)m_arrayAttributes[i];
                 aType.Add(t.AttributeType);
                 aName.Add(t.Name);
-                // Image href values are not copied into aValue, so aValue can be shorter than
-                // aType and aName.
+                // Image href values are not copied into aValue: an empty value stands in for
+                // them, so aValue stays as long as aType and aName.
                 if (!(this.ElementType == SvgElementType.typeImage && t.AttributeType == SvgAttribute.SvgAttributeType.attrXLink_HRef))
                 {
                     aValue.Add(t.Value);
+                }
+                else
+                {
+                    aValue.Add("");
                 }
             }
         }
@@ -2894,9 +2898,10 @@ namespace SvgLib.Framework
                                 sValueItem = sValueItem.Trim();
                                 if (sValueItem.Length > 0)
                                 {
-                                    // Translate parsing sets only the current distances, not the
-                                    // base values written back by SetTransformData.
+                                    // Like rotate, translate parsing sets the current distances
+                                    // and the base values written back by SetTransformData.
                                     XTranslateDist = SvgDoc.ParseFloat(sValueItem, localFormatProvider);
+                                    XTranslateDist0 = XTranslateDist;
                                 }
 
                                 sValue = sValue.Substring(e + 1, sValue.Length - e - 1);
@@ -2909,6 +2914,7 @@ namespace SvgLib.Framework
                                     if (sValueItem.Length > 0)
                                     {
                                         YTranslateDist = SvgDoc.ParseFloat(sValueItem, localFormatProvider);
+                                        YTranslateDist0 = YTranslateDist;
                                     }
                                 }
                             }
@@ -3373,7 +3379,7 @@ namespace SvgLib.Framework
             }
             set
             {
-                SetAttributeValue(SvgAttribute.SvgAttributeType.attrPageShowSpotLight, value);
+                SetAttributeValue(SvgAttribute.SvgAttributeType.attrPageShowSpotLight, value ? 1 : 0);
             }
         }
 
@@ -3392,7 +3398,7 @@ namespace SvgLib.Framework
             }
             set
             {
-                SetAttributeValue(SvgAttribute.SvgAttributeType.attrPageShowScreenShade, value);
+                SetAttributeValue(SvgAttribute.SvgAttributeType.attrPageShowScreenShade, value ? 1 : 0);
             }
         }
 

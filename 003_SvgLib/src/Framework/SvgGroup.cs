@@ -294,11 +294,9 @@ namespace SvgLib.Framework
             while (childelem != null)
             {
                 childelem = childelem.Next;
-                // A path directly after another child is skipped together with its step. Any child
-                // that follows it is still reached on the next pass.
+                // A path is skipped; the child that follows it is reached on the next pass.
                 if (childelem != null && childelem.ElementType == SvgElement.SvgElementType.typePath)
                 {
-                    childelem = childelem.Next;
                     continue;
                 }
 
@@ -541,7 +539,16 @@ namespace SvgLib.Framework
                 double newypos = xpos * Math.Sin(args) + ypos * (Math.Cos(args) - 1);
                 float ydist = (float)(xpos * (Math.Cos(args) - 1) - ypos * Math.Sin(args));
                 float xdist = (float)(newypos);
-                element.SvgPan0(ydist, xdist);
+                // As in SvgAngleRotate0, a nested group is panned relatively, so its children
+                // keep the turn about its centre that SvgAngleRotate0 has just given them.
+                if (element.ElementType == SvgElement.SvgElementType.typeGroup)
+                {
+                    element.SvgPan(ydist, xdist);
+                }
+                else
+                {
+                    element.SvgPan0(ydist, xdist);
+                }
 
             }
 

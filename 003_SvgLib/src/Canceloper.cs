@@ -422,11 +422,10 @@ namespace SvgLib
 		//初始化
 		public bool InitCancelOper()
 		{
-			string tmp = Path.GetTempFileName();
-
 			// Once the history is initialized, later calls return true and keep the existing
 			// stream and its history.
 			if( m_bInitialized ) return true;
+			string tmp = Path.GetTempFileName();
 			m_FileStreamOfCancelOper = new FileStream(tmp,  FileMode.Create, FileAccess.ReadWrite);
 			if( m_FileStreamOfCancelOper == null )	return false;
 
@@ -437,6 +436,8 @@ namespace SvgLib
 		public void CleanupCancelOper()
 		{
 			m_FileStreamOfCancelOper.Close();
+			File.Delete(m_FileStreamOfCancelOper.Name);
+			m_bInitialized = false;
 		}
 
 	}

@@ -193,6 +193,18 @@ namespace SvgLib
                 case OperationType.OperationType_Stretch:
                     operate = new SvgOperationStretch(type, null);
                     break;
+                case OperationType.OperationType_Erase:
+                    operate = new SvgOperationErase(type, null);
+                    break;
+                case OperationType.OperationType_Delete:
+                    operate = new SvgOperationDelete(type, null);
+                    break;
+                case OperationType.OperationType_HotpointMove:
+                    operate = new SvgOperationHotpointMove(type, null);
+                    break;
+                case OperationType.OperationType_Flip:
+                    operate = new SvgOperationFlip(type, null);
+                    break;
                 default:
                     break;
             }
@@ -263,11 +275,11 @@ namespace SvgLib
         /// </summary>
         public bool InitReplay()
         {
-            string strTempFile = System.IO.Path.GetTempFileName();
             if (m_bInitialized == true)
             {
                 return true;
             }
+            string strTempFile = System.IO.Path.GetTempFileName();
             // FileMode.Create starts from an empty file, matching a zero replay offset.
             m_FileStreamOfReplay = new FileStream(strTempFile, System.IO.FileMode.Create,
                     System.IO.FileAccess.ReadWrite);
@@ -278,16 +290,21 @@ namespace SvgLib
             return true;
         }
         /// <summary>
-        /// Closes the replay file but leaves m_bInitialized true.
+        /// Closes and deletes the replay file; a later InitReplay opens a new one.
         /// </summary>
         public void CleanupCancelOper()
         {
             if (!m_bInitialized)
                 return;
             m_FileStreamOfReplay.Close();
+            File.Delete(m_FileStreamOfReplay.Name);
+            m_bInitialized = false;
         }
     }
 
+    /// <summary>
+    /// The record tail is the attributes string.
+    /// </summary>
     class SvgOperationSnapshot : SvgOperation
     {
         public string m_strAttributes;
@@ -297,7 +314,22 @@ namespace SvgLib
 
         }
 
+        public override void Write(BinaryWriter bw)
+        {
+            base.Write(bw);
+            bw.Write(m_strAttributes);
+        }
+
+        public override void Read(BinaryReader br)
+        {
+            base.Read(br);
+            m_strAttributes = br.ReadString();
+        }
+
     }
+    /// <summary>
+    /// The record tail is the stretch point's X and Y as singles.
+    /// </summary>
     class SvgOperationStretch : SvgOperation
     {
         public PointF point;
@@ -306,6 +338,20 @@ namespace SvgLib
         {
             operationtype = type;
             svgElement = svgEle;
+        }
+
+        public override void Write(BinaryWriter bw)
+        {
+            base.Write(bw);
+            bw.Write(point.X);
+            bw.Write(point.Y);
+        }
+
+        public override void Read(BinaryReader br)
+        {
+            base.Read(br);
+            point.X = br.ReadSingle();
+            point.Y = br.ReadSingle();
         }
 
     }
@@ -354,6 +400,9 @@ namespace SvgLib
 
 
     }
+    /// <summary>
+    /// The record tail is the angle as a single, then the rotated flag.
+    /// </summary>
     class SvgOperationRotate : SvgOperation
     {
         bool m_bRotated0;
@@ -378,7 +427,24 @@ namespace SvgLib
             operationtype = type;
             svgElement = svgEle;
         }
+
+        public override void Write(BinaryWriter bw)
+        {
+            base.Write(bw);
+            bw.Write(RotateAngle0);
+            bw.Write(m_bRotated0);
+        }
+
+        public override void Read(BinaryReader br)
+        {
+            base.Read(br);
+            RotateAngle0 = br.ReadSingle();
+            m_bRotated0 = br.ReadBoolean();
+        }
     }
+    /// <summary>
+    /// The record tail is the first stretch point's X and Y as singles.
+    /// </summary>
     class SvgOperationCreate : SvgOperation
     {
         public PointF ptInitStretch;
@@ -386,6 +452,20 @@ namespace SvgLib
             : base(type, svgEle)
         {
 
+        }
+
+        public override void Write(BinaryWriter bw)
+        {
+            base.Write(bw);
+            bw.Write(ptInitStretch.X);
+            bw.Write(ptInitStretch.Y);
+        }
+
+        public override void Read(BinaryReader br)
+        {
+            base.Read(br);
+            ptInitStretch.X = br.ReadSingle();
+            ptInitStretch.Y = br.ReadSingle();
         }
     }
 

@@ -59,9 +59,10 @@ namespace TraceBookOnlinelearning.ServerComms
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(filePath));
 
-                FileStream stream = new FileStream(filePath, FileMode.Create);
-                stream.Write(bytes, 0, bytes.Length);
-                stream.Close();
+                using (FileStream stream = new FileStream(filePath, FileMode.Create))
+                {
+                    stream.Write(bytes, 0, bytes.Length);
+                }
             }
             catch
             {

@@ -214,6 +214,128 @@ namespace TelmeNix.Tests
         }
 
         [Fact]
+        public void AnImageFileThatIsMissingOrNotAnImageIsNotTaken()
+        {
+            SvgManager m = NewManager();
+            string text = Path.GetTempFileName();
+            File.WriteAllText(text, "no image");
+            Assert.False(new SvgImage(m.CurrentSvgDocument).EncodeWithString(text));
+            Assert.False(new SvgImage(m.CurrentSvgDocument).EncodeWithString(text + ".none"));
+            File.Delete(text);
+        }
+
+        [Fact]
+        public void TextIsDrawnFilledWithItsColour()
+        {
+            SvgManager m = NewManager();
+            m.TextSize = 60;
+            SvgText text = m.AddText(new Point(20, 20), null);
+            SvgTSpan span = m.CurrentSvgDocument.AddTSpan(text);
+            span.FontSize = text.FontSize;
+            span.Fill = Color.Black;
+            span.X = "0";
+            span.Y = "70";
+            span.ElementValue = "HIH";
+            span.FinishEleAttr();
+            text.UpdateBoundingFromChildren();
+            Android.Graphics.Bitmap bitmap = Android.Graphics.Bitmap.CreateBitmap(400, 200, Android.Graphics.Bitmap.Config.Argb8888);
+            Android.Graphics.Canvas canvas = new Android.Graphics.Canvas(bitmap);
+            canvas.DrawColor(new Android.Graphics.Color(-1));
+            text.DrawShape(canvas);
+            // Pixels inside the glyphs: dark, and dark all round.
+            Func<int, int, bool> dark = (x, y) => AppFixture.Dark(Color.FromArgb(bitmap.GetPixel(x, y)));
+            int inside = 0;
+            for (int y = 1; y < 199; y++)
+                for (int x = 1; x < 399; x++)
+                    if (dark(x, y) && dark(x - 1, y) && dark(x + 1, y) && dark(x, y - 1) && dark(x, y + 1))
+                        inside++;
+            Assert.True(inside > 200, inside + " pixels inside the glyphs");
+        }
+
+        [Fact]
+        public void AnImagesAttributesAreClonedEachOntoItsOwn()
+        {
+            SvgManager m = NewManager();
+            Android.Graphics.Bitmap bitmap = Android.Graphics.Bitmap.CreateBitmap(40, 30, Android.Graphics.Bitmap.Config.Argb8888);
+            SvgImage image = m.AddImage(100, 50, bitmap);
+            SvgImage clone = new SvgImage(m.CurrentSvgDocument);
+            clone.CloneAttributeList(image);
+            Assert.Equal(image.X, clone.X);
+            Assert.Equal(image.Height, clone.Height);
+            Assert.Equal(image.Transform, clone.Transform);
+        }
+
+        [Fact]
+        public void ATranslateReadWithAnElementIsKeptWhenItIsCommitted()
+        {
+            SvgManager m = NewManager();
+            SvgDoc doc = new SvgDoc("<svg><g/><g><rect fill=\"Red\" stroke=\"Black\" x=\"100\" y=\"100\" width=\"50\" height=\"40\" transform=\"translate(20,30)\"/></g></svg>");
+            SvgElement rect = Assert.Single(AppFixture.Elements(doc));
+            rect.SvgEnd();
+            Assert.Equal("translate(20$00,30$00)", rect.Transform);
+        }
+
+        [Fact]
+        public void PageShowFlagsReadBackAsSet()
+        {
+            SvgRoot root = NewManager().CurrentSvgDocument.GetSvgRoot();
+            root.ShowSpotLight = true;
+            root.ShowScreenShade = true;
+            Assert.True(root.ShowSpotLight);
+            Assert.True(root.ShowScreenShade);
+            root.ShowSpotLight = false;
+            Assert.False(root.ShowSpotLight);
+        }
+
+        [Fact]
+        public void RotatingAGroupTurnsTheElementsOfAGroupInsideItAboutItsCentre()
+        {
+            SvgManager m = NewManager();
+            SvgElement a = DrawShape(m, OperationState.STATE_RECT, 400, 200, 460, 260);
+            SvgElement b = DrawShape(m, OperationState.STATE_RECT, 600, 200, 660, 260);
+            m.SelectObject(new PointF(390, 190), new PointF(670, 270));
+            m.Group();
+            DrawShape(m, OperationState.STATE_RECT, 400, 400, 460, 460);
+            m.SetSvgRangeSelectAll();
+            m.Group();
+            SvgGroup group = Assert.IsType<SvgGroup>(Assert.Single(AppFixture.Elements(m.CurrentSvgDocument)));
+            Assert.Equal(new RectangleF(400, 200, 260, 260), group.GlobalBounding);
+
+            // A quarter turn clockwise about the centre (530,330).
+            m.ProcessRotate(new PointF(530, 170), new PointF(690, 330));
+            m.ProcessEnd(true);
+            Func<SvgElement, PointF> centre = e => new PointF(e.GlobalBounding.X + e.GlobalBounding.Width / 2, e.GlobalBounding.Y + e.GlobalBounding.Height / 2);
+            Assert.Equal(630, centre(a).X, 0);
+            Assert.Equal(230, centre(a).Y, 0);
+            Assert.Equal(630, centre(b).X, 0);
+            Assert.Equal(430, centre(b).Y, 0);
+        }
+
+        [Fact]
+        public void OperationsPastTheListAreReplayedFromTheFileWithTheirValues()
+        {
+            SvgManager m = NewManager();
+            SvgElement rect = DrawShape(m, OperationState.STATE_RECT, 100, 100, 200, 160);
+            m.SetSvgRangeSelectAll();
+            m.ProcessRotate0(30);
+            m.DeleteSelectedElements();
+            for (int i = 0; i < 6; i++)
+                DrawShape(m, OperationState.STATE_ELLIPSE, 10, 10, 60, 60);
+            m.SetSvgRangeSelectAll();
+
+            List<SvgOperation> read = new List<SvgOperation>();
+            m.ReplayInstance.EnumReset();
+            for (SvgOperation oper = m.ReplayInstance.Next(); oper != null; oper = m.ReplayInstance.Next())
+                read.Add(oper);
+            Assert.Contains(read.GetRange(0, 4), o => o.operationtype == SvgOperationManager.OperationType.OperationType_Delete);
+            SvgOperation rotate = read.Find(o => o.operationtype == SvgOperationManager.OperationType.OperationType_Rotate);
+            Assert.Equal(rect.GUID, rotate.guidElement);
+            SvgRect replayed = (SvgRect)DrawShape(m, OperationState.STATE_RECT, 300, 300, 400, 360);
+            replayed.Replay(rotate);
+            Assert.Equal(30, replayed.RotateAngle);
+        }
+
+        [Fact]
         public void PrevAndNextPageStopAtTheEnds()
         {
             SvgManager m = NewManager();

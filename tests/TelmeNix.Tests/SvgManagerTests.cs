@@ -301,9 +301,12 @@ namespace TelmeNix.Tests
             SvgGroup group = Assert.IsType<SvgGroup>(Assert.Single(AppFixture.Elements(m.CurrentSvgDocument)));
             Assert.Equal(new RectangleF(400, 200, 260, 260), group.GlobalBounding);
 
-            // A quarter turn clockwise about the centre (530,330).
-            m.ProcessRotate(new PointF(530, 170), new PointF(690, 330));
+            // A quarter turn clockwise about the centre (530,330), dragged in two moves.
+            m.ProcessRotate(new PointF(530, 170), new PointF(600, 200));
+            m.ProcessRotate(new PointF(600, 200), new PointF(690, 330));
             m.ProcessEnd(true);
+            Assert.Equal(90, group.RotateAngle, 2);
+            Assert.Equal(90, a.RotateAngle, 2);
             Func<SvgElement, PointF> centre = e => new PointF(e.GlobalBounding.X + e.GlobalBounding.Width / 2, e.GlobalBounding.Y + e.GlobalBounding.Height / 2);
             Assert.Equal(630, centre(a).X, 0);
             Assert.Equal(230, centre(a).Y, 0);

@@ -2317,9 +2317,10 @@ namespace SvgLib.Framework
         /// <returns></returns>
         public virtual bool SvgRotate0(float nDiffAngle)
         {
-            // Updates the base angle as well, so later SvgAngleRotate0 calls start from here. This
-            // method ignores the lock.
-            RotateAngle = RotateAngle0 = RotateAngle0 + nDiffAngle;
+            // Like SvgAngleRotate0, the angle is the base angle plus the change, so a group's
+            // repeated calls while dragging do not add up; SvgEnd commits the base. This method
+            // ignores the lock.
+            RotateAngle = RotateAngle0 + nDiffAngle;
             if (RotateAngle < 0.01 && RotateAngle > -0.01)
             {
                 Rotated = false;

@@ -322,6 +322,10 @@ namespace TelmeNix.Tests
             m.SetSvgRangeSelectAll();
             m.ProcessRotate0(30);
             m.DeleteSelectedElements();
+            SvgElement stretched = DrawShape(m, OperationState.STATE_RECT, 300, 300, 400, 360);
+            stretched.SvgStretch(new PointF(450, 400));
+            m.ReplayInstance.Push(stretched.GetOperation(SvgOperationManager.OperationType.OperationType_Stretch));
+            stretched.SvgEnd();
             for (int i = 0; i < 6; i++)
                 DrawShape(m, OperationState.STATE_ELLIPSE, 10, 10, 60, 60);
             m.SetSvgRangeSelectAll();
@@ -336,6 +340,16 @@ namespace TelmeNix.Tests
             SvgRect replayed = (SvgRect)DrawShape(m, OperationState.STATE_RECT, 300, 300, 400, 360);
             replayed.Replay(rotate);
             Assert.Equal(30, replayed.RotateAngle);
+            replayed = (SvgRect)DrawShape(m, OperationState.STATE_RECT, 300, 300, 400, 360);
+            replayed.Replay(read.Find(o => o.operationtype == SvgOperationManager.OperationType.OperationType_Stretch));
+            replayed.SvgEnd();
+            Assert.Equal(stretched.GlobalBounding, replayed.GlobalBounding);
+            // The first record, the rectangle's snapshot on creation, puts back its place and size.
+            Assert.Equal(SvgOperationManager.OperationType.OperationType_SnapShot, read[0].operationtype);
+            replayed = (SvgRect)DrawShape(m, OperationState.STATE_RECT, 300, 300, 400, 360);
+            replayed.Replay(read[0]);
+            replayed.SvgEnd();
+            Assert.Equal(new RectangleF(100, 100, 100, 60), replayed.GlobalBounding);
         }
 
         [Fact]

@@ -437,6 +437,7 @@ namespace SvgLib
 		{
 			m_FileStreamOfCancelOper.Close();
 			File.Delete(m_FileStreamOfCancelOper.Name);
+			m_OffsetOfCanelOper = 0;
 			m_bInitialized = false;
 		}
 

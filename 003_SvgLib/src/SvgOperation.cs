@@ -298,6 +298,7 @@ namespace SvgLib
                 return;
             m_FileStreamOfReplay.Close();
             File.Delete(m_FileStreamOfReplay.Name);
+            m_OffsetOfReplay = 0;
             m_bInitialized = false;
         }
     }

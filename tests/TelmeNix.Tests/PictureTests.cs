@@ -124,7 +124,7 @@ namespace TelmeNix.Tests
         class Other : Activity { }
 
         [Fact]
-        public void VideoRecordsFromTheFirstPressToTheSecondOrToAPauseThatClosesTheScreen()
+        public void VideoRecordsFromTheFirstPressToTheSecondOrToAPause()
         {
             string file = Path.Combine(app.Storage, "clip.3gp");
             foreach (bool pause in new[] { false, true })
@@ -140,6 +140,9 @@ namespace TelmeNix.Tests
                 {
                     Activity.Start(new Android.Content.Intent(host.App, typeof(Other)));
                     Top.Finish();
+                    host.Execute("tap get_pic");
+                    Assert.Same(preview, Top);
+                    host.Execute("back");
                 }
                 else host.Execute("tap get_pic");
                 Assert.DoesNotContain(preview, Activity.Running);

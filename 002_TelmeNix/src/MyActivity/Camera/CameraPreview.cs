@@ -154,8 +154,8 @@ namespace TelmeNix.MyActivity.Camera
 		{
 			base.OnPause ();
 			// The camera driver is released whenever the screen leaves the foreground. The
-			// recorder is stopped only if it was started; the recording then ends and the screen
-			// closes, as after the second press.
+			// recorder is stopped only if it was started; the recording then ends, as after the
+			// second press.
 			if(type == TYPE_TAKE_PHOTO){
 				CameraManager.get().StopPreview ();
 				CameraManager.get().CloseDriver ();
@@ -167,7 +167,6 @@ namespace TelmeNix.MyActivity.Camera
 						// 释放资源
 					mMediaRecorder.Release();
 					bRecording = false;
-					Finish();
 				}
 			}
 		}

@@ -57,9 +57,12 @@ namespace TelmeNix.Tests
             Assert.Equal(50004u, g.Humans[1].HumanVideoPort);
             Assert.Equal(50005u, g.Humans[1].HumanAudioPort);
 
-            Assert.False(g.ResetGuidanceNum(0));
-            Assert.Equal(5, g.GuidanceNum);
-            Assert.Equal(50006u, g.Tutor.TutorVideoPort);
+            foreach (int bad in new[] { 0, 7 })
+            {
+                Assert.False(g.ResetGuidanceNum(bad));
+                Assert.Equal(5, g.GuidanceNum);
+                Assert.Equal(50006u, g.Tutor.TutorVideoPort);
+            }
         }
 
         [Fact]

@@ -85,7 +85,8 @@ namespace TraceBookOnlinelearning.ServerModels
         /// <returns>false:失败; true:成功</returns>
         public bool ResetGuidanceNum(int guidanceNum)
         {
-            if (guidanceNum <= 0)
+            // The ports start at guidanceNum * 10000, which must stay a port number (65535 at most).
+            if (guidanceNum <= 0 || guidanceNum * 10000 > ushort.MaxValue)
             {
                 return false;
             }

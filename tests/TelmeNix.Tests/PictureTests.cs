@@ -174,14 +174,13 @@ namespace TelmeNix.Tests
             host.Execute("down 300 100 gridview_kejian");
             host.Execute("up 300 100");
             Assert.Equal(Color.Green.ToArgb(), WindowManagerImpl.DrawScreen().GetPixel(at[0] + shown.Width / 2, at[1] + shown.Height / 2));
-            host.Execute("wait 700");
-            host.Execute("tap image_show");
-            host.Execute("tap image_show");
-            Assert.Equal(WindowManagerImpl.ScreenWidth, panel.Width);
-            host.Execute("wait 700");
-            host.Execute("tap image_show");
-            host.Execute("tap image_show");
-            Assert.Equal(WindowManagerImpl.ScreenWidth / 2, panel.Width);
+            void DoubleTap(string id, int width)
+            {
+                AppFixture.Run(host, "wait 700", "tap " + id, "tap " + id);
+                Assert.Equal(width, panel.Width);
+            }
+            DoubleTap("image_show", WindowManagerImpl.ScreenWidth);
+            DoubleTap("image_show", WindowManagerImpl.ScreenWidth / 2);
 
             host.Execute("down 500 100 gridview_kejian");
             host.Execute("up 500 100");
@@ -191,14 +190,8 @@ namespace TelmeNix.Tests
             Assert.Equal(ViewStates.Visible, panel.FindViewById<WebShowView>(Resource.Id.web_show).Visibility);
             Assert.Equal(ViewStates.Gone, shown.Visibility);
             // The web view counts its first tap against the time it was made.
-            host.Execute("wait 700");
-            host.Execute("tap webView");
-            host.Execute("tap webView");
-            Assert.Equal(WindowManagerImpl.ScreenWidth, panel.Width);
-            host.Execute("wait 700");
-            host.Execute("tap webView");
-            host.Execute("tap webView");
-            Assert.Equal(WindowManagerImpl.ScreenWidth / 2, panel.Width);
+            DoubleTap("webView", WindowManagerImpl.ScreenWidth);
+            DoubleTap("webView", WindowManagerImpl.ScreenWidth / 2);
             // Dragged out past its left edge, the page's picture follows the finger.
             AppFixture.Run(host, "down 300 300 webView", "move 100 300", "move -20 300");
             var drag = WindowManagerImpl.Windows.OfType<ImageView>().Single();

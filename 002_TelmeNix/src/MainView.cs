@@ -1109,7 +1109,7 @@ namespace TelmeNix
 			}
 			else
 			{
-				svgText = SvgManager.Instance.AddText( new Point(wmEditParams.X - MainActivity.LeftOffset, wmEditParams.Y - Top), (SvgElement)null);
+				svgText = SvgManager.Instance.AddText( new Point(wmEditParams.X - MainActivity.LeftOffset, wmEditParams.Y - Top), null);
 			}
 			
 			// Splitting on '\n' always yields at least one entry, so even an empty editor creates
@@ -1209,7 +1209,7 @@ namespace TelmeNix
 		
 		public void OnInsertPage()
 		{
-			SvgManager.Instance.OnInsertPage( -1, (string)null);
+			SvgManager.Instance.OnInsertPage( -1, null);
 			SyncSurface();
 		}
 		
@@ -1821,7 +1821,7 @@ namespace TelmeNix
 				Bitmap tmpBitmap = BitmapFactory.DecodeFile(strFileName, options);
                 float dim = 1024f / tmpBitmap.Width;
 				Matrix resizeMatrix = new  Matrix();
-				resizeMatrix.PostScale((float)dim, (float)dim);
+				resizeMatrix.PostScale(dim, dim);
 				if (dim < 0.98)
 				{
 					Bitmap _tmpBitmap = Bitmap.CreateBitmap(tmpBitmap, 0, 0, tmpBitmap.Width, tmpBitmap.Height, resizeMatrix, true);

@@ -683,7 +683,7 @@ namespace TelmeNix
 		/// </summary>
 		public void OnSaveComplete()
 		{
-			if (MainActivity.Instance.IntentType ==1 || MainActivity.Instance.IntentType ==3 || MainActivity.Instance.IntentType == 2)
+			if (MainActivity.Instance.IntentType ==MainActivity.IntentType_Probe || MainActivity.Instance.IntentType ==MainActivity.IntentType_Resource || MainActivity.Instance.IntentType == MainActivity.IntentType_Exercise)
 			{
 				Intent resultIntent = new Intent();
 				resultIntent.PutExtra("TB_IntentProbe_Result_File", SvgManager.Instance.FileOfDocument);
@@ -715,7 +715,7 @@ namespace TelmeNix
 			
 			if (SvgManager.Instance.FileOfDocument != null && System.IO.File.Exists(SvgManager.Instance.FileOfDocument) )
 			{
-				if (MainActivity.Instance.IntentType == 3 && MainActivity.Instance.IntentResource_Argument_Thumb) {
+				if (MainActivity.Instance.IntentType == MainActivity.IntentType_Resource && MainActivity.Instance.IntentResource_Argument_Thumb) {
 					SaveSvgDocThumb (SvgManager.Instance.GetPageSvgDoc (0), SvgManager.Instance.FileOfDocument + ".Png");
 				}
 				SvgManager.Instance.Save(SvgManager.Instance.FileOfDocument);
@@ -724,12 +724,12 @@ namespace TelmeNix
 				cacheBitmap.Recycle ();
 				return;
 			}
-			if(MainActivity.Instance.IntentType == 0)
+			if(MainActivity.Instance.IntentType == MainActivity.IntentType_Default)
 			{
 				ShowSavePopupWindow();
 				return;
 			}
-			if(MainActivity.Instance.IntentType == 1)
+			if(MainActivity.Instance.IntentType == MainActivity.IntentType_Probe)
 			{
 				// The scan starts at Probe0 and takes the first name not on disk. With Probe0 and
 				// Probe1 present, the result is Probe2.tbk. Gaps are reused.
@@ -746,7 +746,7 @@ namespace TelmeNix
 				cacheBitmap.Recycle ();
 				return;
 			}
-			if(MainActivity.Instance.IntentType == 3)
+			if(MainActivity.Instance.IntentType == MainActivity.IntentType_Resource)
 			{
 				if (MainActivity.Instance.IntentResource_Argument_Thumb) {
 					SaveSvgDocThumb (SvgManager.Instance.GetPageSvgDoc (0), MainActivity.Instance.IntentResource_Argument_Document + ".Png");
@@ -756,7 +756,7 @@ namespace TelmeNix
 				cacheBitmap.Recycle ();
 				return;
 			}
-			if(MainActivity.Instance.IntentType == 2)
+			if(MainActivity.Instance.IntentType == MainActivity.IntentType_Exercise)
 			{
 				int i = 0;
 				String strFile = ExercisePath + "/Exercise"+i+".tbk";

@@ -465,7 +465,7 @@ namespace TelmeNix
 		Intent intent = new Intent(this.Context,typeof(FileBrowser));
 		intent.PutExtra("_fileAllSize", 2000000L);
 		intent.PutExtra("_filePath", NotePath);
-		intent.PutExtra("_fileType", 2);
+		intent.PutExtra("_fileType", FileBrowser.FILE_BROWSER_FILE_TYPE_TBK);
 		MainActivity.Instance.StartActivityForResult(intent,REQUEST_CODE_LOCAL_TBK);
 	}
 	
@@ -627,7 +627,7 @@ namespace TelmeNix
 		txtMessage.Text = Resources.GetString(Resource.String.save_file_dlg);		
 		
 		EditText etFileName = layout.FindViewById<EditText>(Resource.Id.dirNameEdit);
-		List<TelmeNix.MyActivity.FileBrowser.FileInfo> fileLists = FileActivityHelper.GetFiles(MainActivity.Instance,MainView.NotePath, 2);
+		List<TelmeNix.MyActivity.FileBrowser.FileInfo> fileLists = FileActivityHelper.GetFiles(MainActivity.Instance,MainView.NotePath, FileBrowser.FILE_BROWSER_FILE_TYPE_TBK);
 		int index = 1;
 		if (fileLists!=null &&  fileLists.Count > 0)
 		{
@@ -880,7 +880,7 @@ namespace TelmeNix
 		{
 			Intent intent = new Intent(this.Context,typeof(FileBrowser));
 			intent.PutExtra("_fileAllSize", 2000000L);
-			intent.PutExtra("_fileType", 1);
+			intent.PutExtra("_fileType", FileBrowser.FILE_BROWSER_FILE_TYPE_PHOTO);
 			MainActivity.Instance.StartActivityForResult(intent,REQUEST_CODE_LOCAL_IMAGE);
 			
 			SvgManager.Instance.CurrentOperationState = OperationState.STATE_MOUSE;

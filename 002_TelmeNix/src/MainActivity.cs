@@ -534,10 +534,10 @@ namespace TelmeNix
 
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)//对返回结果的解析，调用MainView中的函数生成对应的交互模式
         {
-            if (requestCode == 200
-                || requestCode == 1
-                || requestCode == 2
-                || requestCode == 3)
+            if (requestCode == MainView.REQUEST_CODE_SCANNER
+                || requestCode == MainView.REQUEST_CODE_CAMERA
+                || requestCode == MainView.REQUEST_CODE_LOCAL_IMAGE
+                || requestCode == MainView.REQUEST_CODE_LOCAL_TBK)
             {
                 MainView.OnActivityResult(requestCode, resultCode, data);
             }

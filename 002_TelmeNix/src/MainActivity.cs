@@ -1255,31 +1255,31 @@ namespace TelmeNix
 
             switch (item.ItemId)
             {
-                case 1:
+                case MENU_ITEM_UNDO:
                     MainView.OnUndo();
                     break;
-                case 2:
+                case MENU_ITEM_REDO:
                     MainView.OnRedo();
                     break;
-                case 3:
+                case MENU_ITEM_CUT:
                     MainView.OnCut();
                     break;
-                case 4:
+                case MENU_ITEM_COPY:
                     MainView.OnCopy();
                     break;
-                case 5:
+                case MENU_ITEM_PASTE:
                     MainView.OnPaste();
                     break;
-                case 6:
+                case MENU_ITEM_DELETE:
                     MainView.OnDelete();
                     break;
-                case 7:
+                case MENU_ITEM_SELECT_ALL:
                     MainView.OnSelectAll();
                     break;
-                case 8:
+                case MENU_ITEM_GROUP:
                     MainView.OnGroup();
                     break;
-                case 9:
+                case MENU_ITEM_UNGROUP:
                     MainView.OnUnGroup();
                     break;
                 default:

@@ -92,7 +92,7 @@ namespace TelmeNix.UI
             }
             list.Clear();
 
-            if (MainActivity.Instance.IntentType == 1)
+            if (MainActivity.Instance.IntentType == MainActivity.IntentType_Probe)
             {
                 if (MainActivity.Instance.IntentProbe_Argument_Files != null)
                 {

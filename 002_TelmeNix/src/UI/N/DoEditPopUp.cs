@@ -96,7 +96,7 @@ namespace TelmeNix.UI.N
                     }
             }
             //解决undo回去导致背景消失
-            SvgLib.SvgManager.Instance.CurrentSvgDocument.BackgroundImageAlign = (ImageAlign)3;
+            SvgLib.SvgManager.Instance.CurrentSvgDocument.BackgroundImageAlign = ImageAlign.None;
             SvgLib.SvgManager.Instance.IsDirty = true;
             MainActivity.Instance.MainView.SyncSurface(true);
         }

@@ -276,8 +276,7 @@ namespace TelmeNix.MyActivity.FileBrowser
                      
             var intent = new Intent ();
             intent.PutExtra ("filepath", path);
-            // -1 is the value of Result.Ok.
-            SetResult ((Result)(-1), intent);
+            SetResult (Result.Ok, intent);
             Finish ();
 			return;
 		}

@@ -1068,139 +1068,139 @@ namespace TelmeNix
             }
             if (id == Resource.Id.leftbtnmouse)
             {
-                ((Button)btnMouse).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.scoreon));
+                btnMouse.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.scoreon));
             }
             else
             {
-                ((Button)btnMouse).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.scorer));
+                btnMouse.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.scorer));
             }
 
             if (id == Resource.Id.leftbtntextinp)
             {
-                ((Button)btnText).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.texton));
+                btnText.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.texton));
             }
             else
             {
-                ((Button)btnText).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.text));
+                btnText.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.text));
             }
 
             if (id == Resource.Id.leftbtnpenblack)
             {
-                ((Button)btnPenBlack).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.huamon));
+                btnPenBlack.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.huamon));
             }
             else
             {
-                ((Button)btnPenBlack).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.huam));
+                btnPenBlack.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.huam));
             }
 
 
             if (id == Resource.Id.leftbtnpensmall)
             {
-                ((Button)btnPenSmall).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.xiainyiheon));
+                btnPenSmall.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.xiainyiheon));
             }
             else
             {
-                ((Button)btnPenSmall).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.xianyixion));
+                btnPenSmall.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.xianyixion));
             }
 
             if (id == Resource.Id.leftbtnpenblue)
             {
-                ((Button)btnPenBlue).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.huaxianlanson));
+                btnPenBlue.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.huaxianlanson));
             }
             else
             {
-                ((Button)btnPenBlue).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.huaxianlanseon));
+                btnPenBlue.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.huaxianlanseon));
             }
 
 
             if (id == Resource.Id.leftbtnpenmid)
             {
-                ((Button)btnPenMid).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.xianerheon));
+                btnPenMid.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.xianerheon));
             }
             else
             {
-                ((Button)btnPenMid).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.xianerion));
+                btnPenMid.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.xianerion));
             }
 
             if (id == Resource.Id.leftbtnpenred)
             {
-                ((Button)btnPenRed).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.hongxianseon));
+                btnPenRed.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.hongxianseon));
             }
             else
             {
-                ((Button)btnPenRed).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.huaxianseon));
+                btnPenRed.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.huaxianseon));
             }
 
             if (id == Resource.Id.leftbtnpenlarge)
             {
-                ((Button)btnPenLarge).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.xiansanheon));
+                btnPenLarge.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.xiansanheon));
             }
             else
             {
-                ((Button)btnPenLarge).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.xianshanion));
+                btnPenLarge.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.xianshanion));
             }
 
             if (id == Resource.Id.leftbtnline)
             {
-                ((Button)btnLine).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.zhixianon));
+                btnLine.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.zhixianon));
             }
             else
             {
-                ((Button)btnLine).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.zhixian));
+                btnLine.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.zhixian));
             }
 
             if (id == Resource.Id.leftbtnrectangle)
             {
-                ((Button)btnRect).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.zhengfangseon));
+                btnRect.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.zhengfangseon));
             }
             else
             {
-                ((Button)btnRect).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.zhengfangse));
+                btnRect.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.zhengfangse));
             }
 
             if (id == Resource.Id.leftbtnellipse)
             {
-                ((Button)btnOval).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.yuanon));
+                btnOval.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.yuanon));
             }
             else
             {
-                ((Button)btnOval).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.yuan));
+                btnOval.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.yuan));
             }
 
             if (id == Resource.Id.leftbtntriangle)
             {
-                ((Button)btnTriangle).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.sanjiaoton));
+                btnTriangle.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.sanjiaoton));
             }
             else
             {
-                ((Button)btnTriangle).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.sanjiao));
+                btnTriangle.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.sanjiao));
             }
 
             if (id == Resource.Id.leftbtntriangle90)
             {
-                ((Button)btnTriangle90).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.zhijiaosanjiaoon));
+                btnTriangle90.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.zhijiaosanjiaoon));
             }
             else
             {
-                ((Button)btnTriangle90).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.zhijiaosanjiao));
+                btnTriangle90.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.zhijiaosanjiao));
             }
 
             if (id == Resource.Id.leftbtntrapezoidal)
             {
-                ((Button)btnTrapezoidal).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.tixingon));
+                btnTrapezoidal.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.tixingon));
             }
             else
             {
-                ((Button)btnTrapezoidal).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.tixing));
+                btnTrapezoidal.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.tixing));
             }
 
             if (id == Resource.Id.leftbtnpeice)
             {
-                ((Button)btnEraser).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.eraseron));
+                btnEraser.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.eraseron));
             }
             else
             {
-                ((Button)btnEraser).SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.eraser));
+                btnEraser.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.eraser));
             }
 
             if (id == Resource.Id.kjpic)
@@ -1245,7 +1245,7 @@ namespace TelmeNix
         public override void OnCreateContextMenu(IContextMenu menu, View v, IContextMenuContextMenuInfo menuInfo)//右键菜单创建
         {
             base.OnCreateContextMenu(menu, v, menuInfo);
-            bool ret = (bool)MainView.bShowContextMenu;
+            bool ret = MainView.bShowContextMenu;
 
         }
 

@@ -179,7 +179,7 @@ namespace TelmeNix.Control
 		   
 		   if (mOpenedHandle != null)
 		   {
-			   ((TextView)mHandle).SetCompoundDrawablesWithIntrinsicBounds(null, null, mOpenedHandle, null);
+			   mHandle.SetCompoundDrawablesWithIntrinsicBounds(null, null, mOpenedHandle, null);
 		   }
 	   }
 	   
@@ -292,7 +292,7 @@ namespace TelmeNix.Control
 					// After a drag, the panel settles at the nearer end. For example, a BOTTOM
 					// panel of height 200 opening from 200 to 0 and released at 150 is nearer 200,
 					// so it becomes a close from 150 to 200.
-					if (Math.Abs(mTrackY - (float)fromYDelta) < Math.Abs(mTrackY -(float) toYDelta))
+					if (Math.Abs(mTrackY - fromYDelta) < Math.Abs(mTrackY - toYDelta))
 					{
 						mIsShrinking = !mIsShrinking;
 						toYDelta = fromYDelta;
@@ -308,7 +308,7 @@ namespace TelmeNix.Control
 				{
 					// Linear fling time is distance over speed, with a 20 ms floor. For example,
 					// 150 px at 1500 px/s gives 100 ms.
-					duration = (int)(1000 * Math.Abs((float)(toYDelta - fromYDelta) / mVelocity));
+					duration = (int)(1000 * Math.Abs((toYDelta - fromYDelta) / mVelocity));
 					duration = Math.Max(duration, 20);
 				}
 				else if (mContentHeight > 0)
@@ -332,7 +332,7 @@ namespace TelmeNix.Control
 				
 				if (mState == State.TRACKING)
 				{
-					if (Math.Abs(mTrackX - (float)fromXDelta) < Math.Abs(mTrackX - (float)toXDelta))
+					if (Math.Abs(mTrackX - fromXDelta) < Math.Abs(mTrackX - toXDelta))
 					{
 						mIsShrinking = !mIsShrinking;
 						toXDelta = fromXDelta;
@@ -346,7 +346,7 @@ namespace TelmeNix.Control
 				
 				if (mState == State.FLYING && mLinearFlying)
 				{
-					duration = (int)(1000 * Math.Abs((float)(toXDelta - fromXDelta) / mVelocity));
+					duration = (int)(1000 * Math.Abs((toXDelta - fromXDelta) / mVelocity));
 					duration = Math.Max(duration, 20);
 				}
 				else if (mContentWidth > 0)
@@ -407,11 +407,11 @@ namespace TelmeNix.Control
 		{
 			if (mIsShrinking && mClosedHandle != null)
 			{
-				((TextView)mHandle).SetCompoundDrawablesWithIntrinsicBounds(null, null, mClosedHandle, null);
+				mHandle.SetCompoundDrawablesWithIntrinsicBounds(null, null, mClosedHandle, null);
 			}
 			else if (mIsShrinking == false && mOpenedHandle != null)
 			{
-				((TextView)mHandle).SetCompoundDrawablesWithIntrinsicBounds(null, null, mOpenedHandle, null);
+				mHandle.SetCompoundDrawablesWithIntrinsicBounds(null, null, mOpenedHandle, null);
 			}
 			
 			if (mIsShrinking)

@@ -58,7 +58,7 @@ namespace TelmeNix.Manager
 			Android.App.Activity activity = (Android.App.Activity)activityStack.LastElement ();
 			if(activity != null){
 				activity.Finish();
-				activityStack.Remove((Java.Lang.Object)activity);
+				activityStack.Remove(activity);
 				activity = null;
 			}
         }
@@ -69,7 +69,7 @@ namespace TelmeNix.Manager
         /// <returns></returns>
         public bool isExistActivity(Android.App.Activity activity)
         {
-			return activity != null && activityStack != null && activityStack.Contains((Java.Lang.Object)activity);
+			return activity != null && activityStack != null && activityStack.Contains(activity);
         }
         /// <summary>
         /// 结束指定的Activity
@@ -79,7 +79,7 @@ namespace TelmeNix.Manager
             if (activity != null)
             {			
 				activity.Finish();
-                activityStack?.Remove((Java.Lang.Object)activity);
+                activityStack?.Remove(activity);
                 activity = null;
 				return true;
 			}

@@ -22,9 +22,9 @@ namespace TelmeNix.MyView
         {
             // Passes mOriginalOrientation, which is always Portrait, instead of the requested
             // orientation; the base call still receives the callback.
-            _onShowCustomView(view, mOriginalOrientation, (ICustomViewCallback)callback);
+            _onShowCustomView(view, mOriginalOrientation, callback);
 
-            base.OnShowCustomView(view, (ICustomViewCallback)callback);
+            base.OnShowCustomView(view, callback);
         }
 
         private int mOriginalOrientation = (int)ScreenOrientation.Portrait;

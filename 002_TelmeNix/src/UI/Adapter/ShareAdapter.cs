@@ -45,7 +45,7 @@ namespace TelmeNix.UI.Adapter
 
         public override long GetItemId(int position)
         {
-            return (long)position;
+            return position;
         }
 
         public override int Count

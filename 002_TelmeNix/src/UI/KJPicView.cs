@@ -235,7 +235,7 @@ namespace TelmeNix.UI
             if (dragImageView != null)
             {
                 windowManager.RemoveView(dragImageView);
-                ((Java.Lang.Object)dragImageView).Dispose();
+                dragImageView.Dispose();
                 dragImageView = null;
             }
         }
@@ -256,7 +256,7 @@ namespace TelmeNix.UI
                 windowParams.Format = Android.Graphics.Format.Translucent;
                 windowParams.WindowAnimations = 0;
                 windowParams.Type = WindowManagerTypes.SystemAlert;
-                windowManager = (IWindowManager)Context.GetSystemService("window").JavaCast<IWindowManager>();
+                windowManager = Context.GetSystemService("window").JavaCast<IWindowManager>();
             }
 
             windowParams.X = x;

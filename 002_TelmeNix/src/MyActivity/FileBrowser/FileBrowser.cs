@@ -239,7 +239,7 @@ namespace TelmeNix.MyActivity.FileBrowser
 		/// </summary>
 		protected override void OnActivityResult (int requestCode, Result resultCode, Intent data)
 		{
-			if ((int)resultCode == (int)Result.Ok) {
+			if (resultCode == Result.Ok) {
 				Bundle bundle = data.Extras;
 				if (bundle != null && bundle.ContainsKey ("CURRENTPATH")) {
 					var currentpath = bundle.GetString("CURRENTPATH");

@@ -194,7 +194,7 @@ namespace SvgLib.Framework
 
             if (Fill == System.Drawing.Color.Transparent)
             {
-                SvgElement.painter.SetARGB(m_nStrokeOpacity, (int)Stroke.R, (int)Stroke.G, (int)Stroke.B);
+                SvgElement.painter.SetARGB(m_nStrokeOpacity, Stroke.R, Stroke.G, Stroke.B);
                 SvgElement.painter.StrokeWidth = m_nStrokeWidth;
                 SvgElement.painter.SetStyle(Paint.Style.Stroke);
                    // With no fill only the outline is drawn; the radius is reduced by half the
@@ -204,12 +204,12 @@ namespace SvgLib.Framework
             else
             {
                 // Fill is painted first and stroke second, so the outline is drawn over the fill.
-                SvgElement.painter.SetARGB(m_nFillOpacity, (int)Fill.R, (int)Fill.G, (int)Fill.B);
+                SvgElement.painter.SetARGB(m_nFillOpacity, Fill.R, Fill.G, Fill.B);
                 SvgElement.painter.StrokeWidth = m_nStrokeWidth;
                 SvgElement.painter.SetStyle(Paint.Style.Fill);
                 g.DrawCircle(-(WidthValue / 2) + m_nStrokeWidth / 2, -(HeightValue / 2) + m_nStrokeWidth / 2,       nR  - (m_nStrokeWidth / 2), SvgElement.painter);
 
-                SvgElement.painter.SetARGB(m_nStrokeOpacity, (int)Stroke.R, (int)Stroke.G, (int)Stroke.B);
+                SvgElement.painter.SetARGB(m_nStrokeOpacity, Stroke.R, Stroke.G, Stroke.B);
                 SvgElement.painter.StrokeWidth = m_nStrokeWidth;
                 SvgElement.painter.SetStyle(Paint.Style.Stroke);
                  g.DrawCircle(-(WidthValue / 2) + m_nStrokeWidth / 2, -(HeightValue / 2) + m_nStrokeWidth / 2 ,    nR  - (m_nStrokeWidth / 2), SvgElement.painter);

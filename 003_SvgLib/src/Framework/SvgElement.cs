@@ -2576,8 +2576,8 @@ namespace SvgLib.Framework
             pts[0] = pts[1] = 0;
 
             matrix.MapPoints(pts);
-            ptOld.X = (float)pts[0];
-            ptOld.Y = (float)pts[1];
+            ptOld.X = pts[0];
+            ptOld.Y = pts[1];
 
             XRotateCenter = XRotateCenter0 = pt.X;
             YRotateCenter = YRotateCenter0 = pt.Y;

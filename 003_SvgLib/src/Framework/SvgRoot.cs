@@ -164,16 +164,16 @@ namespace SvgLib.Framework
                 HeightValue = 768;
             }
             // Example: a screen 600 high and the default page 768 high give 600 / 768 = 0.78125.
-            m_nYRatio = (float)SvgManager.ScreenHeight / this.HeightValue;
+            m_nYRatio = SvgManager.ScreenHeight / this.HeightValue;
             // A page wider than the screen divides by ScreenWidth - 8; otherwise by ScreenWidth +
             // 8. Example: screen 1280, page 1024 gives 1288 / 1024 ≈ 1.258.
             if (SvgManager.ScreenWidth < WidthValue)
             {
-                m_nXRatio = (float)(SvgManager.ScreenWidth - 8) / this.WidthValue;
+                m_nXRatio = (SvgManager.ScreenWidth - 8) / this.WidthValue;
             }
             else
             {				
-				m_nXRatio = (float)(SvgManager.ScreenWidth+8) / this.WidthValue;
+				m_nXRatio = (SvgManager.ScreenWidth+8) / this.WidthValue;
             }
             // If both ratios are below 1 the larger one wins, so the page can overflow the screen
             // on one axis; in every other case the smaller ratio wins. Example: x 0.9 and y 0.78

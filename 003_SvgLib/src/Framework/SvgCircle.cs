@@ -175,16 +175,16 @@ namespace SvgLib.Framework
             //
             // set m_rectMidtop
             //
-            float rectX = -10;
+            float rectX = -RotateCircleRadius;
             float rectY = -40 - (nR);
-            m_rectMidtop = new RectangleF(rectX, rectY, 20, 20);		
+            m_rectMidtop = new RectangleF(rectX, rectY, RotateCircleHeight, RotateCircleHeight);		
 
             //
             // set m_rectRightbottom.
             //
             rectX = nR;
             rectY = nR;
-            m_rectRightbottom = new RectangleF(rectX, rectY, 20, 20);
+            m_rectRightbottom = new RectangleF(rectX, rectY, RotateCircleHeight, RotateCircleHeight);
 
         }
 
@@ -323,16 +323,16 @@ namespace SvgLib.Framework
 			//
 			// set m_rectMidtop
 			//
-			float rectX = -10;
+			float rectX = -RotateCircleRadius;
 			float rectY = -40 - (nR);
-			m_rectMidtop = new RectangleF(rectX, rectY, 20, 20);		
+			m_rectMidtop = new RectangleF(rectX, rectY, RotateCircleHeight, RotateCircleHeight);		
 
 			//
 			// set m_rectRightbottom.
 			//
 			rectX = nR;
 			rectY = nR;
-			m_rectRightbottom = new RectangleF(rectX, rectY, 20, 20);
+			m_rectRightbottom = new RectangleF(rectX, rectY, RotateCircleHeight, RotateCircleHeight);
 
             return true;			 
         }
@@ -361,16 +361,16 @@ namespace SvgLib.Framework
             //
             // set m_rectMidtop
             //
-            float rectX = -10;
+            float rectX = -RotateCircleRadius;
             float rectY = -40 - (nR);
-            m_rectMidtop = new RectangleF(rectX, rectY, 20, 20);		
+            m_rectMidtop = new RectangleF(rectX, rectY, RotateCircleHeight, RotateCircleHeight);		
 
             //
             // set m_rectRightbottom.
             //
             rectX = nR;
             rectY = nR;
-            m_rectRightbottom = new RectangleF(rectX, rectY, 20, 20);
+            m_rectRightbottom = new RectangleF(rectX, rectY, RotateCircleHeight, RotateCircleHeight);
 
             return true;
         }

@@ -382,20 +382,20 @@ namespace SvgLib.Framework
                 m_rectBounding = RectangleF.FromLTRB(-WidthValue / 2, -HeightValue / 2, WidthValue / 2, HeightValue / 2);
 
                 //top
-                xcenter = -10;
+                xcenter = -RotateCircleRadius;
                 // The rotate handle is a 20x20 box placed 40 units above the top edge.
                 ycenter = -40 - HeightValue / 2;
-                m_rectMidtop = new RectangleF(xcenter, ycenter, 20, 20);
+                m_rectMidtop = new RectangleF(xcenter, ycenter, RotateCircleHeight, RotateCircleHeight);
 
                 xcenter = WidthValue / 2;
                 ycenter = HeightValue / 2;
-                m_rectRightbottom = new RectangleF(xcenter, ycenter, 20, 20);
+                m_rectRightbottom = new RectangleF(xcenter, ycenter, RotateCircleHeight, RotateCircleHeight);
                 m_bHasElement = true;
 
                 xcenter = -WidthValue / 2;
                 ycenter = HeightValue / 2;
                 // The 26x26 link box sits at the bottom-left corner, just inside it.
-                m_rectLink = new RectangleF(xcenter, ycenter - 26, 26, 26);
+                m_rectLink = new RectangleF(xcenter, ycenter - TargetLinkRectangleLen, TargetLinkRectangleLen, TargetLinkRectangleLen);
             }
         }
 
@@ -694,17 +694,17 @@ namespace SvgLib.Framework
             HeightValue = (float)dYref * HeightValue0;
             this.m_rectBounding = new RectangleF(-WidthValue / 2, -HeightValue / 2, WidthValue, HeightValue);
             //top
-            float xpos = -10;
+            float xpos = -RotateCircleRadius;
             var ypos = -40 - HeightValue / 2;
-            m_rectMidtop = new RectangleF(xpos, ypos, 20, 20);
+            m_rectMidtop = new RectangleF(xpos, ypos, RotateCircleHeight, RotateCircleHeight);
             //rightbottom
             xpos = WidthValue / 2;
             ypos = HeightValue / 2;
-            m_rectRightbottom = new RectangleF(xpos, ypos, 20, 20);
+            m_rectRightbottom = new RectangleF(xpos, ypos, RotateCircleHeight, RotateCircleHeight);
 
             xpos = -WidthValue / 2;
             ypos = HeightValue / 2;
-            m_rectLink = new RectangleF(xpos, ypos - 26, 26, 26);
+            m_rectLink = new RectangleF(xpos, ypos - TargetLinkRectangleLen, TargetLinkRectangleLen, TargetLinkRectangleLen);
 
             elem = this.Child;
             for (; elem != null; elem = elem.Next)
@@ -823,18 +823,18 @@ namespace SvgLib.Framework
             this.m_rectBounding = new RectangleF(-WidthValue / 2, -HeightValue / 2, WidthValue, HeightValue);
 
             //top
-            float xpos = -10;
+            float xpos = -RotateCircleRadius;
             var ypos = -40 - HeightValue / 2;
-            m_rectMidtop = new RectangleF(xpos, ypos, 20, 20);
+            m_rectMidtop = new RectangleF(xpos, ypos, RotateCircleHeight, RotateCircleHeight);
 
             //rightbottom
             xpos = WidthValue / 2;
             ypos = HeightValue / 2;
-            m_rectRightbottom = new RectangleF(xpos, ypos, 20, 20);
+            m_rectRightbottom = new RectangleF(xpos, ypos, RotateCircleHeight, RotateCircleHeight);
 
             xpos = -WidthValue / 2;
             ypos = HeightValue / 2;
-            m_rectLink = new RectangleF(xpos, ypos - 26, 26, 26);
+            m_rectLink = new RectangleF(xpos, ypos - TargetLinkRectangleLen, TargetLinkRectangleLen, TargetLinkRectangleLen);
 
             // Scale factors relative to the baseline size. Because they are applied to baseline
             // positions, dragging does not accumulate.

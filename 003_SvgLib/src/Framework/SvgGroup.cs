@@ -948,11 +948,10 @@ namespace SvgLib.Framework
             // unset.
             if (this.Parent != this.m_doc.GetSvgTopGroup())
             {
-                float test = 0;
-                this.XRotateCenter = test = 0;
-                this.XCenter = test;
-                this.YRotateCenter = test = 0;
-                this.YCenter = test;
+                this.XRotateCenter = 0;
+                this.XCenter = 0;
+                this.YRotateCenter = 0;
+                this.YCenter = 0;
             }
             this.GetBoundingRect();
             this.XCenter0 = XCenter;

@@ -534,20 +534,19 @@ namespace SvgLib.Framework
                 double xpos = element.XCenter0 + (element.Translated ? element.XTranslateDist0 : 0) - XCenter0;
                 double ypos = element.YCenter0 + (element.Translated ? element.YTranslateDist0 : 0) - YCenter0;
                 // Offset that carries that point around the centre: dx = x(cos-1) - y·sin and dy =
-                // x·sin + y(cos-1). Despite the names, ydist holds the x shift and xdist the y
-                // shift. At 90 degrees the point (10,0) gets (-10,10), landing on (0,10).
+                // x·sin + y(cos-1). At 90 degrees the point (10,0) gets (-10,10), landing on (0,10).
                 double newypos = xpos * Math.Sin(args) + ypos * (Math.Cos(args) - 1);
-                float ydist = (float)(xpos * (Math.Cos(args) - 1) - ypos * Math.Sin(args));
-                float xdist = (float)(newypos);
+                float xdist = (float)(xpos * (Math.Cos(args) - 1) - ypos * Math.Sin(args));
+                float ydist = (float)(newypos);
                 // As in SvgAngleRotate0, a nested group is panned relatively, so its children
                 // keep the turn about its centre that SvgAngleRotate0 has just given them.
                 if (element.ElementType == SvgElement.SvgElementType.typeGroup)
                 {
-                    element.SvgPan(ydist, xdist);
+                    element.SvgPan(xdist, ydist);
                 }
                 else
                 {
-                    element.SvgPan0(ydist, xdist);
+                    element.SvgPan0(xdist, ydist);
                 }
 
             }
@@ -587,18 +586,18 @@ namespace SvgLib.Framework
                 double xpos = element.XCenter0 + (element.Translated ? element.XTranslateDist0 : 0) - XRotateCenter0;
                 double ypos = element.YCenter0 + (element.Translated ? element.YTranslateDist0 : 0) - YRotateCenter0;
                 double newypos = xpos * Math.Sin(args) + ypos * (Math.Cos(args) - 1);
-                float ydist = (float)(xpos * (Math.Cos(args) - 1) - ypos * Math.Sin(args));
-                float xdist = (float)(newypos);
+                float xdist = (float)(xpos * (Math.Cos(args) - 1) - ypos * Math.Sin(args));
+                float ydist = (float)(newypos);
                 // Nested groups are panned relatively, other children absolutely from their
                 // baseline. This mirrors how the group case has already re-rotated them just
                 // above.
                 if (element.ElementType == SvgElement.SvgElementType.typeGroup)
                 {
-                    element.SvgPan(ydist, xdist);
+                    element.SvgPan(xdist, ydist);
                 }
                 else
                 {
-                    element.SvgPan0(ydist, xdist);
+                    element.SvgPan0(xdist, ydist);
                 }
             }
             return true;
@@ -640,15 +639,15 @@ namespace SvgLib.Framework
                 double xpos = element.XCenter0 + xcenter - XRotateCenter;
                 double ypos = element.YCenter0 + ycenter - YRotateCenter;
                 double newypos = xpos * Math.Sin(args) + ypos * (Math.Cos(args) - 1);
-                float ydist = (float)(xpos * (Math.Cos(args) - 1) - ypos * Math.Sin(args));
-                float xdist = (float)(newypos);
+                float xdist = (float)(xpos * (Math.Cos(args) - 1) - ypos * Math.Sin(args));
+                float ydist = (float)(newypos);
                 if (element.ElementType == SvgElement.SvgElementType.typeGroup)
                 {
-                    element.SvgPan(ydist, xdist);
+                    element.SvgPan(xdist, ydist);
                 }
                 else
                 {
-                    element.SvgPan0(ydist, xdist);
+                    element.SvgPan0(xdist, ydist);
                 }
             }
             return true;

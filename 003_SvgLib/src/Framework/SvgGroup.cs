@@ -176,21 +176,21 @@ namespace SvgLib.Framework
             float halfheight = rect.Height / 2;
             xpos = rect.Left + (float)(halfwidth * (1 - Math.Cos(nDiffAngle * Math.PI / 180)))
                 + (float)(halfheight * Math.Sin(nDiffAngle * Math.PI / 180));
-            float xmin = xpos;
+            float xmax = xpos;
 
             xpos = rect.Right - (float)(halfwidth * (1 - Math.Cos(nDiffAngle * Math.PI / 180)))
                 + (float)(halfheight * Math.Sin(nDiffAngle * Math.PI / 180));
-            float xmin1 = Math.Max(xmin, xpos);
+            float xmax1 = Math.Max(xmax, xpos);
 
             xpos = rect.Left + (float)(halfwidth * (1 - Math.Cos(nDiffAngle * Math.PI / 180)))
                 - (float)(halfheight * Math.Sin(nDiffAngle * Math.PI / 180));
-            float xmin2 = Math.Max(xmin1, xpos);
+            float xmax2 = Math.Max(xmax1, xpos);
 
             xpos = rect.Right - (float)(halfwidth * (1 - Math.Cos(nDiffAngle * Math.PI / 180)))
                 - (float)(halfheight * Math.Sin(nDiffAngle * Math.PI / 180));
-            float xmin3 = Math.Max(xmin2, xpos);
+            float xmax3 = Math.Max(xmax2, xpos);
 
-            return xmin3;
+            return xmax3;
         }
 
         /// <summary>
@@ -204,21 +204,21 @@ namespace SvgLib.Framework
             float halfheight = rect.Height / 2;
             ypos = rect.Top + (float)(halfheight * (1 - Math.Cos(nDiffAngle * Math.PI / 180)))
                 - (float)(halfwidth * Math.Sin(nDiffAngle * Math.PI / 180));
-            float ymin = ypos;
+            float ymax = ypos;
 
             ypos = rect.Top + (float)(halfheight * (1 - Math.Cos(nDiffAngle * Math.PI / 180)))
                 + (float)(halfwidth * Math.Sin(nDiffAngle * Math.PI / 180));
-            float ymin1 = Math.Max(ymin, ypos);
+            float ymax1 = Math.Max(ymax, ypos);
 
             ypos = rect.Bottom - (float)(halfheight * (1 - Math.Cos(nDiffAngle * Math.PI / 180)))
                 - (float)(halfwidth * Math.Sin(nDiffAngle * Math.PI / 180));
-            float ymin2 = Math.Max(ymin1, ypos);
+            float ymax2 = Math.Max(ymax1, ypos);
 
             ypos = rect.Bottom - (float)(halfheight * (1 - Math.Cos(nDiffAngle * Math.PI / 180)))
                 + (float)(halfwidth * Math.Sin(nDiffAngle * Math.PI / 180));
-            float ymin3 = Math.Max(ymin2, ypos);
+            float ymax3 = Math.Max(ymax2, ypos);
 
-            return ymin3;
+            return ymax3;
         }
 
         /// <summary>

@@ -631,13 +631,13 @@ namespace SvgLib.Framework
                 else
                     element.SvgRotate0(RotateAngle - RotateAngle0);
 
-                float xcenter = (element.Translated ? element.XTranslateDist0 : 0);
-                float ycenter = (element.Translated ? element.YTranslateDist0 : 0);
+                float xtranslate = (element.Translated ? element.XTranslateDist0 : 0);
+                float ytranslate = (element.Translated ? element.YTranslateDist0 : 0);
 
                 // Unlike SvgAngleRotate0, this measures around the current rotate centre rather
                 // than the baseline one.
-                double xpos = element.XCenter0 + xcenter - XRotateCenter;
-                double ypos = element.YCenter0 + ycenter - YRotateCenter;
+                double xpos = element.XCenter0 + xtranslate - XRotateCenter;
+                double ypos = element.YCenter0 + ytranslate - YRotateCenter;
                 double newypos = xpos * Math.Sin(args) + ypos * (Math.Cos(args) - 1);
                 float xdist = (float)(xpos * (Math.Cos(args) - 1) - ypos * Math.Sin(args));
                 float ydist = (float)(newypos);

@@ -2010,7 +2010,7 @@ namespace SvgLib.Framework
                     RectangleF rectContextMenu = new RectangleF(m_rectRightbottom.Left - 4, -m_rectBounding.Height / 2 - 8, 18, RotateCircleHeight);
                     RectangleF m_rectMidtop2 = m_rectMidtop;
                     RectangleF m_rectRightbottom2 = m_rectRightbottom;
-                    RectangleF m_rectBottomLeft = m_rectBounding;
+                    RectangleF m_rectBottomRight = m_rectBounding;
 
                     // The handle hit areas are larger than the drawn knobs: the rotate knob is
                     // widened by 12 and the scale knob by 8 on every side, to make them easier to
@@ -2026,10 +2026,10 @@ namespace SvgLib.Framework
 
                     // The voice hit area is the 40x40 square in the bounding box's bottom-right
                     // corner.
-                    m_rectBottomLeft.X += m_rectBottomLeft.Width - RotateCircleHeight * 2;
-                    m_rectBottomLeft.Y += m_rectBottomLeft.Height - RotateCircleHeight * 2;
-                    m_rectBottomLeft.Width = RotateCircleHeight*2;
-                    m_rectBottomLeft.Height = RotateCircleHeight * 2;
+                    m_rectBottomRight.X += m_rectBottomRight.Width - RotateCircleHeight * 2;
+                    m_rectBottomRight.Y += m_rectBottomRight.Height - RotateCircleHeight * 2;
+                    m_rectBottomRight.Width = RotateCircleHeight*2;
+                    m_rectBottomRight.Height = RotateCircleHeight * 2;
 
                     if (m_rectMidtop2.Contains(m_ptBasic))
                     {
@@ -2046,7 +2046,7 @@ namespace SvgLib.Framework
                         ret = PointPosition.ppTargetLink;
                     }
 
-                    if (m_rectBottomLeft.Contains(m_ptBasic) == true && Voice.Length > 0)
+                    if (m_rectBottomRight.Contains(m_ptBasic) == true && Voice.Length > 0)
                     {
                         ret = PointPosition.ppVoice;
                     }

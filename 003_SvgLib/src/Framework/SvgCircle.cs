@@ -343,15 +343,15 @@ namespace SvgLib.Framework
         /// </summary>
         public override bool SvgStretch0(double dXref, double dYref)
         {
-            double difference = dXref > dYref ? dYref : dXref;
-            if ((nR0 * difference) > 4000)
+            double ratio = dXref > dYref ? dYref : dXref;
+            if ((nR0 * ratio) > 4000)
             {
                 return false;
             }
 
             // This writes both nR and nR0, so the result becomes the base for the next stretch
             // straight away.
-            nR0 = nR = (float)(nR0 * difference);
+            nR0 = nR = (float)(nR0 * ratio);
 
             //
             // set m_rectBounding, so that we can select the current element.

@@ -175,16 +175,16 @@ namespace SvgLib.Framework
             //
             // set m_rectMidtop
             //
-            float rectX = -10;
+            float rectX = -RotateCircleRadius;
             float rectY = -40 - (nR);
-            m_rectMidtop = new RectangleF(rectX, rectY, 20, 20);		
+            m_rectMidtop = new RectangleF(rectX, rectY, RotateCircleHeight, RotateCircleHeight);		
 
             //
             // set m_rectRightbottom.
             //
             rectX = nR;
             rectY = nR;
-            m_rectRightbottom = new RectangleF(rectX, rectY, 20, 20);
+            m_rectRightbottom = new RectangleF(rectX, rectY, RotateCircleHeight, RotateCircleHeight);
 
         }
 
@@ -194,7 +194,7 @@ namespace SvgLib.Framework
 
             if (Fill == System.Drawing.Color.Transparent)
             {
-                SvgElement.painter.SetARGB(m_nStrokeOpacity, (int)Stroke.R, (int)Stroke.G, (int)Stroke.B);
+                SvgElement.painter.SetARGB(m_nStrokeOpacity, Stroke.R, Stroke.G, Stroke.B);
                 SvgElement.painter.StrokeWidth = m_nStrokeWidth;
                 SvgElement.painter.SetStyle(Paint.Style.Stroke);
                    // With no fill only the outline is drawn; the radius is reduced by half the
@@ -204,12 +204,12 @@ namespace SvgLib.Framework
             else
             {
                 // Fill is painted first and stroke second, so the outline is drawn over the fill.
-                SvgElement.painter.SetARGB(m_nFillOpacity, (int)Fill.R, (int)Fill.G, (int)Fill.B);
+                SvgElement.painter.SetARGB(m_nFillOpacity, Fill.R, Fill.G, Fill.B);
                 SvgElement.painter.StrokeWidth = m_nStrokeWidth;
                 SvgElement.painter.SetStyle(Paint.Style.Fill);
                 g.DrawCircle(-(WidthValue / 2) + m_nStrokeWidth / 2, -(HeightValue / 2) + m_nStrokeWidth / 2,       nR  - (m_nStrokeWidth / 2), SvgElement.painter);
 
-                SvgElement.painter.SetARGB(m_nStrokeOpacity, (int)Stroke.R, (int)Stroke.G, (int)Stroke.B);
+                SvgElement.painter.SetARGB(m_nStrokeOpacity, Stroke.R, Stroke.G, Stroke.B);
                 SvgElement.painter.StrokeWidth = m_nStrokeWidth;
                 SvgElement.painter.SetStyle(Paint.Style.Stroke);
                  g.DrawCircle(-(WidthValue / 2) + m_nStrokeWidth / 2, -(HeightValue / 2) + m_nStrokeWidth / 2 ,    nR  - (m_nStrokeWidth / 2), SvgElement.painter);
@@ -323,16 +323,16 @@ namespace SvgLib.Framework
 			//
 			// set m_rectMidtop
 			//
-			float rectX = -10;
+			float rectX = -RotateCircleRadius;
 			float rectY = -40 - (nR);
-			m_rectMidtop = new RectangleF(rectX, rectY, 20, 20);		
+			m_rectMidtop = new RectangleF(rectX, rectY, RotateCircleHeight, RotateCircleHeight);		
 
 			//
 			// set m_rectRightbottom.
 			//
 			rectX = nR;
 			rectY = nR;
-			m_rectRightbottom = new RectangleF(rectX, rectY, 20, 20);
+			m_rectRightbottom = new RectangleF(rectX, rectY, RotateCircleHeight, RotateCircleHeight);
 
             return true;			 
         }
@@ -343,15 +343,15 @@ namespace SvgLib.Framework
         /// </summary>
         public override bool SvgStretch0(double dXref, double dYref)
         {
-            double difference = dXref > dYref ? dYref : dXref;
-            if ((nR0 * difference) > 4000)
+            double ratio = dXref > dYref ? dYref : dXref;
+            if ((nR0 * ratio) > 4000)
             {
                 return false;
             }
 
             // This writes both nR and nR0, so the result becomes the base for the next stretch
             // straight away.
-            nR0 = nR = (float)(nR0 * difference);
+            nR0 = nR = (float)(nR0 * ratio);
 
             //
             // set m_rectBounding, so that we can select the current element.
@@ -361,16 +361,16 @@ namespace SvgLib.Framework
             //
             // set m_rectMidtop
             //
-            float rectX = -10;
+            float rectX = -RotateCircleRadius;
             float rectY = -40 - (nR);
-            m_rectMidtop = new RectangleF(rectX, rectY, 20, 20);		
+            m_rectMidtop = new RectangleF(rectX, rectY, RotateCircleHeight, RotateCircleHeight);		
 
             //
             // set m_rectRightbottom.
             //
             rectX = nR;
             rectY = nR;
-            m_rectRightbottom = new RectangleF(rectX, rectY, 20, 20);
+            m_rectRightbottom = new RectangleF(rectX, rectY, RotateCircleHeight, RotateCircleHeight);
 
             return true;
         }

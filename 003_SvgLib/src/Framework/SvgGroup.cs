@@ -176,21 +176,21 @@ namespace SvgLib.Framework
             float halfheight = rect.Height / 2;
             xpos = rect.Left + (float)(halfwidth * (1 - Math.Cos(nDiffAngle * Math.PI / 180)))
                 + (float)(halfheight * Math.Sin(nDiffAngle * Math.PI / 180));
-            float xmin = xpos;
+            float xmax = xpos;
 
             xpos = rect.Right - (float)(halfwidth * (1 - Math.Cos(nDiffAngle * Math.PI / 180)))
                 + (float)(halfheight * Math.Sin(nDiffAngle * Math.PI / 180));
-            float xmin1 = Math.Max(xmin, xpos);
+            float xmax1 = Math.Max(xmax, xpos);
 
             xpos = rect.Left + (float)(halfwidth * (1 - Math.Cos(nDiffAngle * Math.PI / 180)))
                 - (float)(halfheight * Math.Sin(nDiffAngle * Math.PI / 180));
-            float xmin2 = Math.Max(xmin1, xpos);
+            float xmax2 = Math.Max(xmax1, xpos);
 
             xpos = rect.Right - (float)(halfwidth * (1 - Math.Cos(nDiffAngle * Math.PI / 180)))
                 - (float)(halfheight * Math.Sin(nDiffAngle * Math.PI / 180));
-            float xmin3 = Math.Max(xmin2, xpos);
+            float xmax3 = Math.Max(xmax2, xpos);
 
-            return xmin3;
+            return xmax3;
         }
 
         /// <summary>
@@ -204,21 +204,21 @@ namespace SvgLib.Framework
             float halfheight = rect.Height / 2;
             ypos = rect.Top + (float)(halfheight * (1 - Math.Cos(nDiffAngle * Math.PI / 180)))
                 - (float)(halfwidth * Math.Sin(nDiffAngle * Math.PI / 180));
-            float ymin = ypos;
+            float ymax = ypos;
 
             ypos = rect.Top + (float)(halfheight * (1 - Math.Cos(nDiffAngle * Math.PI / 180)))
                 + (float)(halfwidth * Math.Sin(nDiffAngle * Math.PI / 180));
-            float ymin1 = Math.Max(ymin, ypos);
+            float ymax1 = Math.Max(ymax, ypos);
 
             ypos = rect.Bottom - (float)(halfheight * (1 - Math.Cos(nDiffAngle * Math.PI / 180)))
                 - (float)(halfwidth * Math.Sin(nDiffAngle * Math.PI / 180));
-            float ymin2 = Math.Max(ymin1, ypos);
+            float ymax2 = Math.Max(ymax1, ypos);
 
             ypos = rect.Bottom - (float)(halfheight * (1 - Math.Cos(nDiffAngle * Math.PI / 180)))
                 + (float)(halfwidth * Math.Sin(nDiffAngle * Math.PI / 180));
-            float ymin3 = Math.Max(ymin2, ypos);
+            float ymax3 = Math.Max(ymax2, ypos);
 
-            return ymin3;
+            return ymax3;
         }
 
         /// <summary>
@@ -382,20 +382,20 @@ namespace SvgLib.Framework
                 m_rectBounding = RectangleF.FromLTRB(-WidthValue / 2, -HeightValue / 2, WidthValue / 2, HeightValue / 2);
 
                 //top
-                xcenter = -10;
+                xcenter = -RotateCircleRadius;
                 // The rotate handle is a 20x20 box placed 40 units above the top edge.
                 ycenter = -40 - HeightValue / 2;
-                m_rectMidtop = new RectangleF(xcenter, ycenter, 20, 20);
+                m_rectMidtop = new RectangleF(xcenter, ycenter, RotateCircleHeight, RotateCircleHeight);
 
                 xcenter = WidthValue / 2;
                 ycenter = HeightValue / 2;
-                m_rectRightbottom = new RectangleF(xcenter, ycenter, 20, 20);
+                m_rectRightbottom = new RectangleF(xcenter, ycenter, RotateCircleHeight, RotateCircleHeight);
                 m_bHasElement = true;
 
                 xcenter = -WidthValue / 2;
                 ycenter = HeightValue / 2;
                 // The 26x26 link box sits at the bottom-left corner, just inside it.
-                m_rectLink = new RectangleF(xcenter, ycenter - 26, 26, 26);
+                m_rectLink = new RectangleF(xcenter, ycenter - TargetLinkRectangleLen, TargetLinkRectangleLen, TargetLinkRectangleLen);
             }
         }
 
@@ -534,20 +534,19 @@ namespace SvgLib.Framework
                 double xpos = element.XCenter0 + (element.Translated ? element.XTranslateDist0 : 0) - XCenter0;
                 double ypos = element.YCenter0 + (element.Translated ? element.YTranslateDist0 : 0) - YCenter0;
                 // Offset that carries that point around the centre: dx = x(cos-1) - y·sin and dy =
-                // x·sin + y(cos-1). Despite the names, ydist holds the x shift and xdist the y
-                // shift. At 90 degrees the point (10,0) gets (-10,10), landing on (0,10).
+                // x·sin + y(cos-1). At 90 degrees the point (10,0) gets (-10,10), landing on (0,10).
                 double newypos = xpos * Math.Sin(args) + ypos * (Math.Cos(args) - 1);
-                float ydist = (float)(xpos * (Math.Cos(args) - 1) - ypos * Math.Sin(args));
-                float xdist = (float)(newypos);
+                float xdist = (float)(xpos * (Math.Cos(args) - 1) - ypos * Math.Sin(args));
+                float ydist = (float)(newypos);
                 // As in SvgAngleRotate0, a nested group is panned relatively, so its children
                 // keep the turn about its centre that SvgAngleRotate0 has just given them.
                 if (element.ElementType == SvgElement.SvgElementType.typeGroup)
                 {
-                    element.SvgPan(ydist, xdist);
+                    element.SvgPan(xdist, ydist);
                 }
                 else
                 {
-                    element.SvgPan0(ydist, xdist);
+                    element.SvgPan0(xdist, ydist);
                 }
 
             }
@@ -587,18 +586,18 @@ namespace SvgLib.Framework
                 double xpos = element.XCenter0 + (element.Translated ? element.XTranslateDist0 : 0) - XRotateCenter0;
                 double ypos = element.YCenter0 + (element.Translated ? element.YTranslateDist0 : 0) - YRotateCenter0;
                 double newypos = xpos * Math.Sin(args) + ypos * (Math.Cos(args) - 1);
-                float ydist = (float)(xpos * (Math.Cos(args) - 1) - ypos * Math.Sin(args));
-                float xdist = (float)(newypos);
+                float xdist = (float)(xpos * (Math.Cos(args) - 1) - ypos * Math.Sin(args));
+                float ydist = (float)(newypos);
                 // Nested groups are panned relatively, other children absolutely from their
                 // baseline. This mirrors how the group case has already re-rotated them just
                 // above.
                 if (element.ElementType == SvgElement.SvgElementType.typeGroup)
                 {
-                    element.SvgPan(ydist, xdist);
+                    element.SvgPan(xdist, ydist);
                 }
                 else
                 {
-                    element.SvgPan0(ydist, xdist);
+                    element.SvgPan0(xdist, ydist);
                 }
             }
             return true;
@@ -632,23 +631,23 @@ namespace SvgLib.Framework
                 else
                     element.SvgRotate0(RotateAngle - RotateAngle0);
 
-                float xcenter = (element.Translated ? element.XTranslateDist0 : 0);
-                float ycenter = (element.Translated ? element.YTranslateDist0 : 0);
+                float xtranslate = (element.Translated ? element.XTranslateDist0 : 0);
+                float ytranslate = (element.Translated ? element.YTranslateDist0 : 0);
 
                 // Unlike SvgAngleRotate0, this measures around the current rotate centre rather
                 // than the baseline one.
-                double xpos = element.XCenter0 + xcenter - XRotateCenter;
-                double ypos = element.YCenter0 + ycenter - YRotateCenter;
+                double xpos = element.XCenter0 + xtranslate - XRotateCenter;
+                double ypos = element.YCenter0 + ytranslate - YRotateCenter;
                 double newypos = xpos * Math.Sin(args) + ypos * (Math.Cos(args) - 1);
-                float ydist = (float)(xpos * (Math.Cos(args) - 1) - ypos * Math.Sin(args));
-                float xdist = (float)(newypos);
+                float xdist = (float)(xpos * (Math.Cos(args) - 1) - ypos * Math.Sin(args));
+                float ydist = (float)(newypos);
                 if (element.ElementType == SvgElement.SvgElementType.typeGroup)
                 {
-                    element.SvgPan(ydist, xdist);
+                    element.SvgPan(xdist, ydist);
                 }
                 else
                 {
-                    element.SvgPan0(ydist, xdist);
+                    element.SvgPan0(xdist, ydist);
                 }
             }
             return true;
@@ -694,17 +693,17 @@ namespace SvgLib.Framework
             HeightValue = (float)dYref * HeightValue0;
             this.m_rectBounding = new RectangleF(-WidthValue / 2, -HeightValue / 2, WidthValue, HeightValue);
             //top
-            float xpos = -10;
+            float xpos = -RotateCircleRadius;
             var ypos = -40 - HeightValue / 2;
-            m_rectMidtop = new RectangleF(xpos, ypos, 20, 20);
+            m_rectMidtop = new RectangleF(xpos, ypos, RotateCircleHeight, RotateCircleHeight);
             //rightbottom
             xpos = WidthValue / 2;
             ypos = HeightValue / 2;
-            m_rectRightbottom = new RectangleF(xpos, ypos, 20, 20);
+            m_rectRightbottom = new RectangleF(xpos, ypos, RotateCircleHeight, RotateCircleHeight);
 
             xpos = -WidthValue / 2;
             ypos = HeightValue / 2;
-            m_rectLink = new RectangleF(xpos, ypos - 26, 26, 26);
+            m_rectLink = new RectangleF(xpos, ypos - TargetLinkRectangleLen, TargetLinkRectangleLen, TargetLinkRectangleLen);
 
             elem = this.Child;
             for (; elem != null; elem = elem.Next)
@@ -823,18 +822,18 @@ namespace SvgLib.Framework
             this.m_rectBounding = new RectangleF(-WidthValue / 2, -HeightValue / 2, WidthValue, HeightValue);
 
             //top
-            float xpos = -10;
+            float xpos = -RotateCircleRadius;
             var ypos = -40 - HeightValue / 2;
-            m_rectMidtop = new RectangleF(xpos, ypos, 20, 20);
+            m_rectMidtop = new RectangleF(xpos, ypos, RotateCircleHeight, RotateCircleHeight);
 
             //rightbottom
             xpos = WidthValue / 2;
             ypos = HeightValue / 2;
-            m_rectRightbottom = new RectangleF(xpos, ypos, 20, 20);
+            m_rectRightbottom = new RectangleF(xpos, ypos, RotateCircleHeight, RotateCircleHeight);
 
             xpos = -WidthValue / 2;
             ypos = HeightValue / 2;
-            m_rectLink = new RectangleF(xpos, ypos - 26, 26, 26);
+            m_rectLink = new RectangleF(xpos, ypos - TargetLinkRectangleLen, TargetLinkRectangleLen, TargetLinkRectangleLen);
 
             // Scale factors relative to the baseline size. Because they are applied to baseline
             // positions, dragging does not accumulate.
@@ -948,11 +947,10 @@ namespace SvgLib.Framework
             // unset.
             if (this.Parent != this.m_doc.GetSvgTopGroup())
             {
-                float test = 0;
-                this.XRotateCenter = test = 0;
-                this.XCenter = test;
-                this.YRotateCenter = test = 0;
-                this.YCenter = test;
+                this.XRotateCenter = 0;
+                this.XCenter = 0;
+                this.YRotateCenter = 0;
+                this.YCenter = 0;
             }
             this.GetBoundingRect();
             this.XCenter0 = XCenter;

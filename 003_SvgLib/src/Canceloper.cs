@@ -103,7 +103,7 @@ namespace SvgLib
 
 			//写入添加节点的ID列表
 			if( oper.m_lstAddSvgElementId==null)
-				br.Write( (int)0 );
+				br.Write( 0 );
 			else
 			{ 
 				int nLen = oper.m_lstAddSvgElementId.Count;
@@ -116,7 +116,7 @@ namespace SvgLib
 
 			//写入删除节点的ID列表
 			if( oper.m_lstDelSvgElementId==null)
-				br.Write( (int)0 );
+				br.Write( 0 );
 			else
 			{ 
 				int nLen = oper.m_lstDelSvgElementId.Count;
@@ -129,7 +129,7 @@ namespace SvgLib
 
 			//写入修改节点的ID列表
 			if( oper.m_lstModSvgElementId==null)
-				br.Write( (int)0 );
+				br.Write( 0 );
 			else
 			{ 
 				int nLen = oper.m_lstModSvgElementId.Count;
@@ -142,7 +142,7 @@ namespace SvgLib
 			
 			//写入添加节点的ID及XML列表
 			if( oper.m_lstAddSvgElementXML==null)
-				br.Write( (int)0 );
+				br.Write( 0 );
 			else
 			{ 
 				int nLen = oper.m_lstAddSvgElementXML.Count;
@@ -155,7 +155,7 @@ namespace SvgLib
 
 			//写入删除节点的ID及XML列表
 			if( oper.m_lstDelSvgElementXML==null)
-				br.Write( (int)0 );
+				br.Write( 0 );
 			else
 			{ 
 				int nLen = oper.m_lstDelSvgElementXML.Count;
@@ -168,7 +168,7 @@ namespace SvgLib
 
 			//写入修改节点前ID及XML列表
 			if( oper.m_lstSvgElementXML_Mod_Old==null)
-				br.Write( (int)0 );
+				br.Write( 0 );
 			else
 			{ 
 				int nLen = oper.m_lstSvgElementXML_Mod_Old.Count;
@@ -181,7 +181,7 @@ namespace SvgLib
 
 			//写入修改节点后ID及XML列表
 			if( oper.m_lstSvgElementXML_Mod_Current==null)
-				br.Write( (int)0 );
+				br.Write( 0 );
 			else
 			{ 
 				int nLen = oper.m_lstSvgElementXML_Mod_Current.Count;

@@ -129,7 +129,7 @@ namespace SvgLib
                 }
                 else
                 {
-                    bw.Write((int)0);
+                    bw.Write(0);
                 }
                 // Subclass fields follow the common header; Read overrides must consume them in
                 // the same order.

@@ -1012,7 +1012,7 @@ namespace SvgLib.Elements
 					operCreate = new SvgOperationCreate(type, this);
 					operCreate.ptInitStretch = this.m_ptInitStretchCurrent;
 
-					operRet = (SvgOperation)operCreate;
+					operRet = operCreate;
 					break;
 				case SvgOperationManager.OperationType.OperationType_Move :
 					SvgOperationMove operMove;
@@ -1020,21 +1020,21 @@ namespace SvgLib.Elements
 					operMove.XCenter = XCenter;
 					operMove.YCenter = YCenter;
 
-					operRet = (SvgOperation)operMove;
+					operRet = operMove;
 					break;
 				case SvgOperationManager.OperationType.OperationType_Rotate :
 					SvgOperationRotate operRotate;
 					operRotate = new SvgOperationRotate(type, this);
 					operRotate.RotateAngle = RotateAngle;
 
-					operRet = (SvgOperation)operRotate;
+					operRet = operRotate;
 					break;
 				case SvgOperationManager.OperationType.OperationType_Stretch :
 					SvgOperationStretch operStretch;
 					operStretch = new SvgOperationStretch(type, this);
 					operStretch.point = this.m_ptStretchCurrent;
 
-					operRet = (SvgOperation)operStretch;
+					operRet = operStretch;
 					break;
 				case SvgOperationManager.OperationType.OperationType_HotpointMove:
 					SvgOperationHotpointMove operHotpointMove;
@@ -1044,7 +1044,7 @@ namespace SvgLib.Elements
 					// the operation.
 					operHotpointMove.m_ptHotpoint = this.pointArray[this.m_iHotPtIndex];
 					
-					operRet = (SvgOperation)operHotpointMove;
+					operRet = operHotpointMove;
 					break;
 			}
 

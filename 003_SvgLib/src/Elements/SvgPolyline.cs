@@ -233,7 +233,7 @@ namespace SvgLib.Elements
                 public override void DrawShape(Android.Graphics.Canvas g)
 				{
 					PrepareTransformAndPainter(g);
-					painter.SetARGB(m_nStrokeOpacity, (int)Stroke.R, (int)Stroke.G, (int)Stroke.B);
+					painter.SetARGB(m_nStrokeOpacity, Stroke.R, Stroke.G, Stroke.B);
 					painter.StrokeWidth = StrokeWidth;
 					painter.StrokeCap = Android.Graphics.Paint.Cap.Round;
 					painter.StrokeJoin = Android.Graphics.Paint.Join.Round;

@@ -83,7 +83,7 @@ namespace SvgLib.Elements
             {
                 floatingText = (SvgText)parent;
 
-                float fFontSize = (float)nFontSize * ScaleRatio;
+                float fFontSize = nFontSize * ScaleRatio;
                 // The painter is shared by all elements, so every style property it uses is set
                 // again here rather than assumed from an earlier draw.
                 SvgElement.painter.TextSize = fFontSize;
@@ -146,7 +146,7 @@ namespace SvgLib.Elements
         /// </summary>
         public SizeF GetSize()
         {
-            float fFontSize = (float)nFontSize * ScaleRatio;
+            float fFontSize = nFontSize * ScaleRatio;
 
             Paint paint = new Paint();
 

@@ -816,15 +816,15 @@ namespace SvgLib.Elements
 
             float left = -10f;
             float top = -40.0f - HeightValue / 2;
-            m_rectMidtop = new RectangleF(left, top, 20f, 20f);
+            m_rectMidtop = new RectangleF(left, top, RotateCircleHeight, RotateCircleHeight);
 
             left = WidthValue / 2;
             top = HeightValue / 2;
-            m_rectRightbottom = new RectangleF(left, top, 20f, 20f);
+            m_rectRightbottom = new RectangleF(left, top, RotateCircleHeight, RotateCircleHeight);
 
             left = -WidthValue / 2;
             top = HeightValue / 2;
-            m_rectLink = new RectangleF(left, top - 26, 26f, 26f);
+            m_rectLink = new RectangleF(left, top - TargetLinkRectangleLen, TargetLinkRectangleLen, TargetLinkRectangleLen);
         }
 
         public override string GetModifiableAttributes()

@@ -180,7 +180,7 @@ namespace SvgLib.Elements
                                 pt.X = -pt.X;
                         if (m_bVertFlipped)
                                 pt.Y = -pt.Y;
-                        bool bError = false;
+                        bool bErased = false;
                         for (int i = 0; i < PointLen; i++)
                         {
                                 float distx = points[i].X - pt.X;
@@ -191,7 +191,7 @@ namespace SvgLib.Elements
                                 if (Math.Sqrt(distx * distx + disty * disty) <= WidthValue / 2)
                                 {
                                         points[i] = PointF.Empty;
-                                        bError = true;
+                                        bErased = true;
                                         // bErasing switches DrawShape over to the path that splits
                                         // the stroke at Empty entries. Once set, nothing in this
                                         // class clears it.
@@ -201,7 +201,7 @@ namespace SvgLib.Elements
                         // An erase is recorded only when something was actually removed, and never
                         // while a replay is running. Without the replay check, replaying an erase
                         // would push it onto the replay list a second time.
-                        if (bError && !SvgManager.Instance.ReplayInstance.m_bReplaying)
+                        if (bErased && !SvgManager.Instance.ReplayInstance.m_bReplaying)
                         {
                                 SvgOperationErase oper = new SvgOperationErase(SvgOperationManager.OperationType.OperationType_Erase, this);
                                 oper.m_ptEraser = pt;

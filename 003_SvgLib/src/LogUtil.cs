@@ -26,6 +26,3 @@ namespace SvgLib
         }
     }
 }
-namespace SvgLib.Utils
-{
-}

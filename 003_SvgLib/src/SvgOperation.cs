@@ -569,6 +569,3 @@ namespace SvgLib
     }
 
 }
-namespace SvgLib.Operations
-{
-}

@@ -1,5 +1,4 @@
 using System;
-using SvgLib.Operations;
 using SvgLib.Framework;
 using Android.Graphics;
 using System.Drawing;

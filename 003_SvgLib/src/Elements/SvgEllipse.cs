@@ -2,7 +2,6 @@ using System;
 using Android.Graphics;
 using Android.Text;
 using SvgLib.Framework;
-using SvgLib.Utils;
 using System.ComponentModel;
 using System.Drawing;
 using Rectangle = System.Drawing.Rectangle;

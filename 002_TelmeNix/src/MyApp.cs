@@ -31,7 +31,7 @@ namespace TelmeNix
 		
 		public override void OnCreate ()
 		{
-			this.GetSystemService("Context.ACTIVITY_SERVICE");
+			this.GetSystemService(Context.ActivityService);
 			base.OnCreate ();
 			AndroidEnvironment.UnhandledExceptionRaiser += AndroidEnvironment_UnhandledExceptionRaiser;
 		}

@@ -1385,8 +1385,8 @@ namespace TelmeNix
             float height = bgimage.Height;
 
             //计算比例
-            float scaleWidth = ((float)newWidth) / width;
-            float scaleHeight = ((float)newHeight) / height;
+            float scaleWidth = newWidth / width;
+            float scaleHeight = newHeight / height;
 
             if (width > height)
             {

@@ -2066,7 +2066,7 @@ namespace TelmeNix
 		/// ground image, then the grid bitmap placed by BackgroundImageAlign. Only the TianGe and
 		/// MiZi types use a bitmap. Other non-None types draw nothing.
 		/// </summary>
-		private void DrawBackground(Canvas canvas ,SvgDoc CurrentSvgDocument)
+		private void DrawBackground(Canvas canvas ,SvgDoc page)
 		{
 			Bitmap bmpBk = null;
 			Action act = () =>
@@ -2124,11 +2124,11 @@ namespace TelmeNix
 				
 			};
 			{
-				switch (CurrentSvgDocument.BackgroundImage)
+				switch (page.BackgroundImage)
 				{
 				case SvgBackgroundImage.None:
 					{
-						canvas.DrawColor(new Color(CurrentSvgDocument.BackColor.ToArgb()));
+						canvas.DrawColor(new Color(page.BackColor.ToArgb()));
 					
 						SvgManager.Instance.BackGround.PaintSelf(canvas,painter, new Rectangle(0,0,Width,Height));
 					}
@@ -2136,7 +2136,7 @@ namespace TelmeNix
 				case SvgBackgroundImage.TianGe:
 					
 				case SvgBackgroundImage.MiZi:
-					bmpBk = GetBackgroundImage(CurrentSvgDocument.BackgroundImage);
+					bmpBk = GetBackgroundImage(page.BackgroundImage);
 					
 					act();
 					break;
@@ -2150,9 +2150,9 @@ namespace TelmeNix
 			
 		}
 		
-		private void DrawBackLevel(Canvas canvas,SvgDoc CurrentSvgDocument)
+		private void DrawBackLevel(Canvas canvas,SvgDoc page)
 		{
-			for (SvgElement child = CurrentSvgDocument.GetSvgBottomGroup().Child; child != null; child = child.Next)
+			for (SvgElement child = page.GetSvgBottomGroup().Child; child != null; child = child.Next)
 			{
 				canvas.Save();
 				child.DrawShape(canvas);
@@ -2165,18 +2165,18 @@ namespace TelmeNix
 		/// The selected element is drawn before the top group's children, so the top group paints
 		/// over it. With onlynew set, nothing is drawn.
 		/// </summary>
-		private void DrawFrontShape(Canvas canvas,SvgDoc CurrentSvgDocument,bool onlynew = false)
+		private void DrawFrontShape(Canvas canvas,SvgDoc page,bool onlynew = false)
 		{
 			if (!onlynew )
 			{
-				if (SvgManager.Instance.CurrentSvgDocument == CurrentSvgDocument && SvgManager.Instance.CurrentSvgElement != null)
+				if (SvgManager.Instance.CurrentSvgDocument == page && SvgManager.Instance.CurrentSvgElement != null)
 				{
 					canvas.Save();
 					SvgManager.Instance.CurrentSvgElement.DrawShape(canvas);
 					canvas.Restore();
 				}
 
-				for (SvgElement child = CurrentSvgDocument.GetSvgTopGroup().Child; child != null; child = child.Next)
+				for (SvgElement child = page.GetSvgTopGroup().Child; child != null; child = child.Next)
 				{
 					canvas.Save();
 					child.DrawShape(canvas);

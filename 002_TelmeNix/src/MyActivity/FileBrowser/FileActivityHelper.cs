@@ -258,7 +258,7 @@ namespace TelmeNix.MyActivity.FileBrowser
         /// Static so the button listeners close the latest popup; opening a second one replaces the
         /// first.
         /// </summary>
-        private static Android.Widget.PopupWindow exitPopupWindow;
+        private static Android.Widget.PopupWindow delPopupWindow;
 
         public static void ShowDelPopupWindow(Context ctx, FileInfo f, Handler handler)
         {
@@ -268,8 +268,8 @@ namespace TelmeNix.MyActivity.FileBrowser
 
             // ビューの作成
             var contentView = LayoutInflater.From(ctx).Inflate(Resource.Layout.popup_delete, null);
-            exitPopupWindow = new TRACEPopupWindow(ctx, contentView, width, height);
-            exitPopupWindow.AnimationStyle = Resource.Style.AnimationFade;
+            delPopupWindow = new TRACEPopupWindow(ctx, contentView, width, height);
+            delPopupWindow.AnimationStyle = Resource.Style.AnimationFade;
 
 			contentView.FindViewById<TextView> (Resource.Id.tvMessage).Text = (ctx.Resources.GetString (Resource.String.confirm_delete_message));
 
@@ -281,8 +281,8 @@ namespace TelmeNix.MyActivity.FileBrowser
                 (View v) =>
                 {
                     // Dismissed before deleting, so the popup is closed even if the delete throws.
-                    if (exitPopupWindow != null)
-                        exitPopupWindow.Dismiss();
+                    if (delPopupWindow != null)
+                        delPopupWindow.Dismiss();
                     
                     FileUtil.DeleteFile(new Java.IO.File(f.Path));
                     // Message 0 is sent without checking the delete result, so the list reloads
@@ -296,14 +296,14 @@ namespace TelmeNix.MyActivity.FileBrowser
             var cancelButtonClicked = new ButtonOnClickListener(
                 (View v) =>
                 {
-                    if (exitPopupWindow != null)
-                        exitPopupWindow.Dismiss();
+                    if (delPopupWindow != null)
+                        delPopupWindow.Dismiss();
                 });
             cancelBtn.SetOnClickListener(cancelButtonClicked);
 
 
             // 画面上で 中央表示
-            exitPopupWindow.ShowAtLocation(contentView, GravityFlags.Center, 0, 0);
+            delPopupWindow.ShowAtLocation(contentView, GravityFlags.Center, 0, 0);
         }
 
 

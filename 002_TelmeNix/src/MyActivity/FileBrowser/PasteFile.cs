@@ -178,7 +178,7 @@ namespace TelmeNix.MyActivity.FileBrowser
         private void ViewFiles(string filePath)
         {
             // Type 0 always lists every file, whatever type was passed in.
-            if (FileActivityHelper.ViewFiles(this, filePath, 0, _files))
+            if (FileActivityHelper.ViewFiles(this, filePath, FileBrowser.FILE_BROWSER_FILE_TYPE_ALL, _files))
             {
                 _currentPath = filePath;
                 _filePath.Text = filePath;

@@ -47,10 +47,7 @@ namespace TelmeNix.UI.Entity
             return StudentIcon;
         }
 
-        /// <summary>
-        /// Despite its name, this takes the icon bitmap directly.
-        /// </summary>
-        public void setStudentHeadUrl(Bitmap icon)
+        public void setStudentIcon(Bitmap icon)
         {
             StudentIcon = icon;
         }

@@ -110,7 +110,7 @@ namespace TelmeNix.MyActivity.Camera
 					
 							int what = message.What;
 					
-							if (what == 1) 
+							if (what == saveid) 
 							{
 							
 								Bitmap bitmaptemp = (Bitmap) message.Obj;
@@ -122,7 +122,7 @@ namespace TelmeNix.MyActivity.Camera
 								
 							}
 				
-						}),1);
+						}),saveid);
 					}
 				}else{
 					// The second press stops and releases the recorder, then closes the screen.

@@ -1818,7 +1818,7 @@ namespace SvgLib.Framework
             // rotate knob is at (-10,-73) with size 20; the scale knob is at (53,33); and the link
             // box is at (-48,2) with size 26.
             m_rectBounding = new RectangleF(x, y, w, h);
-            m_rectBounding.Inflate((float)stroke_width / 2, (float)stroke_width / 2);
+            m_rectBounding.Inflate(stroke_width / 2, stroke_width / 2);
 
             float xTopLeft = -RotateCircleHeight / 2;
             float yTopLeft = -RotateCircleHeight * 2 - (h + stroke_width + m_nSelPenWidth) / 2;
@@ -1838,7 +1838,7 @@ namespace SvgLib.Framework
 
         private Android.Graphics.RectF SystemDrawRectF2AndroidRectF(RectangleF rect)
         {
-            return new Android.Graphics.RectF((float)rect.Left,(float)rect.Top,(float)rect.Right,(float)rect.Bottom);
+            return new Android.Graphics.RectF(rect.Left,rect.Top,rect.Right,rect.Bottom);
         }
 
         /// <summary>
@@ -2248,7 +2248,7 @@ namespace SvgLib.Framework
             rAngle = Math.Atan2((double)(ptPrev1.Y), (double)(ptPrev1.X)) * (180.0 / Math.PI);
 
             float RotAngle = (float)(Math.Atan2((double)(ptCur1.Y), (double)(ptCur1.X)) * (180.0 / Math.PI) - rAngle);
-            RotateAngle += (float)RotAngle;
+            RotateAngle += RotAngle;
             // An angle within 0.1 degrees of zero counts as no rotation. ResetRotate then folds
             // the pose back into an unrotated center.
             if (RotateAngle < 0.1 && RotateAngle > -0.1)

@@ -525,9 +525,9 @@ namespace SvgLib.Framework
             for (SvgElement element = this.Child; element != null; element = element.Next)
             {
                 if (element.ElementType == SvgElement.SvgElementType.typeGroup)
-                    element.SvgAngleRotate0((float)(RotateAngle - RotateAngle0));
+                    element.SvgAngleRotate0(RotateAngle - RotateAngle0);
                 else
-                    element.SvgRotate0((float)(RotateAngle - RotateAngle0));
+                    element.SvgRotate0(RotateAngle - RotateAngle0);
 
                 // Child centre, including any baseline translation, relative to the group's
                 // baseline centre.
@@ -914,8 +914,8 @@ namespace SvgLib.Framework
                 float xratio = this.m_doc.GetSvgRoot().m_nXRatio;
                 float yratio = this.m_doc.GetSvgRoot().m_nYRatio;
 
-                this.XRotateCenter = ((float)this.XRotateCenter) * xratio + SvgElement.m_nXDiff * xratio - SvgElement.m_nXDiff;
-                this.YRotateCenter = ((float)this.YRotateCenter) * yratio;
+                this.XRotateCenter = this.XRotateCenter * xratio + SvgElement.m_nXDiff * xratio - SvgElement.m_nXDiff;
+                this.YRotateCenter = this.YRotateCenter * yratio;
             }
 
             // Snapshot the loaded state as the baseline for later "0" operations.

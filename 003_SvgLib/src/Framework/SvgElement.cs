@@ -2434,17 +2434,17 @@ namespace SvgLib.Framework
 
             // Ignores rotation and the rotate center. It gives the offset from the shape center,
             // minus any translate offset.
-            float xDistToRotateCenter = pt.X - XCenter;
-            float yDistToRotateCenter = pt.Y - YCenter;
+            float xDistToCenter = pt.X - XCenter;
+            float yDistToCenter = pt.Y - YCenter;
 
             if (Translated)
             {
-                xDistToRotateCenter -= XTranslateDist;
-                yDistToRotateCenter -= YTranslateDist;
+                xDistToCenter -= XTranslateDist;
+                yDistToCenter -= YTranslateDist;
             }
-            xTmp = xDistToRotateCenter;
+            xTmp = xDistToCenter;
 
-            yTmp = yDistToRotateCenter;
+            yTmp = yDistToCenter;
 
             return new PointF(xTmp, yTmp);
         }

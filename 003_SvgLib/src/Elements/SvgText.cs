@@ -814,7 +814,7 @@ namespace SvgLib.Elements
             // box is at the bottom-left inside the box.
             m_rectBounding = new RectangleF(-WidthValue / 2, -HeightValue / 2, WidthValue, HeightValue);
 
-            float left = -10f;
+            float left = -RotateCircleRadius;
             float top = -40.0f - HeightValue / 2;
             m_rectMidtop = new RectangleF(left, top, RotateCircleHeight, RotateCircleHeight);
 

@@ -413,8 +413,8 @@ namespace SvgLib.Elements
 
 			// Divides by the widths and heights captured in the last snapshot. A zero snapshot
 			// size gives infinite or NaN ratios.
-			float xRatio = (float)WidthValue / WidthValue0;
-			float yRatio = (float)HeightValue / HeightValue0;
+			float xRatio = WidthValue / WidthValue0;
+			float yRatio = HeightValue / HeightValue0;
 			float x = 0, y = 0;
 
 			//得到新的点的坐标
@@ -422,8 +422,8 @@ namespace SvgLib.Elements
 			{
 				// Vertices are scaled about the centre from the reference copy, not from the
 				// current points, so repeated drags do not build up rounding.
-				x = (float)(xRatio*pointArray0[i].X);
-				y = (float)(yRatio*pointArray0[i].Y);
+				x = xRatio*pointArray0[i].X;
+				y = yRatio*pointArray0[i].Y;
 				pointArray[i] = new PointF(x, y);
 			}
 
@@ -521,15 +521,15 @@ namespace SvgLib.Elements
 			WidthValue = width_new;
 			HeightValue = height_new;
 
-			float xRatio = (float)WidthValue / WidthValue0;
-			float yRatio = (float)HeightValue / HeightValue0;
+			float xRatio = WidthValue / WidthValue0;
+			float yRatio = HeightValue / HeightValue0;
 			float x = 0, y = 0;
 
 			//得到新的点的坐标
 			for(int i = 0; i < this.pointArray.Length; i++)
 			{
-				x = (float)(xRatio * this.pointArray0[i].X);
-				y = (float)(yRatio * this.pointArray0[i].Y);
+				x = xRatio * this.pointArray0[i].X;
+				y = yRatio * this.pointArray0[i].Y;
 				this.pointArray[i] = new PointF(x, y);
 			}
 

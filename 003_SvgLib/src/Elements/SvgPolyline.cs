@@ -366,13 +366,13 @@ namespace SvgLib.Elements
                         PointF[] pts = new PointF[pointArray0.Length * 3 + 16];
                         // pointArray is written by index up to pointArray0.Length. It must be at
                         // least that long when this runs.
-                        pointArray[0].X = pts[0].X = (float)(cx * pointArray0[0].X);
-                        pointArray[0].Y = pts[0].Y = (float)(cy * pointArray0[0].Y);
+                        pointArray[0].X = pts[0].X = cx * pointArray0[0].X;
+                        pointArray[0].Y = pts[0].Y = cy * pointArray0[0].Y;
                         int indexj = 1;
                         for (int i = 1; i < pointArray0.Length; i++)
                         {
-                                pointArray[i].X = (float)(cx * pointArray0[i].X);
-                                pointArray[i].Y = (float)(cy * pointArray0[i].Y);
+                                pointArray[i].X = cx * pointArray0[i].X;
+                                pointArray[i].Y = cy * pointArray0[i].Y;
                                 // The number of slices per segment is half its integer length,
                                 // clamped to 2..4. A segment 10 long gives 5, clamped to 4, which
                                 // inserts points at 0.25, 0.5 and 0.75. Segments shorter than 6

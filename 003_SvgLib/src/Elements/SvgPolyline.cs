@@ -170,7 +170,7 @@ namespace SvgLib.Elements
                 /// keeps its length and indices still line up with pointArray0. DrawShape then
                 /// treats each Empty entry as a gap in the stroke.
                 /// </summary>
-                public void ProcessRubberOper(PointF pt, int WidthValue)
+                public void ProcessRubberOper(PointF pt, int nEraserWidth)
                 {
                         PointF[] points = pointArray;
                         int PointLen = points.Length;
@@ -185,10 +185,10 @@ namespace SvgLib.Elements
                         {
                                 float distx = points[i].X - pt.X;
                                 float disty = points[i].Y - pt.Y;
-                                // WidthValue / 2 is integer division, so an odd width rounds down.
+                                // nEraserWidth / 2 is integer division, so an odd width rounds down.
                                 // A width of 5 gives a radius of 2, and a width of 1 gives 0,
                                 // which only catches a vertex exactly under the rubber.
-                                if (Math.Sqrt(distx * distx + disty * disty) <= WidthValue / 2)
+                                if (Math.Sqrt(distx * distx + disty * disty) <= nEraserWidth / 2)
                                 {
                                         points[i] = PointF.Empty;
                                         bErased = true;
@@ -205,7 +205,7 @@ namespace SvgLib.Elements
                         {
                                 SvgOperationErase oper = new SvgOperationErase(SvgOperationManager.OperationType.OperationType_Erase, this);
                                 oper.m_ptEraser = pt;
-								oper.m_nEraserWidth = WidthValue;
+								oper.m_nEraserWidth = nEraserWidth;
                                 SvgManager.Instance.ReplayInstance.Push(oper);
                         }
                 }

@@ -78,140 +78,140 @@ namespace SvgLib
 		{
 			// Truncating at the current offset drops every record after it, so a new edit after
 			// some undos discards the redo history.
-			var br = new BinaryWriter(m_FileStreamOfCancelOper);
+			var bw = new BinaryWriter(m_FileStreamOfCancelOper);
 
 			//对当前偏移之后的内容截断
-			br.BaseStream.SetLength( m_OffsetOfCanelOper);
+			bw.BaseStream.SetLength( m_OffsetOfCanelOper);
 			
 			//将文件当前指针指向偏移处
-			br.BaseStream.Seek(m_OffsetOfCanelOper, SeekOrigin.Begin);
+			bw.BaseStream.Seek(m_OffsetOfCanelOper, SeekOrigin.Begin);
 
 			//记录数据块起始偏移位置 BlockOffset
-			long BlockOffset = br.BaseStream.Position;
+			long BlockOffset = bw.BaseStream.Position;
 
 			//写入魔法字
-			br.Write(m_MagicWord);
+			bw.Write(m_MagicWord);
 
 			//写入当前REC的魔法字 4
-			br.Write(m_MagicWord);
+			bw.Write(m_MagicWord);
 
 			//写入操作类型 4
-			br.Write( (int)oper.m_type );
+			bw.Write( (int)oper.m_type );
 
 			//写入操作文件档编号 4
-			br.Write( oper.m_nSvgDocIndex );
+			bw.Write( oper.m_nSvgDocIndex );
 
 			//写入添加节点的ID列表
 			if( oper.m_lstAddSvgElementId==null)
-				br.Write( 0 );
+				bw.Write( 0 );
 			else
 			{ 
 				int nLen = oper.m_lstAddSvgElementId.Count;
-				br.Write( nLen );
+				bw.Write( nLen );
 				for( int i=0; i<nLen ;i++)
 				{
-					br.Write((int)oper.m_lstAddSvgElementId[i]);
+					bw.Write((int)oper.m_lstAddSvgElementId[i]);
 				}
 			}
 
 			//写入删除节点的ID列表
 			if( oper.m_lstDelSvgElementId==null)
-				br.Write( 0 );
+				bw.Write( 0 );
 			else
 			{ 
 				int nLen = oper.m_lstDelSvgElementId.Count;
-				br.Write( nLen );
+				bw.Write( nLen );
 				for( int i=0; i<nLen ;i++)
 				{
-					br.Write((int)oper.m_lstDelSvgElementId[i]);
+					bw.Write((int)oper.m_lstDelSvgElementId[i]);
 				}
 			}
 
 			//写入修改节点的ID列表
 			if( oper.m_lstModSvgElementId==null)
-				br.Write( 0 );
+				bw.Write( 0 );
 			else
 			{ 
 				int nLen = oper.m_lstModSvgElementId.Count;
-				br.Write( nLen );
+				bw.Write( nLen );
 				for( int i=0; i<nLen ;i++)
 				{
-					br.Write((int)oper.m_lstModSvgElementId[i]);
+					bw.Write((int)oper.m_lstModSvgElementId[i]);
 				}
 			}
 			
 			//写入添加节点的ID及XML列表
 			if( oper.m_lstAddSvgElementXML==null)
-				br.Write( 0 );
+				bw.Write( 0 );
 			else
 			{ 
 				int nLen = oper.m_lstAddSvgElementXML.Count;
-				br.Write( nLen );
+				bw.Write( nLen );
 				for( int i=0; i<nLen ;i++)
 				{
-					br.Write((string)oper.m_lstAddSvgElementXML[i]);
+					bw.Write((string)oper.m_lstAddSvgElementXML[i]);
 				}
 			}
 
 			//写入删除节点的ID及XML列表
 			if( oper.m_lstDelSvgElementXML==null)
-				br.Write( 0 );
+				bw.Write( 0 );
 			else
 			{ 
 				int nLen = oper.m_lstDelSvgElementXML.Count;
-				br.Write( nLen );
+				bw.Write( nLen );
 				for( int i=0; i<nLen ;i++)
 				{
-					br.Write((string)oper.m_lstDelSvgElementXML[i]);
+					bw.Write((string)oper.m_lstDelSvgElementXML[i]);
 				}
 			}
 
 			//写入修改节点前ID及XML列表
 			if( oper.m_lstSvgElementXML_Mod_Old==null)
-				br.Write( 0 );
+				bw.Write( 0 );
 			else
 			{ 
 				int nLen = oper.m_lstSvgElementXML_Mod_Old.Count;
-				br.Write( nLen );
+				bw.Write( nLen );
 				for( int i=0; i<nLen ;i++)
 				{
-					br.Write((string)oper.m_lstSvgElementXML_Mod_Old[i]);
+					bw.Write((string)oper.m_lstSvgElementXML_Mod_Old[i]);
 				}
 			}
 
 			//写入修改节点后ID及XML列表
 			if( oper.m_lstSvgElementXML_Mod_Current==null)
-				br.Write( 0 );
+				bw.Write( 0 );
 			else
 			{ 
 				int nLen = oper.m_lstSvgElementXML_Mod_Current.Count;
-				br.Write( nLen );
+				bw.Write( nLen );
 				for( int i=0; i<nLen ;i++)
 				{
-					br.Write((string)oper.m_lstSvgElementXML_Mod_Current[i]);
+					bw.Write((string)oper.m_lstSvgElementXML_Mod_Current[i]);
 				}
 			}
 
 			//记录写入内容之后的偏移位置
-			long CurrentOffset = br.BaseStream.Position;
+			long CurrentOffset = bw.BaseStream.Position;
 			//计算数据内容大小
 			int nBlockSize = (int)CurrentOffset - (int)BlockOffset;
 			
 			//写入数据块大小
-			br.Write( nBlockSize );
+			bw.Write( nBlockSize );
 
 			// Each record is laid out as magic, block size, type, document index, seven
 			// count-prefixed lists, and then the block size again. nBlockSize counts the bytes
 			// from the first magic word to the end of the lists, which excludes the trailing copy.
 			// A record with all lists null takes 16 header bytes plus 7 × 4 count bytes, so
 			// nBlockSize = 44 and the whole record is 48 bytes.
-			CurrentOffset = br.BaseStream.Position;
+			CurrentOffset = bw.BaseStream.Position;
 
 			//将指针指向块头部
-			br.BaseStream.Seek(BlockOffset+4, SeekOrigin.Begin);
+			bw.BaseStream.Seek(BlockOffset+4, SeekOrigin.Begin);
 
 			//写入数据块大小
-			br.Write( nBlockSize );
+			bw.Write( nBlockSize );
 
 			// The offset moves to the end of the trailing size, not to where the write pointer
 			// stopped after patching the header. The next Push and Undo depend on this.
@@ -223,29 +223,29 @@ namespace SvgLib
 		/// This leaves the reader just past the lists, before the trailing size. size_of_record
 		/// returns nBlockSize + 4, the full record length including that trailing copy.
 		/// </summary>
-		CancelOperStruct ReadCancelOperStruct( BinaryReader bw, ref int size_of_record )
+		CancelOperStruct ReadCancelOperStruct( BinaryReader br, ref int size_of_record )
 		{
 
 			int nLen;
 			CancelOperStruct cos = new CancelOperStruct();
 
 			//读入魔法字
-			bw.ReadUInt32();
+			br.ReadUInt32();
 
 			//读入数据块大小
-			int nBlockSize = bw.ReadInt32();
+			int nBlockSize = br.ReadInt32();
 
 			//返回记录大小
 			size_of_record = nBlockSize + 4;
 
 			//读入操作类型
-			cos.m_type = (CancelOperStruct._CancelOperType)bw.ReadInt32();
+			cos.m_type = (CancelOperStruct._CancelOperType)br.ReadInt32();
 
 			//读入操作文件档编号
-			cos.m_nSvgDocIndex = bw.ReadInt32();
+			cos.m_nSvgDocIndex = br.ReadInt32();
 
 			//读入添加节点
-			nLen = bw.ReadInt32();
+			nLen = br.ReadInt32();
 			// A count of 0 leaves the list null. Push writes 0 both for a null list and for an
 			// empty one, so an empty list comes back as null.
 			if( nLen != 0 )
@@ -253,78 +253,78 @@ namespace SvgLib
 				cos.m_lstAddSvgElementId = new ArrayList(nLen);
 				for ( int i=0; i<nLen; i++)
 				{
-					int id = bw.ReadInt32();
+					int id = br.ReadInt32();
 					cos.m_lstAddSvgElementId.Add(id);
 				}
 			}
 			
 			//读入删除节点
-			nLen = bw.ReadInt32();
+			nLen = br.ReadInt32();
 			if( nLen != 0 )
 			{
 				cos.m_lstDelSvgElementId = new ArrayList(nLen);
 				for ( int i=0; i<nLen; i++)
 				{
-					int id = bw.ReadInt32();
+					int id = br.ReadInt32();
 					cos.m_lstDelSvgElementId.Add(id);
 				}
 			}
 			
 			//读入修改节点
-			nLen = bw.ReadInt32();
+			nLen = br.ReadInt32();
 			if( nLen != 0 )
 			{
 				cos.m_lstModSvgElementId = new ArrayList(nLen);
 				for ( int i=0; i<nLen; i++)
 				{
-					int id = bw.ReadInt32();
+					int id = br.ReadInt32();
 					cos.m_lstModSvgElementId.Add(id);
 				}
 			}
 			
 			//读入添加节点ID及XML
-			nLen = bw.ReadInt32();
+			nLen = br.ReadInt32();
 			if( nLen != 0 )
 			{
 				cos.m_lstAddSvgElementXML = new ArrayList(nLen);
 				for ( int i=0; i<nLen; i++)
 				{
-					String xml = bw.ReadString();
+					String xml = br.ReadString();
 					cos.m_lstAddSvgElementXML.Add(xml);
 				}
 			}
 
 			//读入删除节点ID及XML
-			nLen = bw.ReadInt32();
+			nLen = br.ReadInt32();
 			if( nLen != 0 )
 			{
 				cos.m_lstDelSvgElementXML = new ArrayList(nLen);
 				for ( int i=0; i<nLen; i++)
 				{
-					String xml = bw.ReadString();
+					String xml = br.ReadString();
 					cos.m_lstDelSvgElementXML.Add(xml);
 				}
 			}
 
 			//读入修改节点名
-			nLen = bw.ReadInt32();
+			nLen = br.ReadInt32();
 			if( nLen != 0 )
 			{
 				cos.m_lstSvgElementXML_Mod_Old = new ArrayList(nLen);
 				for ( int i=0; i<nLen; i++)
 				{
-					String xml = bw.ReadString();
+					String xml = br.ReadString();
 					cos.m_lstSvgElementXML_Mod_Old.Add(xml);
 				}
 			}
 
-			nLen = bw.ReadInt32();
+			nLen = br.ReadInt32();
 			if( nLen != 0 )
 			{
 				cos.m_lstSvgElementXML_Mod_Current = new ArrayList(nLen);
 				for ( int i=0; i<nLen; i++)
 				{
-					String xml = bw.ReadString();
+					String xml = br.ReadString();
 					cos.m_lstSvgElementXML_Mod_Current.Add(xml);
 				}
 			}

@@ -166,14 +166,14 @@ namespace SvgLib
         /// Expects the stream to sit at the start of a record as laid out by Push. On return,
         /// size_of_record holds the full record size including the trailing length int.
         /// </summary>
-        SvgOperation ReadOperation(BinaryReader bw, ref int size_of_record)
+        SvgOperation ReadOperation(BinaryReader br, ref int size_of_record)
         {
-            int magic1 = bw.ReadInt32();
-            int nLenRecord = bw.ReadInt32();
+            int magic1 = br.ReadInt32();
+            int nLenRecord = br.ReadInt32();
             // The stored length excludes the 4-byte trailing copy of itself; adding it lets Next
             // step to the following record.
             size_of_record = nLenRecord + 4;
-            OperationType type = (OperationType)bw.ReadInt32();
+            OperationType type = (OperationType)br.ReadInt32();
 
             SvgOperation operate = null;
             switch (type)
@@ -214,22 +214,22 @@ namespace SvgLib
                 throw new Exception("Unkown type of SvgOperation!");
 
             byte[] guid = new byte[16];
-            bw.Read(guid, 0, 16);
+            br.Read(guid, 0, 16);
             operate.guidDoc = new Guid(guid);
            
-            bw.Read(guid, 0, 16);
+            br.Read(guid, 0, 16);
             operate.guidElement = new Guid(guid);
            
-            operate.m_bRefresh = bw.ReadBoolean();
-            int nLen = bw.ReadInt32();
+            operate.m_bRefresh = br.ReadBoolean();
+            int nLen = br.ReadInt32();
             // An empty or absent XML leaves m_strXML at the value the constructor gave it.
             if (nLen > 0)
             {
                
-                operate.m_strXML = bw.ReadString();
+                operate.m_strXML = br.ReadString();
             }
             
-            operate.Read(bw);
+            operate.Read(br);
             return operate;
         }
         public void EnumReset()
@@ -245,7 +245,7 @@ namespace SvgLib
         {
             if (!m_bInitialized)
                 return null;
-            BinaryReader bw = new BinaryReader(m_FileStreamOfReplay);
+            BinaryReader br = new BinaryReader(m_FileStreamOfReplay);
             // Once the file is exhausted, the list is walked, so records written to file are
             // always returned before the newer in-memory ones.
             if (m_CurrentOffset >= m_OffsetOfReplay)
@@ -254,9 +254,9 @@ namespace SvgLib
                     return (SvgOperation)m_lstOperations[m_nIndexInList++];
                 return null;
             }
-            bw.BaseStream.Seek(m_CurrentOffset, SeekOrigin.Begin);
+            br.BaseStream.Seek(m_CurrentOffset, SeekOrigin.Begin);
             int nLen = 0;
-            SvgOperation oper = ReadOperation(bw, ref nLen);
+            SvgOperation oper = ReadOperation(br, ref nLen);
             m_CurrentOffset += nLen;
             return oper;
         }

@@ -248,10 +248,10 @@ namespace SvgLib.Elements
 		/// 只是物理上进行热点的移动，这时的坐标距离真正的坐标还有一定距离；
 		/// </summary>
 		/// <returns></returns>
-		public override bool SvgMoveHotPoint(PointF point, bool bNeedTranslate)
+		public override bool SvgMoveHotPoint(PointF point, bool bTranslated)
 		{
 			PointF ptf = point;
-			if (!bNeedTranslate)
+			if (!bTranslated)
 			{
 				ptf = this.TranslatePointToCenter(point);
 			}
@@ -270,7 +270,7 @@ namespace SvgLib.Elements
 			this.pointArray[this.m_iHotPtIndex].X = ptf.X;
 			this.pointArray[this.m_iHotPtIndex].Y = ptf.Y;
 
-			base.SvgMoveHotPoint(point, bNeedTranslate);
+			base.SvgMoveHotPoint(point, bTranslated);
 
 			// Release runs straight away, so every hot-point move re-centres the shape and
 			// rebuilds its bounds.

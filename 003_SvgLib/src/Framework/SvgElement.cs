@@ -3113,7 +3113,7 @@ namespace SvgLib.Framework
 
 
         #region mouse Handling
-        public virtual bool SvgMoveHotPoint(PointF pt, bool bNeedTranslate = false)
+        public virtual bool SvgMoveHotPoint(PointF pt, bool bTranslated = false)
         {
             return true;
         }

@@ -170,7 +170,7 @@ namespace SvgLib.Elements
                 /// keeps its length and indices still line up with pointArray0. DrawShape then
                 /// treats each Empty entry as a gap in the stroke.
                 /// </summary>
-                public void ProcessRubberOper(PointF pt, int WidthValue)
+                public void ProcessRubberOper(PointF pt, int nEraserWidth)
                 {
                         PointF[] points = pointArray;
                         int PointLen = points.Length;
@@ -185,10 +185,10 @@ namespace SvgLib.Elements
                         {
                                 float distx = points[i].X - pt.X;
                                 float disty = points[i].Y - pt.Y;
-                                // WidthValue / 2 is integer division, so an odd width rounds down.
+                                // nEraserWidth / 2 is integer division, so an odd width rounds down.
                                 // A width of 5 gives a radius of 2, and a width of 1 gives 0,
                                 // which only catches a vertex exactly under the rubber.
-                                if (Math.Sqrt(distx * distx + disty * disty) <= WidthValue / 2)
+                                if (Math.Sqrt(distx * distx + disty * disty) <= nEraserWidth / 2)
                                 {
                                         points[i] = PointF.Empty;
                                         bErased = true;
@@ -205,7 +205,7 @@ namespace SvgLib.Elements
                         {
                                 SvgOperationErase oper = new SvgOperationErase(SvgOperationManager.OperationType.OperationType_Erase, this);
                                 oper.m_ptEraser = pt;
-								oper.m_nEraserWidth = WidthValue;
+								oper.m_nEraserWidth = nEraserWidth;
                                 SvgManager.Instance.ReplayInstance.Push(oper);
                         }
                 }
@@ -366,13 +366,13 @@ namespace SvgLib.Elements
                         PointF[] pts = new PointF[pointArray0.Length * 3 + 16];
                         // pointArray is written by index up to pointArray0.Length. It must be at
                         // least that long when this runs.
-                        pointArray[0].X = pts[0].X = (float)(cx * pointArray0[0].X);
-                        pointArray[0].Y = pts[0].Y = (float)(cy * pointArray0[0].Y);
+                        pointArray[0].X = pts[0].X = cx * pointArray0[0].X;
+                        pointArray[0].Y = pts[0].Y = cy * pointArray0[0].Y;
                         int indexj = 1;
                         for (int i = 1; i < pointArray0.Length; i++)
                         {
-                                pointArray[i].X = (float)(cx * pointArray0[i].X);
-                                pointArray[i].Y = (float)(cy * pointArray0[i].Y);
+                                pointArray[i].X = cx * pointArray0[i].X;
+                                pointArray[i].Y = cy * pointArray0[i].Y;
                                 // The number of slices per segment is half its integer length,
                                 // clamped to 2..4. A segment 10 long gives 5, clamped to 4, which
                                 // inserts points at 0.25, 0.5 and 0.75. Segments shorter than 6

@@ -133,7 +133,7 @@ namespace SvgLib.Framework
             {
                 // Only these two formats are written out; any other format leaves the stream empty
                 // and yields just the prefix.
-                if ((int)abi.Format == 256)
+                if (abi.Format == Android.Graphics.Format.Jpeg)
                     img.Compress(Bitmap.CompressFormat.Jpeg, 99, output);
                 if (abi.Format == Android.Graphics.Format.Rgba8888)
                     img.Compress(Bitmap.CompressFormat.Png, 99, output);

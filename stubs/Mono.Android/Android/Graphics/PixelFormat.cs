@@ -10,6 +10,7 @@ namespace Android.Graphics
         Rgba8888 = 1,
         Rgb565 = 4,
         Rgba4444 = 7,
+        Jpeg = 256,
     }
 
     public enum ImageFormatType

@@ -12,7 +12,7 @@ using DrawingColor = System.Drawing.Color;
 namespace TelmeNix.UI.N
 {
     /// <summary>
-    /// Pen size and colour picker; shares the one-id memory of the shape picker through static
+    /// Pen size and colour picker; like the shape picker, it remembers the last pick in static
     /// oldid and sameid, but only one id is kept, so a size pick replaces the remembered colour and
     /// the other way round.
     /// </summary>

@@ -595,7 +595,7 @@ namespace SvgLib.Elements
 			// The numbers are separated by commas or white space, as in "x,y x,y" or "x y x y",
 			// and taken two at a time; an odd last number is left out. An empty or blank string
 			// gives zero-length arrays.
-			string[] points = sPoints.Split(new char[] { ',', ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);	// 分割出每个坐标值
+			string[] points = sPoints.Split(PointsSeparators, StringSplitOptions.RemoveEmptyEntries);	// 分割出每个坐标值
 			ArrayList arr = new ArrayList();							// 定义动态数组管理每个点对象
 			for (int i = 0; i + 1 < points.Length; i += 2)
 			{

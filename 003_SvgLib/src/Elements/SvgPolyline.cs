@@ -468,7 +468,7 @@ namespace SvgLib.Elements
                 /// </summary>
                 public void ParsePointsData(string sPoints)
                 {
-                        String[] PolylineArray = sPoints.Split(new char[] { ',', ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+                        String[] PolylineArray = sPoints.Split(PointsSeparators, StringSplitOptions.RemoveEmptyEntries);
                         ArrayList mArrayList = new ArrayList();
                         for (int nIndex = 0; nIndex + 1 < PolylineArray.Length; nIndex += 2)
                         {

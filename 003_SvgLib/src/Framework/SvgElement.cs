@@ -3204,6 +3204,10 @@ namespace SvgLib.Framework
         /// </summary>
         public static float m_nXDiff = 0;
         public static NumberFormatInfo localFormatProvider = (NumberFormatInfo)NumberFormatInfo.CurrentInfo.Clone();
+        /// <summary>
+        /// What separates the numbers of a points list: commas or white space.
+        /// </summary>
+        protected static readonly char[] PointsSeparators = { ',', ' ', '\t', '\r', '\n' };
         protected static Paint painter = new Paint();
         private bool m_bRotateFlag=false;
         private bool m_bZoomFlag = false;
